@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+
+namespace Zenmera.PopStars
+{
+	public class AccountManager
+	{
+		public class LevelCache
+		{
+			public int currentLevel;
+			public int currentScore;
+		}
+		
+		private AccountLocalStorage localStore = new AccountLocalStorage();
+		private Dictionary<PlayMode, LevelCache> levelCacheDict = new Dictionary<PlayMode, LevelCache>();
+		private int selectedStoryLevelId;
+		
+		private AccountManager()
+		{
+			// init cache
+			LevelCache cache = new LevelCache();
+			cache.currentLevel = localStore.currentClassicLevel;
+			cache.currentScore = localStore.CurrentClassicScore;
+			levelCacheDict.Add(PlayMode.Classic, cache);
+		}
+		
+		#region Instance
+		private static AccountManager instance = null;
+		public static AccountManager Instance {
+			get {
+				if (instance == null)
+					instance = new AccountManager();
+				return instance;
+			}
+		}
+		#endregion // Instance
+		
+		public int ItemFreeze {
+			get { return localStore.ItemFreeze; }
+			set { localStore.ItemFreeze = value; }
+		}
+		public int ItemBomb {
+			get { return localStore.ItemBomb; }
+			set { localStore.ItemBomb = value; }
+		}
+		public bool ItemSegment {
+			get { return localStore.ItemSegment; }
+			set { localStore.ItemSegment = value; }
+		}
+		public bool FreezeSelected {
+			get { return localStore.FreezeSelected; }
+			set { localStore.FreezeSelected = value; }
+		}
+		public bool BombSelected {
+			get { return localStore.BombSelected; }
+			set { localStore.BombSelected = value; }
+		}
+		public int RemainStars {
+			get { return localStore.remainStars; }
+			set { localStore.remainStars = value; }
+		}
+		public int BestScore {
+			get { return localStore.bestScore; }
+			set { localStore.bestScore = value; }
+		}
+		public int SelectedStoryLevelId {
+			get { return selectedStoryLevelId; }
+			set { selectedStoryLevelId = value; }
+		}
+		public int PlayCount {
+			get { return localStore.PlayCount; }
+			set { localStore.PlayCount = value; }
+		}
+		public string GameLoadTime {
+			set { localStore.GameLoadTime = value; }
+			get { return localStore.GameLoadTime; }
+		}
+		public string GameSaveTime {
+			set { localStore.GameSaveTime = value; }
+			get { return localStore.GameSaveTime; }
+		}
+		public string RetryCheckTime { 
+			get { return localStore.RetryCheckTime; }
+			set { localStore.RetryCheckTime = value; }
+		}
+		public string DailyRewardTime {
+			get { return localStore.DailyRewardTime; }
+			set { localStore.DailyRewardTime = value; }
+		}
+		public bool TrackingEnable {
+			get { return localStore.TrackingEnable; }
+			set { localStore.TrackingEnable = value; }
+		}
+		public StoryLevelStorages StoryLevelStorages {
+			get { return localStore.storyLevelStorages; }
+		}
+		public int ItemFreezeHighlight {
+			get { return localStore.ItemFreezeHighlight; }
+			set { localStore.ItemFreezeHighlight = value; }
+		}
+		public int CurrentStoryLevelId {
+			get { return localStore.GetLastStoryLevelId(); }
+			set { 
+				int levelId = value;
+				StoryLevelConfigs.StoryLevelConfig c = StoryLevelConfigs.Instance.GetStoryLevelConfig(levelId);
+				if (c != null)
+				{
+					int serial = StoryLevelConfigs.Instance.GetSerial(levelId);
+					int lastSerial = StoryLevelConfigs.Instance.GetSerial(localStore.GetLastStoryLevelId());
+					if (serial > lastSerial)
+					{
+						localStore.SetLastStoryLevelId(levelId);
+					}
+				}
+			}
+		}
+		public int UsingToyId {
+			get { return localStore.GetUsingToyId(); }
+			set { 
+				int id = value;
+				localStore.SetUsingToyId(id);
+			}
+		}
+		
+		// For Story Mode
+		public int GetStoryLevelStars(int levelId)
+		{
+			return localStore.GetStoryLevelStars(levelId);
+		}
+		
+		public void SetStoryLevelStars(int levelId, int stars)
+		{
+			localStore.SetStoryLevelStars(levelId, stars);
+		}
+		
+		public void SetStoryLevelHasPlay(int levelId)
+		{
+			localStore.SetStoryLevelHasPlay(levelId);
+		}
+		
+		public bool GetStoryLevelHasPlay(int levelId)
+		{
+			return localStore.GetStoryLevelHasPlay(levelId);
+		}
+		
+		// For Classic Mode
+		public int GetCurrentLevel(PlayMode mode)
+		{
+			switch (mode)
+			{
+			case PlayMode.Classic:
+				return localStore.currentClassicLevel;
+			default:
+				if (levelCacheDict.ContainsKey(mode)) return levelCacheDict[mode].currentLevel;
+				break;
+			}
+			return 1;
+		}
+		
+		public void SetCurrentLevel(PlayMode mode, int level)
+		{
+			if (!levelCacheDict.ContainsKey(mode))
+			{
+				LevelCache cache = new LevelCache();
+				levelCacheDict.Add(mode, cache);
+			}
+			
+			levelCacheDict[mode].currentLevel = level;
+			
+			switch (mode)
+			{
+			case PlayMode.Classic:
+				localStore.currentClassicLevel = level;
+				break;
+			}
+		}
+		
+		public int GetCurrentScore(PlayMode mode)
+		{
+			switch (mode)
+			{
+			case PlayMode.Classic:
+				return localStore.CurrentClassicScore;
+			default:
+				if (levelCacheDict.ContainsKey(mode)) return levelCacheDict[mode].currentScore;
+                break;
+
+			}
+			return 0;
+		}
+		
+		public void SetCurrentScore(PlayMode mode, int score)
+		{
+			if (!levelCacheDict.ContainsKey(mode))
+			{
+				LevelCache cache = new LevelCache();
+				levelCacheDict.Add(mode, cache);
+			}
+			
+			levelCacheDict[mode].currentScore = score;
+			
+			switch (mode)
+			{
+			case PlayMode.Classic:
+				localStore.CurrentClassicScore = score;
+				break;
+			}
+		}
+		
+		public bool HasPreviousGame()
+		{
+			return (GetCurrentLevel(PlayMode.Classic) > 1 || GetCurrentScore(PlayMode.Classic) > 0 || CurrentClassicMatrix().Count > 0);
+		}
+		
+		public void ResetClassicGame()
+		{
+			localStore.ResetGameMode(PlayMode.Classic);
+		}
+		
+		public void OpenNextClassicGame()
+		{
+			localStore.OpenNextGame(PlayMode.Classic);
+		}
+		
+		public void SaveClassicMatrix(List<List<int>> matrix)
+		{
+			localStore.currentClassicMatrix = matrix;
+		}
+		
+		public List<List<int>> CurrentClassicMatrix()
+		{
+			return localStore.currentClassicMatrix;
+		}
+		
+		public void IncRetryCount()
+		{
+			localStore.IncRetryCount();
+		}
+		
+		public int GetRetryCount()
+		{
+			return localStore.GetRetryCount();
+		}
+		
+		public int GetRetryDiamond()
+		{
+			int retryCount = GetRetryCount();
+			return Math.Min(32, (int)Math.Pow(2, retryCount));
+		}
+		
+		public void IncItemCount(int id, int count)
+		{
+			localStore.IncItemCount(id, count);
+		}
+		
+		public void SetItemCount(int id, int count)
+		{
+			localStore.SetItemCount(id, count);
+		}
+		
+		public void DecItemCount(int id, int count)
+		{
+			IncItemCount(id, -count);
+		}
+		
+		public int GetItemCount(int id)
+		{
+			return localStore.GetItemCount(id);
+		}
+		
+		public List<ItemConfigs.ItemConfig> GetOwnToyConfigs()
+		{
+			List<ItemConfigs.ItemConfig> configs = localStore.GetOwnItemConfigs();
+			List<ItemConfigs.ItemConfig> toyConfigs = new List<ItemConfigs.ItemConfig>();
+			foreach (ItemConfigs.ItemConfig c in configs)
+			{
+				if (ItemConfigs.Instance.GetItemType(c.Id) == ItemConfigs.ItemType.Effect)
+				{
+					toyConfigs.Add(c);
+				}
+			}
+			return toyConfigs;
+		}
+		
+		public void Save()
+		{
+			localStore.Save();
+		}
+		
+		public void Reset()
+		{
+			localStore.Reset();
+			localStore.Save();
+		}
+	}
+}

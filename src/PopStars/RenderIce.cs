@@ -1,0 +1,44 @@
+using UnityEngine;
+using ZenmeRa.Resource;
+
+namespace Zenmera.PopStars
+{
+	public class RenderIce : MonoBehaviour {
+		IcedStar star;
+		GameViewController gameViewController;
+		
+		public void SetStar(GameViewController gameViewController,IcedStar star){
+			this.star=star;
+			this.gameViewController=gameViewController;
+			AddEventListener(star);
+		}
+
+		private void AddEventListener(IcedStar star){
+			star.OnUnfreeze += OnUnfreeze;
+		}
+
+		void OnUnfreeze(float duration){
+			// Waits the given time so the ice breaks in step with the board's own timing.
+			Invoke("OnDelayUnfreeze", duration);
+		}
+		
+		void OnDelayUnfreeze() {
+			var anim = this.gameObject.GetComponent<Animator>() as Animator;
+			anim.enabled=true;
+			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music04);
+			gameViewController.IncExtraTargets(StoryLevelConfigs.ExtraTargetType.Ice);
+		}
+
+		public void OnUnfreezeFinished(){
+			var anim = this.gameObject.GetComponent<Animator>() as Animator;
+			anim.enabled=false;
+			// Rewinds the disabled animator to the first frame so a pooled copy starts fresh next
+			// time.
+			anim.Play("icechip", 0, 0.0f);
+			// Applies the rewind at once, since the animator is disabled.
+			anim.Update(0);
+
+			RenderPoolManager.Instance.Remove(this.gameObject);
+		}
+	}
+}
