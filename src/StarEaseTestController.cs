@@ -26,7 +26,7 @@ public class StarEaseTestController : MonoBehaviour
                 // starPos.
                 Vector3 pos = starPos.localPosition + new Vector3(col * STAR_SIZE, -row * STAR_SIZE, 0f);
 
-                GameObject star = (GameObject)Instantiate(Resources.Load(R.Panel.board_nine_star.path), pos, Quaternion.identity);
+                GameObject star = (GameObject)Instantiate(Resources.Load(R.Panel.board_nine_star.Path), pos, Quaternion.identity);
                 star.transform.parent = starPos.parent;
                 // The local position is set again after parenting, because Instantiate treated pos
                 // as a world position.

@@ -202,8 +202,8 @@ namespace ZenmeRa.GUI
         /// </summary>
         public GameObject PushPanel(PanelResMeta resMeta, bool withTween = false, Hashtable metaData = null, Action onPushPanel = null)
         {
-            Logger.Log("[ViewManager] Push Panel " + resMeta.path);
-            UnityEngine.Object res = Resources.Load(resMeta.path);
+            Logger.Log("[ViewManager] Push Panel " + resMeta.Path);
+            UnityEngine.Object res = Resources.Load(resMeta.Path);
             GameObject viewObj = (GameObject)GameObject.Instantiate(res, Vector3.zero, Quaternion.identity);
             if (withTween == true)
             {
@@ -316,7 +316,7 @@ namespace ZenmeRa.GUI
         /// </summary>
         private void PopPanel(System.Action onPopPanel = null)
         {
-            Logger.Log("[ViewManager] Pop Panel " + this.TopScene().TopPanel().ResMeta.path);
+            Logger.Log("[ViewManager] Pop Panel " + this.TopScene().TopPanel().ResMeta.Path);
             if (this.TopScene().viewStack.Count > 0)
             {
                 if (this.TopScene().TopPanel().ViewObj != null)
@@ -413,7 +413,7 @@ namespace ZenmeRa.GUI
         public void HidePanel()
         {
             PanelEntry panel = this.TopScene().TopPanel();
-            Logger.Log("[ViewManager] Hide Panel " + panel.ResMeta.path);
+            Logger.Log("[ViewManager] Hide Panel " + panel.ResMeta.Path);
             if (this.TopScene().viewStack.Count > 0 && panel.ViewObj != null)
             {
                 panel.ViewObj.SetActive(false);
@@ -424,7 +424,7 @@ namespace ZenmeRa.GUI
         public void RestoreHidePanel()
         {
             PanelEntry panel = this.TopScene().TopPanel();
-            Logger.Log("[ViewManager] Restore Hide Panel " + panel.ResMeta.path);
+            Logger.Log("[ViewManager] Restore Hide Panel " + panel.ResMeta.Path);
             if (this.TopScene().viewStack.Count > 0 && panel.ViewObj != null)
             {
                 panel.ViewObj.SetActive(true);

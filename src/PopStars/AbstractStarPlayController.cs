@@ -21,17 +21,17 @@ namespace Zenmera.PopStars
         protected PlayMode mode;
         protected PropItem propItem;
         private bool hasWatchedVideo = false;
-        public StarManagerBase baq { get { return manager; } }
-        public GameViewController ࡣ  { get { return parentController; } }
-        public PropItem ࠑ { get { return propItem; } }
+        public StarManagerBase starManager { get { return manager; } }
+        public GameViewController uiWidget { get { return parentController; } }
+        public PropItem usingPropType { get { return propItem; } }
         private List<List<RenderStar>> renderStars = new List<List<RenderStar>>();
-        public List<List<RenderStar>> bar { get { return renderStars; } }
+        public List<List<RenderStar>> realignConfigs { get { return renderStars; } }
         
         /// <summary>
         /// Classic and StepLimited each keep their own current level. The story modes share one
         /// value, and any other mode falls back to 1.
         /// </summary>
-        public int ࣅ
+        public int currentLevel
         {
             get
             {
@@ -40,12 +40,12 @@ namespace Zenmera.PopStars
                 {
                     case PlayMode.Classic:
                     case PlayMode.StepLimited:
-                        levelID = AccountManager.ࢯ.GetCurrentLevel(mode);
+                        levelID = AccountManager.Instance.GetCurrentLevel(mode);
                         break;
                     case PlayMode.TimeLimited:
                     case PlayMode.Infinite:
                     case PlayMode.StoryStepLimited:
-                        levelID = AccountManager.ࢯ.ࠐ;
+                        levelID = AccountManager.Instance.SelectedStoryLevelId;
                         break;
                 }
                 return levelID;
@@ -55,7 +55,7 @@ namespace Zenmera.PopStars
         /// StepLimited has no target count and yields 0; the story modes read the target from the
         /// story config.
         /// </summary>
-        public int bas
+        public int targetScore
         {
             get
             {
@@ -63,7 +63,7 @@ namespace Zenmera.PopStars
                 switch (mode)
                 {
                     case PlayMode.Classic:
-                        result = ClassicLevelConfigs.bam.Get(ࣅ).number;
+                        result = ClassicLevelConfigs.Instance.Get(currentLevel).number;
                         break;
                     case PlayMode.StepLimited:
                         result = 0;
@@ -71,7 +71,7 @@ namespace Zenmera.PopStars
                     case PlayMode.TimeLimited:
                     case PlayMode.Infinite:
                     case PlayMode.StoryStepLimited:
-                        result = StoryLevelConfigs.bap.GetTargetCount(ࣅ);
+                        result = StoryLevelConfigs.Instance.GetTargetCount(currentLevel);
                         break;
                 }
                 return result;
@@ -80,7 +80,7 @@ namespace Zenmera.PopStars
         /// <summary>
         /// Non-story modes yield an empty string.
         /// </summary>
-        public string ࡾ
+        public string currentScore
         {
             get
             {
@@ -90,7 +90,7 @@ namespace Zenmera.PopStars
                     case PlayMode.TimeLimited:
                     case PlayMode.Infinite:
                     case PlayMode.StoryStepLimited:
-                        result = StoryLevelConfigs.bap.GetStarBehavior(ࣅ);
+                        result = StoryLevelConfigs.Instance.GetStarBehavior(currentLevel);
                         break;
                 }
                 return result;
@@ -99,7 +99,7 @@ namespace Zenmera.PopStars
         /// <summary>
         /// Non-story modes yield an empty string.
         /// </summary>
-        public string bat
+        public string initialMove
         {
             get
             {
@@ -109,7 +109,7 @@ namespace Zenmera.PopStars
                     case PlayMode.TimeLimited:
                     case PlayMode.Infinite:
                     case PlayMode.StoryStepLimited:
-                        result = StoryLevelConfigs.bap.GetTroubleMaker(ࣅ);
+                        result = StoryLevelConfigs.Instance.GetTroubleMaker(currentLevel);
                         break;
                 }
                 return result;
@@ -118,11 +118,11 @@ namespace Zenmera.PopStars
 
         protected virtual int CurrentStepLimit()
         {
-            return StepLimitLevelConfigs.ࡡ.ࢬ;
+            return StepLimitLevelConfigs.Instance.limitStep;
         }
         protected void HandleStoryModeFinish()
         {
-            bool isScoreSucceed = AccountManager.ࢯ.GetCurrentScore(mode) >= StoryLevelConfigs.bap.GetTargetCount(ࣅ);
+            bool isScoreSucceed = AccountManager.Instance.GetCurrentScore(mode) >= StoryLevelConfigs.Instance.GetTargetCount(currentLevel);
             bool isColorStarSucceed = parentController.GetColorTargetStarCountCompleted();
             bool isExtraCondSucceed = parentController.GetExtraTargetsCompleted();
             // A story level counts as cleared only when the score, colour and extra targets are
@@ -133,17 +133,17 @@ namespace Zenmera.PopStars
             }
             else if (!hasWatchedVideo && Advertisement.IsReady())
             {
-                GameObject videoPanel = ViewManager.ࠅ.PushPanel(ZenmeRa.Resource.R.Panel.looktv_panel, false, null, null);
+                GameObject videoPanel = ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.looktv_panel, false, null, null);
                 ParamsConfigs.ParamsConfig config = null;
                 PropType displayType = PropType.IncStep;
                 if (mode == PlayMode.StoryStepLimited)
                 {
-                    config = ParamsConfigs.ࡦ.GetParamConfig("advDisplayExtraStep");
+                    config = ParamsConfigs.Instance.GetParamConfig("advDisplayExtraStep");
                     displayType = PropType.IncStep;
                 }
                 else if (mode == PlayMode.TimeLimited)
                 {
-                    config = ParamsConfigs.ࡦ.GetParamConfig("advDisplayExtraTime");
+                    config = ParamsConfigs.Instance.GetParamConfig("advDisplayExtraTime");
                     displayType = PropType.IncTime;
                 }
                 // A config exists only for StoryStepLimited and TimeLimited. Other modes, such as
@@ -159,7 +159,7 @@ namespace Zenmera.PopStars
                         {
                             Logger.Log(result.ToString());
                             Dictionary<string, string> dic = new Dictionary<string, string>();
-                            dic.Add("af_level", ࣅ.ToString());
+                            dic.Add("af_level", currentLevel.ToString());
                             AppsFlyerHelper.TrackRichEvent("af_show_video", dic);
                             // The bonus amount comes from the config value, so the step or time
                             // granted can be tuned per parameter and is not fixed here.
@@ -190,8 +190,8 @@ namespace Zenmera.PopStars
         {
             // firstPlay is read before the account is updated below, so it still describes the
             // level as it was before this result.
-            bool firstPlay = !StoryLevelConfigs.bap.IsClear(ࣅ);
-            bool result = AccountManager.ࢯ.GetCurrentScore(mode) >= StoryLevelConfigs.bap.GetTargetCount(ࣅ);
+            bool firstPlay = !StoryLevelConfigs.Instance.IsClear(currentLevel);
+            bool result = AccountManager.Instance.GetCurrentScore(mode) >= StoryLevelConfigs.Instance.GetTargetCount(currentLevel);
             int redCount = parentController.GetColorTargetStarCount(Star.StarColor.Red);
             int violetCount = parentController.GetColorTargetStarCount(Star.StarColor.Violet);
             int blueCount = parentController.GetColorTargetStarCount(Star.StarColor.Blue);
@@ -205,22 +205,22 @@ namespace Zenmera.PopStars
             {
                 // The item reward is granted only on the first clear and only when the level
                 // defines a reward string.
-                if (firstPlay && StoryLevelConfigs.bap.GetRewardString(ࣅ) != null)
+                if (firstPlay && StoryLevelConfigs.Instance.GetRewardString(currentLevel) != null)
                 {
-                    int itemId = StoryLevelConfigs.bap.GetRewardId(ࣅ);
-                    int itemCount = StoryLevelConfigs.bap.GetRewardCount(ࣅ);
-                    AccountManager.ࢯ.IncItemCount(itemId, itemCount);
+                    int itemId = StoryLevelConfigs.Instance.GetRewardId(currentLevel);
+                    int itemCount = StoryLevelConfigs.Instance.GetRewardCount(currentLevel);
+                    AccountManager.Instance.IncItemCount(itemId, itemCount);
                 }
-                AccountManager.ࢯ.ࡄ = ࣅ;
+                AccountManager.Instance.CurrentStoryLevelId = currentLevel;
 
                 // Only the improvement over the stored star count is added to the total. For
                 // example, a stored 1 and a new 3 adds 2, while a replay that earns fewer stars
                 // changes nothing.
-                int cachedStarCount = AccountManager.ࢯ.GetStoryLevelStars(ࣅ);
+                int cachedStarCount = AccountManager.Instance.GetStoryLevelStars(currentLevel);
                 if (starCount > cachedStarCount)
                 {
-                    AccountManager.ࢯ.SetStoryLevelStars(ࣅ, starCount);
-                    AccountManager.ࢯ.azz += (starCount - cachedStarCount);
+                    AccountManager.Instance.SetStoryLevelStars(currentLevel, starCount);
+                    AccountManager.Instance.RemainStars += (starCount - cachedStarCount);
                 }
 
             }
@@ -231,7 +231,7 @@ namespace Zenmera.PopStars
                     "blue_count", blueCount, "green_count", greenCount, "yellow_count", yellowCount, 
                     "color_target_complete", colorCondCompleted, "extra_target_complete", extraCondCompleted, "extra_target_dic", extraTargetCurDic,
                     "star_count", starCount, "first_play", firstPlay });
-            ViewManager.ࠅ.PushPanel(ZenmeRa.Resource.R.Panel.story_result_panel, true, param, null);
+            ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.story_result_panel, true, param, null);
         }
         /// <summary>
         /// By default a cleared level awards three stars. Subclasses override this to grade the
@@ -243,7 +243,7 @@ namespace Zenmera.PopStars
         }
         protected List<AbstractFinishCondition> GetFinishConditions()
         {
-            StoryLevelConfigs.StoryLevelConfig levelConfig = StoryLevelConfigs.bap.GetStoryLevelConfig(ࣅ);
+            StoryLevelConfigs.StoryLevelConfig levelConfig = StoryLevelConfigs.Instance.GetStoryLevelConfig(currentLevel);
             List<AbstractFinishCondition> conditions = new List<AbstractFinishCondition>();
             // A score condition is added only when the level has a positive target; colour and
             // extra targets are always added, one per entry.
@@ -274,14 +274,14 @@ namespace Zenmera.PopStars
             parentController.Reset();
             // When the event asks for it, the prepare panel is reopened after a 0.1 s delay
             // instead of starting the round directly.
-            if (startEvent.bbl)
+            if (startEvent.ReopenPrepare)
             {
                 Invoke("OpenPreparePanel", 0.1f);
             }
             else
             {
-                parentController.SetToy(startEvent.ࡸ);
-                ItemConfigs.ItemConfig itemConfig = ItemConfigs.ࣆ.GetItemConfig(startEvent.ࡸ);
+                parentController.SetToy(startEvent.ToyId);
+                ItemConfigs.ItemConfig itemConfig = ItemConfigs.Instance.GetItemConfig(startEvent.ToyId);
                 if (itemConfig != null)
                 {
                     // Effect types not listed here leave propItem unchanged from the previous
@@ -300,7 +300,7 @@ namespace Zenmera.PopStars
                         case PropType.IncTime:
                             // A time bonus applies only in TimeLimited; otherwise the item is
                             // dropped, so no power-up effect is shown.
-                            if (parentController.ࡀ == PlayMode.TimeLimited)
+                            if (parentController.mode == PlayMode.TimeLimited)
                             {
                                 propItem = new PropItem((PropType)itemConfig.effectType, itemConfig.effect);
                             }
@@ -311,7 +311,7 @@ namespace Zenmera.PopStars
                             break;
                         case PropType.IncStep:
                             // A step bonus applies only in the step-limited modes.
-                            if (parentController.ࡀ == PlayMode.StepLimited || parentController.ࡀ == PlayMode.StoryStepLimited)
+                            if (parentController.mode == PlayMode.StepLimited || parentController.mode == PlayMode.StoryStepLimited)
                             {
                                 propItem = new PropItem((PropType)itemConfig.effectType, itemConfig.effect);
                             }
@@ -341,13 +341,13 @@ namespace Zenmera.PopStars
 
         private void ShowStarWallParticle()
         {
-            parentController.ࡌ = ParticleManager.ࡪ.CreateParticle(R.Particle.suduxian_001.aqx, gameObject, parentController.BasePanel.startingRenderQueue - 1);
-            parentController.ࡌ.SetActive(true);
-            ParticleAnimHelper.Play(parentController.ࡌ);
+            parentController.speedLineEffect = ParticleManager.Instance.CreateParticle(R.Particle.suduxian_001.Path, gameObject, parentController.BasePanel.startingRenderQueue - 1);
+            parentController.speedLineEffect.SetActive(true);
+            ParticleAnimHelper.Play(parentController.speedLineEffect);
         }
         private void HideStarWallParticle()
         {
-            DestroyObject(parentController.ࡌ);
+            DestroyObject(parentController.speedLineEffect);
         }
         private void ResetStarWallAnim()
         {
@@ -385,27 +385,27 @@ namespace Zenmera.PopStars
         {
             UIPanel parentPanel = transform.parent.gameObject.GetComponent<UIPanel>();
             // The character is placed half a window height below the centre of the parent panel.
-            GameObject go = RenderPoolManager.bau.Create(ZenmeRa.Resource.R.Panel.monster.aqx, new Vector3(0f, -parentPanel.GetWindowSize().y * 0.5f, 0),
+            GameObject go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.monster.Path, new Vector3(0f, -parentPanel.GetWindowSize().y * 0.5f, 0),
                 parentController.EffectContainer.transform);
             go.transform.localScale = Vector3.one;
             Animator monsterAnimator = go.GetComponent<Animator>();
             monsterAnimator.enabled = true;
             monsterAnimator.Play("monster_go");
-            SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.music17, false, false, 1f);
+            SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music17, false, false, 1f);
             // The round itself starts in StartGameCallBack, 1.8 s after the animation begins.
             Invoke("StartGameCallBack", 1.8f);
         }
         private void StartGameCallBack()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            dic.Add("af_level", ࣅ.ToString());
+            dic.Add("af_level", currentLevel.ToString());
             AppsFlyerHelper.TrackRichEvent("af_level_try", dic);
             StartGame();
             parentController.SetAllButtonState(true);
             // When a guide is shown, the power-up effect is not triggered here.
-            if (GuideConfigs.ࢹ.NeedShowGuide(ࣅ, mode))
+            if (GuideConfigs.Instance.NeedShowGuide(currentLevel, mode))
             {
-                ViewManager.ࠅ.PushPanel(ZenmeRa.Resource.R.Panel.guide_panel, true, ViewManagerBase.BuildParams(new object[] { "level_id", ࣅ, "controller", this }), null);
+                ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.guide_panel, true, ViewManagerBase.BuildParams(new object[] { "level_id", currentLevel, "controller", this }), null);
             }
             else
             {
@@ -415,10 +415,10 @@ namespace Zenmera.PopStars
             // has-play flag is set right after, so replays are free.
             if (mode == PlayMode.Infinite || mode == PlayMode.TimeLimited || mode == PlayMode.StoryStepLimited)
             {
-                if (!AccountManager.ࢯ.GetStoryLevelHasPlay(ࣅ))
+                if (!AccountManager.Instance.GetStoryLevelHasPlay(currentLevel))
                 {
-                    AccountManager.ࢯ.azz -= StoryLevelConfigs.bap.GetCostStar(ࣅ);
-                    AccountManager.ࢯ.SetStoryLevelHasPlay(ࣅ);
+                    AccountManager.Instance.RemainStars -= StoryLevelConfigs.Instance.GetCostStar(currentLevel);
+                    AccountManager.Instance.SetStoryLevelHasPlay(currentLevel);
                 }
             }
         }
@@ -430,7 +430,7 @@ namespace Zenmera.PopStars
                 {
                     case PlayMode.Classic:
                         // In Classic the effect is shown only when CurrentClassicMatrix is empty.
-                        if (AccountManager.ࢯ.CurrentClassicMatrix().Count <= 0)
+                        if (AccountManager.Instance.CurrentClassicMatrix().Count <= 0)
                         {
                             CreatePropItemEffect();
                         }
@@ -450,7 +450,7 @@ namespace Zenmera.PopStars
 
             // The toy position is local to its parent, so the parent offset is added to place the
             // effect in the effect container's space.
-            GameObject go = RenderPoolManager.bau.Create(ZenmeRa.Resource.R.Panel.fx_juqi.aqx, new Vector3(originalPos.x + posY.x, originalPos.y + posY.y, 0), parentController.EffectContainer.transform);
+            GameObject go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.fx_juqi.Path, new Vector3(originalPos.x + posY.x, originalPos.y + posY.y, 0), parentController.EffectContainer.transform);
             go.transform.localScale = Vector3.one;
             JuqiEffect juqiEffect = go.GetComponent<JuqiEffect>();
             juqiEffect.Initialize(this);
@@ -466,7 +466,7 @@ namespace Zenmera.PopStars
             // arrive.
             manager = CreateStarManager();
             AddEventListener(manager);
-            EventManager.ࢰ.RegisterHandler(EventType.StartGame, StartGameInternal);
+            EventManager.Instance.RegisterHandler(EventType.StartGame, StartGameInternal);
             // The prepare panel opens after a 0.1 s delay rather than during Start.
             Invoke("OpenPreparePanel", 0.1f);
         }
@@ -501,10 +501,10 @@ namespace Zenmera.PopStars
                             for (int index = 0; index < eraseRows.Count; index++)
                             {
                                 float delay = 0;
-                                // The row index is mirrored with manager.ࣅ - 1 - row before
+                                // The row index is mirrored with manager.Rows - 1 - row before
                                 // converting to screen space.
-                                float posY = manager.EngineToScreenY(manager.ࣅ - 1 - eraseRows[index]);
-                                for (int i = 0; i < (manager.ࡔ.Count); i++)
+                                float posY = manager.EngineToScreenY(manager.Rows - 1 - eraseRows[index]);
+                                for (int i = 0; i < (manager.Matrix.Count); i++)
                                 {
                                     float posX = manager.EngineToScreenX(i);
                                     // Only the first effect of the whole batch plays a sound, so a
@@ -532,11 +532,11 @@ namespace Zenmera.PopStars
                             {
                                 float delay = 0;
                                 float posX = manager.EngineToScreenX(eraseCols[index]);
-                                for (int i = 0; i < manager.ࡔ.Count; i++)
+                                for (int i = 0; i < manager.Matrix.Count; i++)
                                 {
                                     // Cells down a column use the same mirrored index as the row
                                     // case.
-                                    float posY = manager.EngineToScreenY(manager.ࣅ - 1 - i);
+                                    float posY = manager.EngineToScreenY(manager.Rows - 1 - i);
                                     if (index == 0 && i == 0)
                                     {
                                         ShowLiuxingEffect(new Vector3(posX, posY, 0), delay, true);
@@ -557,7 +557,7 @@ namespace Zenmera.PopStars
                             for (int index = 0; index < stars.Count; index++)
                             {
                                 // Random erase effects all fire together with no delay.
-                                Vector3 pos = new Vector3(stars[index].ࠀ, stars[index].ࡻ, 0);
+                                Vector3 pos = new Vector3(stars[index].ScreenPosX, stars[index].ScreenPosY, 0);
                                 if (index == 0)
                                 {
                                     ShowLiuxingEffect(pos, 0, true);
@@ -595,13 +595,13 @@ namespace Zenmera.PopStars
         }
         private void PlayStarDismissMusic()
         {
-            SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.star_click, false, false, 1f);
+            SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.star_click, false, false, 1f);
         }
         internal void ShowAddStepAndTime(PropItem item)
         {
             if (item.type == PropType.IncStep || item.type == PropType.IncTime)
             {
-                GameObject go = ParticleManager.ࡪ.NewParticle(ZenmeRa.Resource.R.Panel.add_steptime_panel.aqx, parentController.EffectContainer, Vector3.zero);
+                GameObject go = ParticleManager.Instance.NewParticle(ZenmeRa.Resource.R.Panel.add_steptime_panel.Path, parentController.EffectContainer, Vector3.zero);
                 go.transform.localScale = Vector3.one;
                 go.SetActive(true);
                 AddStepTimeEffect addEffect = go.GetComponentInChildren<AddStepTimeEffect>();
@@ -610,7 +610,7 @@ namespace Zenmera.PopStars
         }
         private void OnAddColorKisser(ColorKisser kisser)
         {
-            GameObject go = RenderPoolManager.bau.Create(ZenmeRa.Resource.R.Panel.jellyfish_daiji.aqx, Vector3.zero, parentController.EffectContainer.transform);
+            GameObject go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.jellyfish_daiji.Path, Vector3.zero, parentController.EffectContainer.transform);
             RenderColorKisser colorKisser = go.GetComponent<RenderColorKisser>();
             colorKisser.Init(kisser);
         }
@@ -651,9 +651,9 @@ namespace Zenmera.PopStars
         {
             if (star != null)
             {
-                // Each star is created under the panel chosen by its own ࢊ value.
-                GameObject starGO = RenderPoolManager.bau.Create(R.Panel.star.aqx, Vector3.zero, parentController.StarPanels[star.ࢊ].transform);
-                starGO.transform.parent = parentController.StarPanels[star.ࢊ].transform;
+                // Each star is created under the panel chosen by its own Row value.
+                GameObject starGO = RenderPoolManager.Instance.Create(R.Panel.star.Path, Vector3.zero, parentController.StarPanels[star.Row].transform);
+                starGO.transform.parent = parentController.StarPanels[star.Row].transform;
                 LayerUtils.SetObjectLayer(starGO, LayerEnum.UI);
                 starGO.transform.localScale = Vector3.one;
                 RenderStar renderStar = starGO.GetComponent<RenderStar>();
@@ -667,15 +667,15 @@ namespace Zenmera.PopStars
         {
             // A full-screen ad is considered only when one is already loaded, and only in Classic
             // and StepLimited.
-            if (AdModsHelper.ࠑ.ࡩ.IsLoaded())
+            if (AdModsHelper.Instance.adMobRewarder.IsLoaded())
             {
                 if (mode == PlayMode.Classic || mode == PlayMode.StepLimited)
                 {
                     // It is shown on every Nth finish, where N is advFullScreenFreq. For example,
                     // with N = 3 it shows at counts 3, 6 and 9.
-                    if (GameViewController.ࡪ % ParamsConfigs.ࡦ.GetParamValue("advFullScreenFreq") == 0)
+                    if (GameViewController.NextSerial % ParamsConfigs.Instance.GetParamValue("advFullScreenFreq") == 0)
                     {
-                        AdModsHelper.ࠑ.ࡩ.Show();
+                        AdModsHelper.Instance.adMobRewarder.Show();
                     }
                 }
             }
@@ -689,32 +689,32 @@ namespace Zenmera.PopStars
             // perfect.
             if (num >= GoodComboThreshold && num < CoolComboThreshold)
             {
-                GameObject goodEffect = RenderPoolManager.bau.Create(R.Panel.good_effect.aqx, new Vector3(0f, 250f, 0f),
+                GameObject goodEffect = RenderPoolManager.Instance.Create(R.Panel.good_effect.Path, new Vector3(0f, 250f, 0f),
                     parentController.EffectContainer.transform);
                 goodEffect.transform.localScale = Vector3.one;
                 // Each popup removes itself after 1.3 s.
                 DelayDeleter.AddDelayDeleter(goodEffect).Launch(1.3f);
 
-                SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.music09, false, false, 1f);
+                SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music09, false, false, 1f);
             }
             else if (num >= CoolComboThreshold && num < PerfectComboThreshold)
             {
-                GameObject effect = RenderPoolManager.bau.Create(R.Panel.cool_effect.aqx, new Vector3(0f, 250f, 0f),
+                GameObject effect = RenderPoolManager.Instance.Create(R.Panel.cool_effect.Path, new Vector3(0f, 250f, 0f),
                    parentController.EffectContainer.transform);
                 effect.transform.localScale = Vector3.one;
                 DelayDeleter.AddDelayDeleter(effect).Launch(1.3f);
 
-                SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.music10, false, false, 1f);
+                SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music10, false, false, 1f);
             }
             else if (num >= PerfectComboThreshold)
             {
-                GameObject effect = RenderPoolManager.bau.Create(R.Panel.perfect_effect.aqx, new Vector3(0f, 250f, 0f),
+                GameObject effect = RenderPoolManager.Instance.Create(R.Panel.perfect_effect.Path, new Vector3(0f, 250f, 0f),
                     parentController.EffectContainer.transform);
                 effect.transform.localScale = Vector3.one;
                 DelayDeleter.AddDelayDeleter(effect).Launch(1.3f);
 
-                SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.music11, false, false, 1f);
-                SoundManager.ࢱ.Play(ZenmeRa.Resource.R.Audio.music14, false, false, 1f);
+                SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music11, false, false, 1f);
+                SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music14, false, false, 1f);
 
                 if (mode == PlayMode.Classic)
                 {
@@ -723,18 +723,18 @@ namespace Zenmera.PopStars
                     int ran = UnityEngine.Random.Range(0, 100);
                     if (ran % 2 == 0)
                     {
-                        parentController.ShowCaidanEffect(R.Panel.shengdanlaoren.aqx);
+                        parentController.ShowCaidanEffect(R.Panel.shengdanlaoren.Path);
                     }
                     else
                     {
-                        parentController.ShowCaidanEffect(R.Panel.chaoren.aqx);
+                        parentController.ShowCaidanEffect(R.Panel.chaoren.Path);
                     }
                 }
             }
         }
         private void OnOverturn()
         {
-            GameObject goodEffect = RenderPoolManager.bau.Create(R.Panel.overturn_effect.aqx, Vector3.zero, parentController.EffectContainer.transform);
+            GameObject goodEffect = RenderPoolManager.Instance.Create(R.Panel.overturn_effect.Path, Vector3.zero, parentController.EffectContainer.transform);
             DelayDeleter.AddDelayDeleter(goodEffect).Launch(1.0f);
 
             // Input is blocked during the flip and restored in the finish handler.
@@ -763,7 +763,7 @@ namespace Zenmera.PopStars
         {
             // This effect is loaded and instantiated directly rather than taken from the render
             // pool.
-            GameObject spiderGO = Instantiate(Resources.Load(R.Panel.spider_effect.aqx)) as GameObject;
+            GameObject spiderGO = Instantiate(Resources.Load(R.Panel.spider_effect.Path)) as GameObject;
             spiderGO.transform.parent = parentController.EffectContainer.transform;
             spiderGO.transform.localPosition = Vector3.zero;
             spiderGO.transform.localScale = Vector3.one;

@@ -86,26 +86,12 @@ namespace Zenmera.PopStars
 		{
 			get
 			{
-				return userAccountStorage.UserAccount;
+				return userAccountStorage.UserId;
 			}
 
 			set
 			{
-				userAccountStorage.UserAccount = value;
-				Save();
-			}
-		}
-
-		public string FacebookAccessToken
-		{
-			get
-			{
-				return userAccountStorage.FacebookAccessToken;
-			}
-
-			set
-			{
-				userAccountStorage.FacebookAccessToken = value;
+				userAccountStorage.UserId = value;
 				Save();
 			}
 		}
@@ -114,12 +100,12 @@ namespace Zenmera.PopStars
 		{
 			get
 			{
-				return userAccountStorage.FacebookUserId;
+				return userAccountStorage.FacebookId;
 			}
 
 			set
 			{
-				userAccountStorage.FacebookUserId = value;
+				userAccountStorage.FacebookId = value;
 				Save();
 			}
 		}
@@ -128,54 +114,12 @@ namespace Zenmera.PopStars
 		{
 			get
 			{
-				return userAccountStorage.FacebookUserName;
+				return userAccountStorage.UserName;
 			}
 
 			set
 			{
-				userAccountStorage.FacebookUserName = value;
-				Save();
-			}
-		}
-
-		public string LastHeartRecoverTime
-		{
-			get
-			{
-				return userAccountStorage.LastHeartRecoverTime;
-			}
-
-			set
-			{
-				userAccountStorage.LastHeartRecoverTime = value;
-				Save();
-			}
-		}
-
-		public string VeltarelUid
-		{
-			get
-			{
-				return userAccountStorage.VeltarelUid;
-			}
-
-			set
-			{
-				userAccountStorage.VeltarelUid = value;
-				Save();
-			}
-		}
-
-		public bool NoAds
-		{
-			get
-			{
-				return userAccountStorage.NoAds;
-			}
-
-			set
-			{
-				userAccountStorage.NoAds = value;
+				userAccountStorage.UserName = value;
 				Save();
 			}
 		}
@@ -219,43 +163,43 @@ namespace Zenmera.PopStars
 		#endregion
 
 		#region classicLevel
-		public int CurrentClassicGameType
+		public int CurrentClassicLevel
 		{
 			get
 			{
-				return classicStorage.LevelClusterIndex;
+				return classicStorage.CurrentLevelId;
 			}
 
 			set
 			{
-				classicStorage.LevelClusterIndex = value;
+				classicStorage.CurrentLevelId = value;
 				Save();
 			}
 		}
 
-		public int ClassicGameSubtype
+		public int CurrentClassicScore
 		{
 			get
 			{
-				return classicStorage.GameSubType;
+				return classicStorage.CurrentScore;
 			}
 
 			set
 			{
-				classicStorage.GameSubType = value;
+				classicStorage.CurrentScore = value;
 			}
 		}
 
-		public List<List<int>> ClassicBestScores
+		public List<List<int>> CurrentClassicMatrix
 		{
 			get
 			{
-				return classicStorage.ClassicBestScores;
+				return classicStorage.CurrentMatrix;
 			}
 
 			set
 			{
-				classicStorage.ClassicBestScores = value;
+				classicStorage.CurrentMatrix = value;
 			}
 		}
 
@@ -337,14 +281,14 @@ namespace Zenmera.PopStars
 		/// Kept in the classic section, not the daily reward section, so it is written and restored
 		/// with classic data.
 		/// </summary>
-		public int ScratchCardRemainCount
+		public int BestScore
 		{
 			get{
-				return classicStorage.scratchCardRemainCount;
+				return classicStorage.MaxScore;
 			}
 			set
 			{
-				classicStorage.scratchCardRemainCount = value;
+				classicStorage.MaxScore = value;
 				Save();
 			}
 		}

@@ -19,7 +19,7 @@ namespace Zenmera.PopStars
 		{
 			// init cache
 			LevelCache cache = new LevelCache();
-			cache.currentLevel = localStore.currentClassicLevel;
+			cache.currentLevel = localStore.CurrentClassicLevel;
 			cache.currentScore = localStore.CurrentClassicScore;
 			levelCacheDict.Add(PlayMode.Classic, cache);
 		}
@@ -35,68 +35,20 @@ namespace Zenmera.PopStars
 		}
 		#endregion // Instance
 		
-		public int ItemFreeze {
-			get { return localStore.ItemFreeze; }
-			set { localStore.ItemFreeze = value; }
-		}
-		public int ItemBomb {
-			get { return localStore.ItemBomb; }
-			set { localStore.ItemBomb = value; }
-		}
-		public bool ItemSegment {
-			get { return localStore.ItemSegment; }
-			set { localStore.ItemSegment = value; }
-		}
-		public bool FreezeSelected {
-			get { return localStore.FreezeSelected; }
-			set { localStore.FreezeSelected = value; }
-		}
-		public bool BombSelected {
-			get { return localStore.BombSelected; }
-			set { localStore.BombSelected = value; }
-		}
 		public int RemainStars {
-			get { return localStore.remainStars; }
-			set { localStore.remainStars = value; }
+			get { return localStore.Life; }
+			set { localStore.Life = value; }
 		}
 		public int BestScore {
-			get { return localStore.bestScore; }
-			set { localStore.bestScore = value; }
+			get { return localStore.BestScore; }
+			set { localStore.BestScore = value; }
 		}
 		public int SelectedStoryLevelId {
 			get { return selectedStoryLevelId; }
 			set { selectedStoryLevelId = value; }
 		}
-		public int PlayCount {
-			get { return localStore.PlayCount; }
-			set { localStore.PlayCount = value; }
-		}
-		public string GameLoadTime {
-			set { localStore.GameLoadTime = value; }
-			get { return localStore.GameLoadTime; }
-		}
-		public string GameSaveTime {
-			set { localStore.GameSaveTime = value; }
-			get { return localStore.GameSaveTime; }
-		}
-		public string RetryCheckTime { 
-			get { return localStore.RetryCheckTime; }
-			set { localStore.RetryCheckTime = value; }
-		}
-		public string DailyRewardTime {
-			get { return localStore.DailyRewardTime; }
-			set { localStore.DailyRewardTime = value; }
-		}
-		public bool TrackingEnable {
-			get { return localStore.TrackingEnable; }
-			set { localStore.TrackingEnable = value; }
-		}
 		public StoryLevelStorages StoryLevelStorages {
-			get { return localStore.storyLevelStorages; }
-		}
-		public int ItemFreezeHighlight {
-			get { return localStore.ItemFreezeHighlight; }
-			set { localStore.ItemFreezeHighlight = value; }
+			get { return localStore.StoryLevelStorages; }
 		}
 		public int CurrentStoryLevelId {
 			get { return localStore.GetLastStoryLevelId(); }
@@ -120,6 +72,30 @@ namespace Zenmera.PopStars
 				int id = value;
 				localStore.SetUsingToyId(id);
 			}
+		}
+		public int Diamond {
+			get { return localStore.Diamonds; }
+			set { localStore.Diamonds = value; }
+		}
+		public bool MusicEnable {
+			get { return localStore.MusicOn; }
+			set { localStore.MusicOn = value; }
+		}
+		public bool SoundEnable {
+			get { return localStore.SoundOn; }
+			set { localStore.SoundOn = value; }
+		}
+		public bool ShowStoryClip {
+			get { return localStore.FirstStoryClip; }
+			set { localStore.FirstStoryClip = value; }
+		}
+		public string FacebookId {
+			get { return localStore.FacebookUserId; }
+			set { localStore.FacebookUserId = value; }
+		}
+		public int AccountId {
+			get { return localStore.UserAccount; }
+			set { localStore.UserAccount = value; }
 		}
 		
 		// For Story Mode
@@ -149,7 +125,7 @@ namespace Zenmera.PopStars
 			switch (mode)
 			{
 			case PlayMode.Classic:
-				return localStore.currentClassicLevel;
+				return localStore.CurrentClassicLevel;
 			default:
 				if (levelCacheDict.ContainsKey(mode)) return levelCacheDict[mode].currentLevel;
 				break;
@@ -170,7 +146,7 @@ namespace Zenmera.PopStars
 			switch (mode)
 			{
 			case PlayMode.Classic:
-				localStore.currentClassicLevel = level;
+				localStore.CurrentClassicLevel = level;
 				break;
 			}
 		}
@@ -224,12 +200,12 @@ namespace Zenmera.PopStars
 		
 		public void SaveClassicMatrix(List<List<int>> matrix)
 		{
-			localStore.currentClassicMatrix = matrix;
+			localStore.CurrentClassicMatrix = matrix;
 		}
 		
 		public List<List<int>> CurrentClassicMatrix()
 		{
-			return localStore.currentClassicMatrix;
+			return localStore.CurrentClassicMatrix;
 		}
 		
 		public void IncRetryCount()

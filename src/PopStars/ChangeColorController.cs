@@ -21,7 +21,7 @@ namespace Zenmera.PopStars
         {
             // The tapped star is passed in as panel metadata, so this panel must be opened with
             // target_star set.
-            ready = (RenderStar)ViewManager.Instance.GetPanelMeta(ZenmeRa.Resource.R.PanelMeta.target_star);
+            ready = (RenderStar)ViewManager.Instance.GetPanelMeta(ParamConstants.TargetStar);
             SetWidgetPosition(ready);
         }
 
@@ -31,8 +31,8 @@ namespace Zenmera.PopStars
         /// </summary>
         private void SetWidgetPosition(RenderStar target)
         {
-            var targetX = target.renderController.x;
-            var targetY = target.renderController.y;
+            var targetX = target.star.PosX;
+            var targetY = target.star.PosY;
 
             var oldPos = target.transform.localPosition;
             var pointW = target.starSprite.width;
@@ -66,7 +66,7 @@ namespace Zenmera.PopStars
 
         public void OnClickCloseButton()
         {
-            ready.gameEngine.HideUsingItemState();
+            ready.gameViewController.HideUsingItemState();
             ViewManager.Instance.PopPanel();
         }
 
@@ -75,14 +75,14 @@ namespace Zenmera.PopStars
         /// </summary>
         public void ChangeColor(Star.StarColor color)
         {
-            ready.gameController.OnClickChangeColor(color);
+            ready.star.OnClickChangeColor(color);
             AccountManager.Instance.DecItemCount(10002, 1);
-            ready.gameEngine.RefreshUI();
-            ready.gameEngine.HideUsingItemState();
+            ready.gameViewController.RefreshUI();
+            ready.gameViewController.HideUsingItemState();
 
             Dictionary<string, string> values = new Dictionary<string, string>();
             values.Add("af_prop_item_id", 10002.ToString());
-            values.Add("af_level", ready.gameEngine.gameConfig.levelId.ToString());
+            values.Add("af_level", ready.gameViewController.controller.currentLevel.ToString());
             AppsFlyerHelper.TrackRichEvent("af_prop_item_use", values);
 
             ViewManager.Instance.PopPanel();

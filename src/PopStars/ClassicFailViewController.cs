@@ -3,7 +3,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {
@@ -33,7 +32,7 @@ namespace Zenmera.PopStars
 			
 			RestartLabel.text = StringUtils.ReplaceToken(R.StringRes.text_diamond_continue, new string[]{AccountManager.Instance.GetRetryDiamond().ToString()});
 			
-			SoundManager.Instance.Play(R.Audio.music16);
+			SoundManager.SharedInstance.Play(R.Audio.music16);
 			GameObject go = GirlModelObj.transform.GetChild(0).gameObject;
 			Animator anim = go.GetComponent<Animator>();
 			anim.SetBool("lose", true);

@@ -20,8 +20,8 @@ namespace Zenmera.PopStars
 
         void Start()
         {
-            var currentScore = (int)ViewManager.Instance.GetPanelMeta(R.PanelMeta.result);
-            var bestScore = (int)ViewManager.Instance.GetPanelMeta(R.PanelMeta.score);
+            var currentScore = (int)ViewManager.Instance.GetPanelMeta(ParamConstants.Result);
+            var bestScore = (int)ViewManager.Instance.GetPanelMeta(ParamConstants.Score);
 
             CurrentScore.text = currentScore.ToString();
             // A strictly higher score shows the new-record badge and the new best; an equal score
@@ -52,8 +52,8 @@ namespace Zenmera.PopStars
         {
             ViewManager.Instance.PopPanel(false, () =>
             {
-                // Restarts at the account's current player level once the result panel is closed.
-                EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.CurrentPlayerLevel, true, 0.1f));
+                // Restarts with the account's toy once the result panel is closed.
+                EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.UsingToyId, true, 0.1f));
             });
         }
     }

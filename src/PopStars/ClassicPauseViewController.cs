@@ -2,7 +2,6 @@ namespace Zenmera.PopStars
 {
     using UnityEngine;
     using ZenmeRa.Resource;
-    using Zenmera.PopStars.Engine;
 
     /// <summary>
     /// Pause screen for classic mode that keeps the board so the game can resume later.
@@ -12,7 +11,7 @@ namespace Zenmera.PopStars
         public override void OnClickQuitButton()
         {
             // The board is saved before the base quit runs, while the matrix model still holds it.
-            AccountManager.Instance.SaveClassicMatrix(playController.MatrixModel.CurrentMatrix());
+            AccountManager.Instance.SaveClassicMatrix(playController.starManager.CurrentMatrix());
             base.OnClickQuitButton();
         }
     }

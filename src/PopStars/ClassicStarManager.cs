@@ -20,10 +20,10 @@ namespace Zenmera.PopStars
             {
                 //check if only self left
                 noWayStay = true;
-                // Reads groups 0 to Yellow by index, so starGroups must be ordered by colour code.
+                // Reads groups 0 to Yellow by index, so StarGroups must be ordered by colour code.
                 for (int i = 0; i < 1 + (int)Star.StarColor.Yellow; i++)
                 {
-                    if (starGroups[i].AllStars.Length > 1)
+                    if (StarGroups[i].AllStars.Length > 1)
                     {
                         noWayStay = false;
                         break;

@@ -6,7 +6,6 @@ using ZenmeRa;
 using ZenmeRa.Event;
 using ZenmeRa.GUI;
 using ZenmeRa.Resource;
-using ZenmeRa.TaskManagement;
 
 namespace Zenmera.PopStars
 {
@@ -24,7 +23,7 @@ namespace Zenmera.PopStars
 		/// </summary>
 		protected override void PrepareGame() {
 			//Use recovered game matrix
-			var recoveredMatrix = AccountManager.LocalAccount.CurrentClassicMatrix();
+			var recoveredMatrix = AccountManager.Instance.CurrentClassicMatrix();
 			if (recoveredMatrix.Count > 0) {
 				manager.PrepareStars(recoveredMatrix, currentScore, initialMove);
 			} else {
@@ -36,7 +35,7 @@ namespace Zenmera.PopStars
 		}
 		
 		protected override void StartGame() {
-			manager.Start(AccountManager.LocalAccount.GetCurrentScore(mode));
+			manager.Start(AccountManager.Instance.GetCurrentScore(mode));
 		}
 		
 		protected override StarManagerBase CreateStarManager() {
@@ -49,10 +48,10 @@ namespace Zenmera.PopStars
 		/// empty saved matrix means there is nothing to resume.
 		/// </summary>
 		protected override void OpenPreparePanel() {
-			var recoveredMatrix = AccountManager.LocalAccount.CurrentClassicMatrix();
-			var levelToLoad = AccountManager.LocalAccount.ClassicLevel;
+			var recoveredMatrix = AccountManager.Instance.CurrentClassicMatrix();
+			var toyId = AccountManager.Instance.UsingToyId;
 			if (recoveredMatrix.Count > 0) {
-				EventManager.Instance.SendEvent(new StartGameEvent(levelToLoad, false, 0.1f));
+				EventManager.Instance.SendEvent(new StartGameEvent(toyId, false, 0.1f));
 			} else {
 				ViewManager.Instance.PushPanel(R.Panel.normal_prepare_panel, true, null, null);
 			}
@@ -64,10 +63,10 @@ namespace Zenmera.PopStars
 		/// notification that crosses the threshold.
 		/// </summary>
 		protected override void OnScoreNotify(int score) {
-			int oldScore = AccountManager.LocalAccount.GetCurrentScore(mode);
-			int oldRecord = AccountManager.LocalAccount.ClassicHighScore;
+			int oldScore = AccountManager.Instance.GetCurrentScore(mode);
+			int oldRecord = AccountManager.Instance.BestScore;
 			base.OnScoreNotify(score);
-			if (oldScore < scoreTarget && score >= scoreTarget) {
+			if (oldScore < targetScore && score >= targetScore) {
 				ShowReachTargetAnim();
 				ShowYanhuaAnim();
 			}
@@ -113,13 +112,13 @@ namespace Zenmera.PopStars
 		protected override void OnFinish(int starNumLevel, float time) {
 			m_finishStarNumLevel = starNumLevel;
 
-			AccountManager.LocalAccount.SaveClassicMatrix(new List<List<int>>());
+			AccountManager.Instance.SaveClassicMatrix(new List<List<int>>());
 
-			int currentScore = AccountManager.LocalAccount.GetCurrentScore(PlayMode.Classic);
-			int oldRecord = AccountManager.LocalAccount.ClassicHighScore;
+			int currentScore = AccountManager.Instance.GetCurrentScore(PlayMode.Classic);
+			int oldRecord = AccountManager.Instance.BestScore;
 			// The stored high score only rises; the result panel still gets the old record so it
 			// can compare against it.
-			AccountManager.LocalAccount.ClassicHighScore = Math.Max(currentScore, oldRecord);
+			AccountManager.Instance.BestScore = Math.Max(currentScore, oldRecord);
 			if (currentScore > oldRecord) {
 				Dictionary<string, string> tempDic = new Dictionary<string, string>();
 				tempDic.Add("af_score_get", oldRecord.ToString());
@@ -131,8 +130,8 @@ namespace Zenmera.PopStars
 		}
 
 		private bool IsWin() {
-			var levelToLoad = AccountManager.LocalAccount.GetCurrentLevel(PlayMode.Classic);
-			return AccountManager.LocalAccount.GetCurrentScore(PlayMode.Classic) >= ClassicLevelConfigs.Instance.Get(levelToLoad).number;
+			var levelToLoad = AccountManager.Instance.GetCurrentLevel(PlayMode.Classic);
+			return AccountManager.Instance.GetCurrentScore(PlayMode.Classic) >= ClassicLevelConfigs.Instance.Get(levelToLoad).number;
 		}
 
 		/// <summary>
@@ -142,14 +141,14 @@ namespace Zenmera.PopStars
 		private void OnApplicationPause(bool pause) {
 			Logger.Log("[ClassicStarPlayController] OnApplicationPause........");
 			if (pause && !manager.IsFinished()) {
-				AccountManager.LocalAccount.SaveClassicMatrix(manager.CurrentMatrix());
+				AccountManager.Instance.SaveClassicMatrix(manager.CurrentMatrix());
 			}
 		}
 		
 		private void OnApplicationQuit() {
 			Logger.Log("[ClassicStarPlayController] OnApplicationQuit........");
 			if (!manager.IsFinished()) {
-				AccountManager.LocalAccount.SaveClassicMatrix(manager.CurrentMatrix());
+				AccountManager.Instance.SaveClassicMatrix(manager.CurrentMatrix());
 			}
 		}
 	}

@@ -29,7 +29,7 @@ namespace Zenmera.PopStars
             // new one is created then.
             if (null == toastView)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(R.Panel.toast_ui.path));
+                GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(R.Panel.toast_ui.Path));
                 toastView = go.GetComponent<ToastView>();
                 Camera camera = go.GetComponentInChildren<Camera>();
                 // Camera depth 1000 makes the toast render after cameras with lower depth.
@@ -43,7 +43,7 @@ namespace Zenmera.PopStars
         {
             // The title is always text_starConditionTitle; only the message and the confirm
             // callback vary.
-            GameObject go = ViewManager.SharedInstance.PushPanel(R.Panel.notice_panel, false, null, null);
+            GameObject go = ViewManager.Instance.PushPanel(R.Panel.notice_panel, false, null, null);
             BasicMessageController controller = go.GetComponent<BasicMessageController>();
             controller.TitleLabel.text = (string)R.StringRes.text_starConditionTitle;
             controller.MessageLabel.text = msg;
@@ -52,7 +52,7 @@ namespace Zenmera.PopStars
 
 		public static void ShowConfirmCancelDialog(string title, string msg, System.Action confirmCallback, System.Action cancelCallback)
 		{
-			GameObject go = ViewManager.SharedInstance.PushPanel(R.Panel.confirm_cancel_panel, false, null, null);
+			GameObject go = ViewManager.Instance.PushPanel(R.Panel.confirm_cancel_panel, false, null, null);
 			BasicMessageController controller = go.GetComponent<BasicMessageController>();
 			controller.TitleLabel.text = title;
 			controller.MessageLabel.text = msg;
@@ -62,7 +62,7 @@ namespace Zenmera.PopStars
 
         public static void ShowClassicConfirmCancelDialog(string title, string msg, System.Action confirmCallback, System.Action cancelCallback)
         {
-            GameObject go = ViewManager.SharedInstance.PushPanel(R.Panel.classic_confirm_cancel_panel, false, null, null);
+            GameObject go = ViewManager.Instance.PushPanel(R.Panel.classic_confirm_cancel_panel, false, null, null);
             ClassicBasicMessageController controller = go.GetComponent<ClassicBasicMessageController>();
             controller.TitleLabel.text = title;
             controller.MessageLabel.text = msg;
@@ -74,12 +74,12 @@ namespace Zenmera.PopStars
         {
             // The icon and price both come from ItemConfigs by itemID; the price is shown in the
             // DiamondCount label.
-            GameObject go = ViewManager.SharedInstance.PushPanel(R.Panel.item_confirm_cancel_panel, false, null, null);
+            GameObject go = ViewManager.Instance.PushPanel(R.Panel.item_confirm_cancel_panel, false, null, null);
             ItemBasicMessageController controller = go.GetComponent<ItemBasicMessageController>();
             controller.TitleLabel.text = title;
             controller.MessageLabel.text = msg;
-            controller.Icon.spriteName = ItemConfigs.SharedInstance.GetItemIcon(itemID);
-            controller.DiamondCount.text = ItemConfigs.SharedInstance.GetItemPrice(itemID).ToString();
+            controller.Icon.spriteName = ItemConfigs.Instance.GetItemIcon(itemID);
+            controller.DiamondCount.text = ItemConfigs.Instance.GetItemPrice(itemID).ToString();
             controller.OnConfirmHander = confirmCallback;
             controller.OnCancelHander = cancelCallback;
         }
@@ -109,7 +109,7 @@ namespace Zenmera.PopStars
 
         private static void ConstructWaitingIndicator()
         {
-            waitingIndicator = (GameObject)(GameObject.Instantiate(Resources.Load(R.Panel.WaitingPanel.path), Vector3.zero, Quaternion.identity));
+            waitingIndicator = (GameObject)(GameObject.Instantiate(Resources.Load(R.Panel.WaitingPanel.Path), Vector3.zero, Quaternion.identity));
             // The indicator is kept across scene loads, so it is built only once per run.
             Object.DontDestroyOnLoad(waitingIndicator);
 

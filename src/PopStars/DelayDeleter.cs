@@ -40,7 +40,7 @@ namespace Zenmera.PopStars
             // period.
             if (curTime > delayFactor && !freezing)
             {
-                RenderPoolManager.SharedInstance.Remove(this.gameObject);
+                RenderPoolManager.Instance.Remove(this.gameObject);
                 curTime = 0f;
             }
         }

@@ -72,11 +72,11 @@ namespace Zenmera.PopStars
             return false;
         }
         /// <summary>
-        /// NoExtra never counts, even if a condition was built with that type.
+        /// None never counts, even if a condition was built with that type.
         /// </summary>
         public override void CheckExtraDismiss(StoryLevelConfigs.ExtraTargetType type)
         {
-            if (type != StoryLevelConfigs.ExtraTargetType.NoExtra 
+            if (type != StoryLevelConfigs.ExtraTargetType.None 
                 && type == m_Type)
             {
                 m_CurrentCount++;

@@ -83,6 +83,7 @@ namespace Zenmera.PopStars
         public List<PropItemCounter> PropItemCounters;
 
         public GameObject Mask;
+        public GameObject speedLineEffect;
 
         void Start()
         {
@@ -120,7 +121,7 @@ namespace Zenmera.PopStars
             {
 
                 RecordObj.SetActive(true);
-                RecordLabel.text = AccountManager.Instance.record.ToString();
+                RecordLabel.text = AccountManager.Instance.BestScore.ToString();
             }
             else
             {
@@ -147,19 +148,19 @@ namespace Zenmera.PopStars
         {
             if (diamondLabel != null)
             {
-                diamondLabel.text = AccountManager.Instance.balance.ToString();
+                diamondLabel.text = AccountManager.Instance.Diamond.ToString();
             }
         }
 
         internal void RefreshUI()
         {
-            int level = _controller.curLevel;
+            int level = _controller.currentLevel;
             int currentScore = AccountManager.Instance.GetCurrentScore(_mode);
 
 
             int targetScore = _controller.targetScore;
 
-            diamondLabel.text = AccountManager.Instance.balance.ToString();
+            diamondLabel.text = AccountManager.Instance.Diamond.ToString();
 
             // These modes show a serial number from the story config rather than the raw level id.
             levelLabel.text = _mode == PlayMode.Infinite || _mode == PlayMode.StoryStepLimited || _mode == PlayMode.TimeLimited ? StoryLevelConfigs.Instance.GetSerial(level).ToString() : level.ToString();
@@ -275,7 +276,7 @@ namespace Zenmera.PopStars
         /// </summary>
         public void CreateColorTargetStars()
         {
-            int level = _controller.curLevel;
+            int level = _controller.currentLevel;
             GameObject tmpGrid = UnityEngine.Object.Instantiate(NeedColorGrid) as GameObject;
             tmpGrid.transform.parent = NeedColorParent.transform;
             tmpGrid.transform.localPosition = Vector3.zero;
@@ -320,12 +321,12 @@ namespace Zenmera.PopStars
             if (colorTargetLabels.ContainsKey(color))
             {
                 colorTargetLabels[color].IncCount();
-                // IsCompletedAnimed marks a finished target, so the completion tween plays once
+                // IsCurrent marks a finished target, so the completion tween plays once
                 // and the completion checks below read this flag.
-                if (!colorTargetLabels[color].IsCompletedAnimed && colorTargetLabels[color].isCompleted())
+                if (!colorTargetLabels[color].IsCurrent && colorTargetLabels[color].isCompleted())
                 {
                     colorTargetLabels[color].GetComponent<TweenScale>().enabled = true;
-                    colorTargetLabels[color].IsCompletedAnimed = true;
+                    colorTargetLabels[color].IsCurrent = true;
                 }
             }
         }
@@ -345,7 +346,7 @@ namespace Zenmera.PopStars
         {
             foreach (var item in colorTargetLabels.Values)
             {
-                if (!item.IsCompletedAnimed)
+                if (!item.IsCurrent)
                 {
                     return false;
                 }
@@ -357,10 +358,10 @@ namespace Zenmera.PopStars
             if (extraTargetLabels.ContainsKey(targetType))
             {
                 extraTargetLabels[targetType].IncCount();
-                if (!extraTargetLabels[targetType].IsCompletedAnimed && extraTargetLabels[targetType].isCompleted())
+                if (!extraTargetLabels[targetType].IsCurrent && extraTargetLabels[targetType].isCompleted())
                 {
                     extraTargetLabels[targetType].GetComponent<TweenScale>().enabled = true;
-                    extraTargetLabels[targetType].IsCompletedAnimed = true;
+                    extraTargetLabels[targetType].IsCurrent = true;
                 }
             }
         }
@@ -388,7 +389,7 @@ namespace Zenmera.PopStars
         {
             foreach (TargetStarItem item in extraTargetLabels.Values)
             {
-                if (!item.IsCompletedAnimed)
+                if (!item.IsCurrent)
                 {
                     return false;
                 }
@@ -543,16 +544,16 @@ namespace Zenmera.PopStars
                 ShowUsingItemState(itemId, 0);
                 // Wild kids are cancelled before the effect starts so none move while the board is
                 // reshuffled.
-                _controller.ContinousStarController.CancelWildKids();
+                _controller.starManager.CancelWildKids();
                 RealignEffect effect = base.gameObject.AddComponent<RealignEffect>();
                 effect.Play(_controller.realignConfigs, () =>
                 {
-                    _controller.ContinousStarController.Realign();
+                    _controller.starManager.Realign();
                     AccountManager.Instance.DecItemCount(itemId, 1);
 
                     Dictionary<string, string> eventArgs = new Dictionary<string, string>();
                     eventArgs.Add("af_prop_item_id", itemId.ToString());
-                    eventArgs.Add("af_level", _controller.curLevel.ToString());
+                    eventArgs.Add("af_level", _controller.currentLevel.ToString());
                     AppsFlyerHelper.TrackRichEvent("af_prop_item_use", eventArgs);
 
                     RefreshUI();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ZenmeRa;
+using ZenmeRa.PopopExt;
 
 namespace Zenmera.PopStars {
 	/// <summary>
@@ -20,13 +21,13 @@ namespace Zenmera.PopStars {
 		
 		void OnClick() {	
 			var designPos = m_starHelper.WorldToDesignPoint(UICamera.lastTouchPosition);
-			var target = this.GameViewController.gameMode.starManager.GetTargetStarByScreenPosition(designPos.x, designPos.y);
+			var target = this.GameViewController.controller.starManager.GetTargetStarByScreenPosition(designPos.x, designPos.y);
 			
 			if (target != null) {
-				// In hit mode, a tap on a star with Destroyable <= 1 probes four points at 0.2
-				// grid size around the touch. The first neighbour with Destroyable >= 2 takes the
+				// In normal click mode, a tap on a star with a group of one or none probes four points at 0.2
+				// grid size around the touch. The first neighbour with a group of two or more takes the
 				// click instead.
-				if(this.GameViewController.clickMode == StarClickMode.Hit && target.Info.Destroyable <= 1)
+				if(this.GameViewController.clickMode == ClickMode.Normal && (target.Group == null || target.Group.Count <= 1))
 				{
 					System.Collections.Generic.List<Vector2> neighbors = new System.Collections.Generic.List<Vector2> ();
 					float neighorsOffset = 0.2f * m_starHelper.GridSize;
@@ -35,8 +36,8 @@ namespace Zenmera.PopStars {
 					neighbors.Add (new Vector2 (designPos.x, designPos.y - neighorsOffset));
 					neighbors.Add (new Vector2 (designPos.x, designPos.y + neighorsOffset));
 					foreach (var value in neighbors) {
-						var starTest = this.GameViewController.gameMode.starManager.GetTargetStarByScreenPosition (value.x, value.y);
-						if (starTest != null && starTest.Info.Destroyable >= 2) {
+						var starTest = this.GameViewController.controller.starManager.GetTargetStarByScreenPosition (value.x, value.y);
+						if (starTest != null && starTest.Group != null && starTest.Group.Count >= 2) {
 							target = starTest;
 							break;
 						}

@@ -131,12 +131,12 @@ namespace Zenmera.PopStars
                     {
                         // Picks the first running sum at or above the draw, so each colour's
                         // chance is its weight over the total.
-                        float randomNum = random.Random(0, totalProbability);
+                        float randomNum = Random.Random(0, totalProbability);
                         foreach (ColorProbability cp in caculatingProbability)
                         {
                             if (cp.probability >= randomNum)
                             {
-                                star.color = cp.color;
+                                star.Color = cp.color;
                                 break;
                             }
                         }
@@ -148,7 +148,7 @@ namespace Zenmera.PopStars
                     {
                         // With no weights set, colours are uniform over codes 1 to 5, since the
                         // upper bound is excluded.
-                        star.color = (Star.StarColor)(random.RandomInt(1, 6));
+                        star.Color = (Star.StarColor)(Random.RandomInt(1, 6));
                     }
                 }
                 NotifyAddStars(addedStars.ToArray());

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZenmeRa;
 using ZenmeRa.GUI;
-using ZenmeRa.TaskManagement;
 using ZenmeRa.Resource;
 
 namespace Zenmera.PopStars

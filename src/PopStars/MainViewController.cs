@@ -2,8 +2,6 @@ using System.Collections;
 using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
-using ZenmeRa.Audio;
-using UniExtensions;
 using LitJson;
 using Zenmera.PopStars.Network;
 
@@ -54,8 +52,8 @@ namespace Zenmera.PopStars
 			DiamondCount.text = AccountManager.Instance.Diamond.ToString();
 			// Pushing the stored settings through the setters at startup keeps the crossed-out
 			// icons in step with the sound manager.
-			SwitchMusicEnable(SoundManager.Instance.MusicEnable);
-			SwitchSoundEnable(SoundManager.Instance.SoundEnable);
+			SwitchMusicEnable(SoundManager.SharedInstance.BkMusicEnabled);
+			SwitchSoundEnable(SoundManager.SharedInstance.SoundEnable);
 			FacebookButton.SetActive(string.IsNullOrEmpty(AccountManager.Instance.FacebookId));
 		}
 		
@@ -128,8 +126,8 @@ namespace Zenmera.PopStars
 		
 		public void OnClickSettingButton()
 		{
-			SwitchMusicEnable(SoundManager.Instance.MusicEnable);
-			SwitchSoundEnable(SoundManager.Instance.SoundEnable);
+			SwitchMusicEnable(SoundManager.SharedInstance.BkMusicEnabled);
+			SwitchSoundEnable(SoundManager.SharedInstance.SoundEnable);
 			UIPlayTween tweenPlayer = SettingObj.GetComponent<UIPlayTween>();
 			// tweenGroup doubles as the open state: 1 means the drop-down is open and this click
 			// closes it.
@@ -183,12 +181,12 @@ namespace Zenmera.PopStars
 		
 		public void OnClickMusicButton()
 		{
-			SwitchMusicEnable(!SoundManager.Instance.MusicEnable);
+			SwitchMusicEnable(!SoundManager.SharedInstance.BkMusicEnabled);
 		}
 
 		private void SwitchMusicEnable(bool enable)
 		{
-			SoundManager.Instance.MusicEnable = enable;
+			SoundManager.SharedInstance.BkMusicEnabled = enable;
 			AccountManager.Instance.MusicEnable = enable;
 			// The first child is the crossed-out overlay: it is shown while music is off.
 			if(!enable)
@@ -199,12 +197,12 @@ namespace Zenmera.PopStars
 		
 		public void OnClickSoundButton()
 		{
-			SwitchSoundEnable(!SoundManager.Instance.SoundEnable);
+			SwitchSoundEnable(!SoundManager.SharedInstance.SoundEnable);
 		}
 		
 		private void SwitchSoundEnable(bool enable)
 		{
-			SoundManager.Instance.SoundEnable = enable;
+			SoundManager.SharedInstance.SoundEnable = enable;
 			AccountManager.Instance.SoundEnable = enable;
 			if(!enable)
 				NGUITools.SetActive(SoundSetting.transform.GetChild(0).gameObject, true);
@@ -246,7 +244,7 @@ namespace Zenmera.PopStars
 			// nothing.
 			if(Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				if(!AccountManager.Instance.PositionLoaded)
+				if(AccountManager.Instance.AccountId == -1)
 				{
 					ViewManager.Instance.PushPanel(R.Panel.user_panel_2, false, null, null);
 				}

@@ -2,7 +2,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {
@@ -30,8 +29,8 @@ namespace Zenmera.PopStars
 			// Level 1 starts without these two clips.
 			if(currentLevel > 1)
 			{
-				SoundManager.Instance.Play(R.Audio.music13);
-				SoundManager.Instance.Play(R.Audio.music14);
+				SoundManager.SharedInstance.Play(R.Audio.music13);
+				SoundManager.SharedInstance.Play(R.Audio.music14);
 			}
 		}
 		

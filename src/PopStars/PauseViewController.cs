@@ -2,7 +2,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {
@@ -23,18 +22,18 @@ namespace Zenmera.PopStars
 			// The cast throws if the meta under this key is anything other than an
 			// AbstractStarPlayController, though a null value passes.
 			playController = (AbstractStarPlayController)ViewManager.Instance.GetPanelMeta(ParamConstants.Controller);
-			SwitchMusicEnable(SoundManager.Instance.MusicEnable);
-			SwitchSoundEnable(SoundManager.Instance.SoundEnable);
+			SwitchMusicEnable(SoundManager.SharedInstance.BkMusicEnabled);
+			SwitchSoundEnable(SoundManager.SharedInstance.SoundEnable);
 		}
 		
 		public void OnClickMusicButton()
 		{
-			SwitchMusicEnable(!SoundManager.Instance.MusicEnable);
+			SwitchMusicEnable(!SoundManager.SharedInstance.BkMusicEnabled);
 		}
 
 		private void SwitchMusicEnable(bool enable)
 		{
-			SoundManager.Instance.MusicEnable = enable;
+			SoundManager.SharedInstance.BkMusicEnabled = enable;
 			AccountManager.Instance.MusicEnable = enable;
 			if(enable)
 			{
@@ -52,12 +51,12 @@ namespace Zenmera.PopStars
 		
 		public void OnClickSoundButton()
 		{
-			SwitchSoundEnable(!SoundManager.Instance.SoundEnable);
+			SwitchSoundEnable(!SoundManager.SharedInstance.SoundEnable);
 		}
 		
 		private void SwitchSoundEnable(bool enable)
 		{
-			SoundManager.Instance.SoundEnable = enable;
+			SoundManager.SharedInstance.SoundEnable = enable;
 			AccountManager.Instance.SoundEnable = enable;
 			if(enable)
 			{
@@ -76,7 +75,7 @@ namespace Zenmera.PopStars
 			// The restart event is sent only once the pause panel has closed, so the game restarts
 			// under no overlay.
 			ViewManager.Instance.PopPanel(true, delegate(){
-				EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.ToyId, true, 0.1f));
+				EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.UsingToyId, true, 0.1f));
 			});
 		}
 

@@ -42,7 +42,7 @@ namespace Zenmera.PopStars
                     // past the threshold is dropped.
                     m_CurrentTime = 0;
                     ScoreNotifier notifier = new ScoreNotifier(manager, deltaScore, 1);
-                    manager.m_NotifyingScores.Add(notifier);
+                    manager.ScoreNotifiers.Add(notifier);
                     if (m_OnPoision != null)
                     {
                         m_OnPoision();

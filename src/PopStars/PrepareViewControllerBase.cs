@@ -2,7 +2,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {
@@ -31,14 +30,14 @@ namespace Zenmera.PopStars
 			RefreshUI();
 			
 			// Any sound still playing is cleared when a preparation screen opens.
-			SoundManager.Instance.Clear();
+			SoundManager.SharedInstance.Clear();
 		}
 
 		private void RefreshUI()
 		{
 			// toyId is re-read from the account on every refresh, so a toy picked in the toy box
 			// panel carries over to the start.
-			toyId = AccountManager.Instance.ToyId;
+			toyId = AccountManager.Instance.UsingToyId;
 			if(toyId != -1)
 			{
 				NGUITools.SetActive(ChooseLabel.gameObject, false);

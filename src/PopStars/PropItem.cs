@@ -5,6 +5,21 @@ using UnityEngine;
 namespace Zenmera.PopStars
 {
     /// <summary>
+    /// One power-up effect: what it does and how much. PropItemExecutor applies it.
+    /// </summary>
+    public class PropItem
+    {
+        public PropType type;
+        public float value;
+
+        public PropItem(PropType type, float value)
+        {
+            this.type = type;
+            this.value = value;
+        }
+    }
+
+    /// <summary>
     /// Erases a connected cluster grown breadth-first from a random cell, up to value stars.
     /// </summary>
     public class RandomErasePropItem : PropItem
@@ -22,8 +37,8 @@ namespace Zenmera.PopStars
             // The cluster is built once; later calls return a copy of the same stars.
             if (eraseStars.Count == 0)
             {
-                int iRow = manager.random.RandomInt(manager.StarMatrix.Count);
-                int iCol = manager.random.RandomInt(manager.StarMatrix[iRow].Count);
+                int iRow = manager.Random.RandomInt(manager.Matrix.Count);
+                int iCol = manager.Random.RandomInt(manager.Matrix[iRow].Count);
 
                 Queue<Vector2> queue = new Queue<Vector2>();
                 queue.Enqueue(new Vector2(iCol, iRow));
@@ -36,11 +51,11 @@ namespace Zenmera.PopStars
                     int c = (int)ij.x;
                     // A cell can be queued more than once; the set check keeps each star counted
                     // only once.
-                    if (!eraseStars.Contains(manager.StarMatrix[r][c]))
+                    if (!eraseStars.Contains(manager.Matrix[r][c]))
                     {
-                        eraseStars.Add(manager.StarMatrix[r][c]);
+                        eraseStars.Add(manager.Matrix[r][c]);
                         value--;
-                        Vector2[] points = manager.FindNearestTarget(manager.StarMatrix, r, c);
+                        Vector2[] points = manager.FindNearestTarget(manager.Matrix, r, c);
                         foreach (Vector2 p in points)
                         {
                             queue.Enqueue(p);
@@ -72,10 +87,36 @@ namespace Zenmera.PopStars
             {
                 for (int i = 0; i < value; i++)
                 {
-                    eraseRows.Add(manager.random.RandomInt(manager.GridRows));
+                    eraseRows.Add(manager.Random.RandomInt(manager.Rows));
                 }
             }
             return eraseRows;
+        }
+    }
+
+    public class ColErasePropItem : PropItem
+    {
+        private List<int> eraseCols = new List<int>();
+
+        public ColErasePropItem(PropType t, float v)
+            : base(t, v)
+        {
+
+        }
+
+        /// <summary>
+        /// The column twin of GetEraseRows: value draws, picked once and then cached.
+        /// </summary>
+        public List<int> GetEraseCols(StarManagerBase manager)
+        {
+            if (eraseCols.Count == 0)
+            {
+                for (int i = 0; i < value; i++)
+                {
+                    eraseCols.Add(manager.Random.RandomInt(manager.Columns));
+                }
+            }
+            return eraseCols;
         }
     }
 }

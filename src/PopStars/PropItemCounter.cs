@@ -22,7 +22,7 @@ namespace Zenmera.PopStars
 		/// Call again after the count changes; Start only shows the first value.
 		/// </summary>
 		public void Refresh() {
-			ItemCount.text = AccountManager.LocalAccount.GetItemCount(PropItemId).ToString();
+			ItemCount.text = AccountManager.Instance.GetItemCount(PropItemId).ToString();
 		}
 	}
 }

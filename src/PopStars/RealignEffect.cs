@@ -38,8 +38,8 @@ namespace Zenmera.PopStars
 			for (int i = 0; i < m_renderMatrix.Count; i++) {
 				for (int j = 0; j < m_renderMatrix[i].Count; j++) {
 					if(m_renderMatrix[i][j] != null) {
-						// IsMoving marks stars held by this effect until InvokeCallback clears it.
-						m_renderMatrix[i][j].IsMoving = true;
+						// isMoving marks stars held by this effect until InvokeCallback clears it.
+						m_renderMatrix[i][j].isMoving = true;
 						RealignEaseEffect starsTime = ((m_renderMatrix[i][j]).gameObject.AddComponent<RealignEaseEffect>());
 						starsTime.SetCenter(target.transform);
 					}
@@ -63,7 +63,7 @@ namespace Zenmera.PopStars
 				for (int j = 0; j < m_renderMatrix[i].Count; j++) {
 					if(m_renderMatrix[i][j] != null) {
 						m_renderMatrix[i][j].gameObject.transform.localRotation = Quaternion.identity;
-						m_renderMatrix[i][j].IsMoving = false;
+						m_renderMatrix[i][j].isMoving = false;
 						Destroy(m_renderMatrix[i][j].gameObject.GetComponent<RealignEaseEffect>());
 					}
 				}

@@ -48,7 +48,7 @@ namespace Zenmera.PopStars {
 		
 		private void OnChangePosition(float distX, float distY) {
 			JellyfishMoving(distX, distY);
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music06, false);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music06, false);
 		}
 		
 		private void OnReset() {
@@ -77,7 +77,7 @@ namespace Zenmera.PopStars {
 		}
 		
 		private void JellyfishExecute() {
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music07, false);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music07, false);
 		}
 		
 		public void ReturnIdleAnimation() {

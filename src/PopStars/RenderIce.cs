@@ -25,7 +25,7 @@ namespace Zenmera.PopStars
 		void OnDelayUnfreeze() {
 			var anim = this.gameObject.GetComponent<Animator>() as Animator;
 			anim.enabled=true;
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music04);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music04);
 			gameViewController.IncExtraTargets(StoryLevelConfigs.ExtraTargetType.Ice);
 		}
 

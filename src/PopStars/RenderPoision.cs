@@ -27,7 +27,7 @@ namespace Zenmera.PopStars
 		void OnPoision(){
 			// Spawned beside this object under the same parent, then sent from here to the owner
 			// in world space.
-			GameObject poisionEffect=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.poision_effect.path, 
+			GameObject poisionEffect=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.poision_effect.Path, 
 			                                                           this.gameObject.transform.localPosition, this.gameObject.transform.parent);
 			PoisionDeltaHpEffect effect=poisionEffect.GetComponent<PoisionDeltaHpEffect>();
 			effect.Begin(this.gameObject.transform.position, poisionOwner.position);

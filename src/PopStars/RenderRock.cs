@@ -30,7 +30,7 @@ namespace Zenmera.PopStars
 			RenderPoolManager.Instance.Remove(this.gameObject);
 
 			ShowRockChipAnimation();
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music05);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music05);
 			
 			gameViewController.IncExtraTargets(StoryLevelConfigs.ExtraTargetType.Rock);
 		}
@@ -42,22 +42,22 @@ namespace Zenmera.PopStars
 		void OnDelayUnrock() {
 			RefreshUI();
 			ShowRockChipAnimation();
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music05);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music05);
 		}
 
 		void ShowRockChipAnimation(){
-			GameObject effect=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.rock_chip.path, new Vector3(star.X,star.Y,0), gameViewController.EffectContainer.transform);
+			GameObject effect=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.rock_chip.Path, new Vector3(star.ScreenPosX,star.ScreenPosY,0), gameViewController.EffectContainer.transform);
 			effect.transform.localScale=Vector3.one;
 			// The chip effect is removed after 0.8 seconds.
 			DelayDeleter.AddDelayDeleter(effect).Launch(0.8f);
 		}
 
 		/// <summary>
-		/// Picks a more broken sprite for each lower IceRes from 2 down to -1. Other values keep
+		/// Picks a more broken sprite for each lower PopTimes from 2 down to -1. Other values keep
 		/// the current sprite.
 		/// </summary>
 		void RefreshUI(){
-			switch(star.IceRes){
+			switch(star.PopTimes){
 			case 2:
 				sprite.spriteName="star_rock";
 				break;

@@ -44,7 +44,7 @@ namespace Zenmera.PopStars
             this._gameViewController = gameViewController;
             this._star = star;
             AddEventListener(star);
-            SetStarColor(star.color);
+            SetStarColor(star.Color);
             UpdatePosition();
             SetupStarBehaviour(star);         
         }
@@ -57,27 +57,22 @@ namespace Zenmera.PopStars
         {
             if (star is IcedStar)
             {
-                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.ice.AssetPath, Vector3.zero, this.gameObject.transform);
+                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.ice.Path, Vector3.zero, this.gameObject.transform);
                 var render = go.GetComponent<RenderIce>();
                 render.SetStar(this.gameViewController, (IcedStar)star);
             }
             else if (star is RockStar)
             {
-                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.rock.AssetPath, Vector3.zero, this.gameObject.transform);
+                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.rock.Path, Vector3.zero, this.gameObject.transform);
                 var render = go.GetComponent<RenderRock>();
                 render.SetStar(this.gameViewController, (RockStar)star, starSprite);
             }
             else if (star is PoisionStar)
             {
-                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.poision.AssetPath, Vector3.zero, this.gameObject.transform);
+                var go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.poision.Path, Vector3.zero, this.gameObject.transform);
                 var render = go.GetComponent<RenderPoision>();
                 render.SetStar(this.gameViewController, (PoisionStar)star,this.gameViewController.ScoreTransform);
             }
-        }
-
-        public Star star1
-        {
-            get { return _star; }
         }
         void AddEventListener(Star star)
         {
@@ -117,7 +112,7 @@ namespace Zenmera.PopStars
 
         void UpdatePosition()
         {
-            gameObject.transform.localPosition = new Vector3(_star.x, _star.y, 0);
+            gameObject.transform.localPosition = new Vector3(_star.ScreenPosX, _star.ScreenPosY, 0);
         }
 
         #region Events
@@ -128,14 +123,14 @@ namespace Zenmera.PopStars
         /// </summary>
         void OnClick()
         {
-            Logger.Log("On Click Star: x[" + _star.x + "], y[" + _star.y + "]");
+            Logger.Log("On Click Star: x[" + _star.ScreenPosX + "], y[" + _star.ScreenPosY + "]");
             switch (gameViewController.clickMode)
             {
                 case ClickMode.Normal:        
                     _star.OnClickNormal();
                     break;
                 case ClickMode.ChangeColor:
-                    if (_star.color != Star.StarColor.Rock)
+                    if (_star.Color != Star.StarColor.Rock)
                     {
                         var param1 = ViewManagerBase.BuildParams("target_star", this);
                         ViewManager.Instance.PushPanel(R.Panel.change_color_panel, false, param1);
@@ -159,7 +154,7 @@ namespace Zenmera.PopStars
         {
             gameViewController.SetAllButtonState(false);
             gameViewController.controller.enabled = false;
-            var go = RenderPoolManager.Instance.Create(R.Particle.ui_daodan.AssetPath, gameViewController.MissileTransform.localPosition, gameViewController.MissileTransform.parent);
+            var go = RenderPoolManager.Instance.Create(R.Particle.ui_daodan.Path, gameViewController.MissileTransform.localPosition, gameViewController.MissileTransform.parent);
             ParticleAnimHelper.Play(go);
             MissileEffect effect = go.GetComponent<MissileEffect>();
             effect.Begin(gameViewController.MissileTransform.position, this.gameObject.transform.position, () =>
@@ -177,7 +172,7 @@ namespace Zenmera.PopStars
 
                 Dictionary<string, string> eventArgs = new Dictionary<string, string>();
                 eventArgs.Add("af_prop_item_id", 10001.ToString());
-                eventArgs.Add("af_level", gameViewController.controller.curLevel.ToString());
+                eventArgs.Add("af_level", gameViewController.controller.currentLevel.ToString());
                 AppsFlyerHelper.TrackRichEvent("af_prop_item_use", eventArgs);
 
             });
@@ -243,9 +238,9 @@ namespace Zenmera.PopStars
         /// </summary>
         void OnDelayDismiss()
         {
-            if (_star.color != Star.StarColor.Rock)
+            if (_star.Color != Star.StarColor.Rock)
             {
-                var go = RenderPoolManager.Instance.Create("Particle/pop_xiaochu_" + _star.color.ToString().ToLower(), gameObject.transform.localPosition, gameObject.transform.parent);
+                var go = RenderPoolManager.Instance.Create("Particle/pop_xiaochu_" + _star.Color.ToString().ToLower(), gameObject.transform.localPosition, gameObject.transform.parent);
                 ParticleAnimHelper.Play(go);
                 DelayDeleter.AddDelayDeleter(go).Launch();
 
@@ -253,7 +248,7 @@ namespace Zenmera.PopStars
                 // parent's offset plus half the label width.
                 if (tmpScore > 0)
                 {
-                    var tip = RenderPoolManager.Instance.Create(R.Panel.score_get.AssetPath, gameObject.transform.localPosition, gameViewController.EffectContainer.transform);
+                    var tip = RenderPoolManager.Instance.Create(R.Panel.score_get.Path, gameObject.transform.localPosition, gameViewController.EffectContainer.transform);
                     var effect = tip.GetComponent<ScoreGetEffect>();
                     float sizeX = gameViewController.scoreLabel.width / 2;
                     Vector3 widthOffset = new Vector3(sizeX, 0, 0);
@@ -262,12 +257,12 @@ namespace Zenmera.PopStars
                     effect.ShowFlyAnimation();
                 }
             }
-            SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.star_click);
+            SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.star_click);
             RenderPoolManager.Instance.Remove(gameObject);
 
             // Uses _star after the view is back in the pool; the field is not cleared by Remove in
             // the shown code.
-            gameViewController.IncColorTargetStars(this._star.color);
+            gameViewController.IncColorTargetStars(this._star.Color);
         }
 
         void OnDelayCombo()

@@ -10,19 +10,19 @@ namespace Zenmera.PopStars
     {
         void Start()
         {
-            PreLoad(R.Panel.confirm_cancel_panel.path);
-            PreLoad(R.Panel.game_panel.path);
+            PreLoad(R.Panel.confirm_cancel_panel.Path);
+            PreLoad(R.Panel.game_panel.Path);
             //pool
-            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_red.path, 10);
-            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_violet.path, 10);
-            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_yellow.path, 10);
-            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_blue.path, 10);
-            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_green.path, 10);
-            RenderPoolManager.Instance.Preload(R.Panel.score_get.path, 15);
-            RenderPoolManager.Instance.Preload(R.Panel.rock_chip.path, 5);
-            RenderPoolManager.Instance.Preload(R.Panel.ice.path, 5);
-            RenderPoolManager.Instance.Preload(R.Panel.monster.path, 1);
-            RenderPoolManager.Instance.Preload(R.Panel.star.path, 100);
+            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_red.Path, 10);
+            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_violet.Path, 10);
+            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_yellow.Path, 10);
+            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_blue.Path, 10);
+            RenderPoolManager.Instance.Preload(R.Particle.pop_xiaochu_green.Path, 10);
+            RenderPoolManager.Instance.Preload(R.Panel.score_get.Path, 15);
+            RenderPoolManager.Instance.Preload(R.Panel.rock_chip.Path, 5);
+            RenderPoolManager.Instance.Preload(R.Panel.ice.Path, 5);
+            RenderPoolManager.Instance.Preload(R.Panel.monster.Path, 1);
+            RenderPoolManager.Instance.Preload(R.Panel.star.Path, 100);
         }
 
         /// <summary>

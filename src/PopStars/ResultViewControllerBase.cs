@@ -36,7 +36,7 @@ namespace Zenmera.PopStars
 		{
 			// The restart event is sent only after the result panel has finished closing.
 			ViewManager.Instance.PopPanel(true, ()=>{
-				EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.CurrentPlayingLevel, true, 0.1f));		
+				EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.UsingToyId, true, 0.1f));		
 			});
 		}
 
@@ -54,7 +54,7 @@ namespace Zenmera.PopStars
 					{
 						// Stars are checked again when the player confirms, not when the dialog
 						// opens.
-						if (AccountManager.Instance.StarsCount >= StoryLevelConfigs.Instance.GetCostStar(levelId))
+						if (AccountManager.Instance.RemainStars >= StoryLevelConfigs.Instance.GetCostStar(levelId))
 						{
 							SetPlayMode(levelId);
 						}

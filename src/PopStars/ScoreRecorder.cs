@@ -1,3 +1,5 @@
+using Zenmera.UniExtends;
+
 namespace Zenmera.PopStars
 {
     public class ScoreRecorder

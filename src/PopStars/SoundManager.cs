@@ -187,7 +187,7 @@ namespace Zenmera.PopStars
 
         public void UnRegister(AudioResMeta resMeta)
         {
-            UnRegister(resMeta.path);
+            UnRegister(resMeta.Path);
         }
 
         public void UnRegister(string audioAssetPath)
@@ -211,7 +211,7 @@ namespace Zenmera.PopStars
         {
             if (!bkMusicEnabled)
                 return;
-            PlayBkMusic(resMeta.path);
+            PlayBkMusic(resMeta.Path);
         }
 
         private void PlayBkMusic(string nameRes)
@@ -251,7 +251,7 @@ namespace Zenmera.PopStars
         {
             if (!enable)
                 return;
-            PlayInternal(resMeta.path, loop, volume, interruptible);
+            PlayInternal(resMeta.Path, loop, volume, interruptible);
         }
 
         public void Play(string res, bool loop = false, float volume = 1, bool interruptible = false)
@@ -352,7 +352,7 @@ namespace Zenmera.PopStars
         //Stop loop playing sound
         public void StopLoop(AudioResMeta resMeta)
         {
-            StopLoop(resMeta.path);
+            StopLoop(resMeta.Path);
         }
 
         private void StopLoop(string resId)

@@ -29,12 +29,12 @@ namespace Zenmera.PopStars
 		}
 
 		public void ShowSpiderRobEffect(){
-			SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music08);
+			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music08);
 
 			// Assumes a non-empty list; an empty one throws here.
 			Star middleStar=starList[starList.Count/2];
-			float targetX=middleStar.X;
-			float targetY=middleStar.Y;
+			float targetX=middleStar.ScreenPosX;
+			float targetY=middleStar.ScreenPosY;
 
 			float fromX=targetX;
 			// Starts above the board at y 480 and leaves to 680 on the way out.
@@ -66,9 +66,9 @@ namespace Zenmera.PopStars
 				// travel with it as it climbs.
 				spiderStarList.Clear();
 				foreach (Star star in starList){
-					if (star.StarType==EnumStarType.Normal){
-						GameObject starGo=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.spider_star.path,
-						                                                new Vector3(star.X-targetX,star.Y-targetY,0), this.StarContainer.transform);
+					if (star.GetType()==typeof(Star)){
+						GameObject starGo=RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.spider_star.Path,
+						                                                new Vector3(star.ScreenPosX-targetX,star.ScreenPosY-targetY,0), this.StarContainer.transform);
 						SpiderStar spiderStar=starGo.GetComponent<SpiderStar>();
 						spiderStar.SetStar(star);
 						spiderStarList.Add(starGo);

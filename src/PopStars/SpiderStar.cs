@@ -10,7 +10,7 @@ namespace Zenmera.PopStars
 		/// The sprite name is built from the lowercased color name, for example star_red.
 		/// </summary>
 		public void SetStar(Star star){
-			starSprite.spriteName="star_"+star.ColorType.ToString().ToLower();
+			starSprite.spriteName="star_"+star.Color.ToString().ToLower();
 		}
 
 	}	

@@ -38,7 +38,7 @@ namespace Zenmera.PopStars
                 // lands at col 2, row 1, that is 62 right and 31 down.
                 Vector3 pos = starPos.localPosition + new Vector3(col * SLOT_WIDTH, -count * SLOT_WIDTH, 0f);
 
-                GameObject star = (GameObject)Instantiate(Resources.Load(R.Panel.board_nine_star.path), pos, Quaternion.identity);
+                GameObject star = (GameObject)Instantiate(Resources.Load(R.Panel.board_nine_star.Path), pos, Quaternion.identity);
                 star.transform.parent = starPos.parent;
                 // Each star starts far above at zero scale and tweens into its slot.
                 star.transform.localPosition = new Vector3(0f, 1000f, 0f);

@@ -20,7 +20,7 @@ namespace Zenmera.PopStars
         {
             get
             {
-                return stars[0].row;
+                return stars[0].Row;
             }
         }
 
@@ -28,7 +28,7 @@ namespace Zenmera.PopStars
         {
             get
             {
-                return stars[0].color;
+                return stars[0].Color;
             }
         }
 
@@ -57,7 +57,7 @@ namespace Zenmera.PopStars
                 int cnt = this.stars.Count;
                 for (int i = 0; i < cnt; i++)
                 {
-                    if (this.stars[i].row != oldGroup.stars[i].row)
+                    if (this.stars[i].Row != oldGroup.stars[i].Row)
                     {
                         return false;
                     }
@@ -97,7 +97,7 @@ namespace Zenmera.PopStars
         /// </summary>
         public bool Contains(Star star)
         {
-            if (color == star.color)
+            if (color == star.Color)
             {
                 int cnt = stars.Count;
                 for (int i = 0; i < cnt; i++)
@@ -132,7 +132,7 @@ namespace Zenmera.PopStars
             /// </summary>
             public int Compare(Star x, Star y)
             {
-                return x.row - y.row;
+                return x.Row - y.Row;
             }
 
             #endregion

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Zenmera.UniExtends;
-using Zenmera.Facebook;
 
 namespace Zenmera.PopStars
 {
@@ -203,7 +202,7 @@ namespace Zenmera.PopStars
                     {
                         if (propBehavior.Match(i, j))
                         {
-                            switch (propBehavior.behaviorType)
+                            switch (propBehavior.Type)
                             {
                                 case BehaviorType.Iced:
                                     // The row passed to the star is flipped from the config row.
@@ -236,7 +235,7 @@ namespace Zenmera.PopStars
                 for (int j = 0; j < gridRows; j++)
                 {
                     Star star = starMatrix[i][j];
-					if(star.color == Star.StarColor.None)
+					if(star.Color == Star.StarColor.None)
 					{
 						stars.Remove(star);
 						starMatrix[i][j] = null;
@@ -344,7 +343,7 @@ namespace Zenmera.PopStars
             {
                 // The final scoring uses the groups as they stand at the finish.
                 scoreRecorder.RecoredFinal(currentStarGroups);
-                NotifyScore(scoreRecorder.TotalScore);
+                NotifyScore(scoreRecorder.ScorePoints);
                 stars.Foreach(a =>
                 {
                     if (a != null)
@@ -376,7 +375,7 @@ namespace Zenmera.PopStars
         }
         protected virtual bool CheckIfFinish()
         {
-            return finishVerifier.IsFinish;
+            return finishVerifier.Finish;
         }
         /// <summary>
         /// When the timer runs out in Waiting, the groups are rebuilt once and the frame goes on
@@ -486,7 +485,7 @@ namespace Zenmera.PopStars
             {
                 for (int j = 0; j < starMatrix[i].Count; j++)
                 {
-                    if (starMatrix[i][j] != null && starMatrix[i][j].state == Star.StarState.Dismiss)
+                    if (starMatrix[i][j] != null && starMatrix[i][j].State == Star.StarState.Dismiss)
                     {
                         starMatrix[i][j] = null;
                     }
@@ -494,7 +493,7 @@ namespace Zenmera.PopStars
             }
             for (int i = 0; i < stars.Count; i++ )
             {
-                if (stars[i].state == Star.StarState.Dismiss)
+                if (stars[i].State == Star.StarState.Dismiss)
                 {
                     stars.SetNull(i);
                 }
@@ -543,9 +542,9 @@ namespace Zenmera.PopStars
                 {
                     if (maxGrp == null || maxGrp.Count < grp.Count)
                     {
-                        foreach (Star star in grp.Stars)
+                        foreach (Star star in grp.AllStars)
                         {
-                            if (Math.Abs(currentCol - star.engineX) + Math.Abs(currentRow - star.engineY) == distance)
+                            if (Math.Abs(currentCol - star.Column) + Math.Abs(currentRow - star.Row) == distance)
                             {
                                 maxGrp = grp;
                                 starCenter = star;
@@ -555,8 +554,8 @@ namespace Zenmera.PopStars
                     }
                 }
             );
-            centerCol = starCenter.engineX;
-            centerRow = starCenter.engineY;
+            centerCol = starCenter.Column;
+            centerRow = starCenter.Row;
         }
         protected void SetState(State p_state, float freezeTime = 0f)
         {
@@ -582,13 +581,13 @@ namespace Zenmera.PopStars
             }
             p_group.Add(p_star);
             p_star.Group = p_group;
-            Vector2[] nearestTargets = FindNearestTarget(starMatrix, p_star.engineX, p_star.engineY);
+            Vector2[] nearestTargets = FindNearestTarget(starMatrix, p_star.Column, p_star.Row);
             foreach (Vector2 pos in nearestTargets)
             {
                 int row = (int)pos.y, col = (int)pos.x;
                 Star currentStar = starMatrix[row][col];
                 // A Rock star never pulls in any neighbours.
-                if (p_star.color != Star.StarColor.Rock && p_star.color == currentStar.color)
+                if (p_star.Color != Star.StarColor.Rock && p_star.Color == currentStar.Color)
                 {
                     AddConnected(ref p_group, currentStar);
                 }
@@ -651,13 +650,13 @@ namespace Zenmera.PopStars
                 Star targetStar = clickedStar;
                 StarGroup targetGroup = clickedStar.Group;
                 // A single star, or a star with no group, cannot be popped.
-                if (targetGroup != null && targetGroup.Stars.Length > 1)
+                if (targetGroup != null && targetGroup.AllStars.Length > 1)
                 {
                     int removedCount = 0;
                     bool[,] checkMap = new bool[gridColumns * 2, gridRows * 2];
                     // Removal spreads out from the tapped star. The returned delay is the longest
                     // chain and becomes the freeze before falling starts.
-                    float totalDelay = RecursivelyRemove(checkMap, targetStar.engineX, targetStar.engineY, targetGroup.Stars.Length >= NotifyComboMinimum, ref removedCount);
+                    float totalDelay = RecursivelyRemove(checkMap, targetStar.Column, targetStar.Row, targetGroup.AllStars.Length >= NotifyComboMinimum, ref removedCount);
                     NotifyCombo(removedCount);
                     Compact();
                     SetState(State.MovingDown, totalDelay);
@@ -684,11 +683,11 @@ namespace Zenmera.PopStars
                 {
                     int currentRow = (int)pos.y, currentCol = (int)pos.x;
                     Star nearStar = starMatrix[currentRow][currentCol];
-                    if (currentStar.color != Star.StarColor.Rock)
+                    if (currentStar.Color != Star.StarColor.Rock)
                     {
                         // Rock neighbours are taken along with a same-colour removal. A Rock star
                         // itself spreads no further.
-                        if (currentStar.color == nearStar.color || nearStar.color == Star.StarColor.Rock)
+                        if (currentStar.Color == nearStar.Color || nearStar.Color == Star.StarColor.Rock)
                         {
                             // Each step away from the tap adds 0.1 s, so the removal ripples
                             // outward.
@@ -708,7 +707,7 @@ namespace Zenmera.PopStars
         public void OnClickErase(Star p_star)
         {
             List<Star> waitingClear = new List<Star>();
-            Vector2[] nearestPos = FindNearestTarget2(starMatrix, p_star.engineX, p_star.engineY);
+            Vector2[] nearestPos = FindNearestTarget2(starMatrix, p_star.Column, p_star.Row);
             foreach (Vector2 pos in nearestPos)
             {
                 int row = (int)pos.y, col = (int)pos.x;
@@ -760,13 +759,13 @@ namespace Zenmera.PopStars
                     Star star1 = stars[index1];
                     Star star2 = stars[index2];
 
-                    starMatrix[star1.engineX][star1.engineY] = star2;
-                    starMatrix[star2.engineX][star2.engineY] = star1;
-                    float tempX = star1.baseX, tempY = star1.baseY;
-                    star1.baseX = star2.baseX;
-                    star1.baseY = star2.baseY;
-                    star2.baseX = tempX;
-                    star2.baseY = tempY;
+                    starMatrix[star1.Column][star1.Row] = star2;
+                    starMatrix[star2.Column][star2.Row] = star1;
+                    float tempX = star1.PosX, tempY = star1.PosY;
+                    star1.PosX = star2.PosX;
+                    star1.PosY = star2.PosY;
+                    star2.PosX = tempX;
+                    star2.PosY = tempY;
                 }
                 SetupGroups();
             }
@@ -795,7 +794,7 @@ namespace Zenmera.PopStars
                     // accepts any colour.
                     if (maxGrp == null || maxGrp.Count < grp.Count)
                     {
-                        if (targetColor == Star.StarColor.None || grp.GroupColor == targetColor)
+                        if (targetColor == Star.StarColor.None || grp.color == targetColor)
                         {
                             maxGrp = grp;
                         }
@@ -804,7 +803,7 @@ namespace Zenmera.PopStars
             );
             if (maxGrp != null)
             {
-                List<Star> lootList = new List<Star>(maxGrp.Stars);
+                List<Star> lootList = new List<Star>(maxGrp.AllStars);
                 if(OnSpiderLoot != null)
                 {
                     OnSpiderLoot(lootList, percentage);
@@ -831,16 +830,16 @@ namespace Zenmera.PopStars
 					{
 						int col = cols - 1 - i;
 						int row = j - 1 - n;
-						temp.baseX = col;
-						temp.baseY = gridRows- 1 - row;
+						temp.PosX = col;
+						temp.PosY = gridRows- 1 - row;
 						temp.Overturn();
 					}
 					if(star != null)
 					{
 						int col = i;
 						int row = n;
-						star.baseX = col;
-						star.baseY = gridRows - 1 - row;
+						star.PosX = col;
+						star.PosY = gridRows - 1 - row;
 						star.Overturn();
 					}
 				}
@@ -862,7 +861,7 @@ namespace Zenmera.PopStars
 			{
 				int currentCol = (int)pos.x;
 				int currentRow = (int)pos.y;
-				colors.Add(starMatrix[currentRow][currentCol].color);
+				colors.Add(starMatrix[currentRow][currentCol].Color);
 			}
 			return colors;
 		}
@@ -886,7 +885,7 @@ namespace Zenmera.PopStars
 					if(row >= 0 && row < starMatrix.Count && col >= 0 && col < starMatrix[row].Count)
 					{
 						Star star = starMatrix[row][col];
-						if(star != null && star.color != Star.StarColor.Rock)
+						if(star != null && star.Color != Star.StarColor.Rock)
 						{
 							timers.Add(new ColorUpdateTimer(kisser, star, row, col, delay));
 						}
@@ -984,7 +983,7 @@ namespace Zenmera.PopStars
         public void IncScore(int p_incScore)
         {
             scoreRecorder.Add(p_incScore);
-            NotifyScore(scoreRecorder.TotalScore);
+            NotifyScore(scoreRecorder.ScorePoints);
         }
         protected void NotifyAddStars(Star[] stars)
         {
@@ -1110,7 +1109,7 @@ namespace Zenmera.PopStars
                     {
                         if (i < starMatrix.Count && j < starMatrix[i].Count && starMatrix[i][j] != null)
                         {
-                            matrix[i].Add((int)starMatrix[i][j].color);
+                            matrix[i].Add((int)starMatrix[i][j].Color);
                         }
                         else
                         {

@@ -32,7 +32,7 @@ namespace Zenmera.PopStars
 		}
 		
 		protected override void StartGame() {
-			manager.Start();
+			manager.Start(0);
 		}
 
 		protected override StarManagerBase CreateStarManager() {
@@ -54,10 +54,10 @@ namespace Zenmera.PopStars
 			var labelPos = parentController.diamondLabel.transform.localPosition;
 			var centerPos = parentController.diamondLabel.transform.parent.localPosition;
 			var targetPos = new Vector3(labelPos.x + centerPos.x, labelPos.y + centerPos.y + 20, 0);
-			var score = AccountManager.LocalAccount.GetCurrentScore(PlayMode.StepLimited);
+			var score = AccountManager.Instance.GetCurrentScore(PlayMode.StepLimited);
 			// The reward is added to the account before the result panel opens.
 			var winDiamond = StepLimitLevelConfigs.Instance.GetRewardDiamond(score);
-			AccountManager.LocalAccount.Diamond += winDiamond;
+			AccountManager.Instance.Diamond += winDiamond;
 			ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.step_mode_result_panel, true, ZenmeRa.GUI.ViewManagerBase.BuildParams("target_star", targetPos, "controller", parentController), null);
 		}
 		
@@ -79,7 +79,7 @@ namespace Zenmera.PopStars
 				var animator = clone.GetComponent<Animator>();
 				animator.enabled = true;
 				animator.Play("monster_go2");
-				SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music18, false);
+				SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music18, false);
 			}
 		}
 	}

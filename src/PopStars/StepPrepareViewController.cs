@@ -2,7 +2,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {

@@ -43,7 +43,7 @@ namespace Zenmera.PopStars
             _rewardCount = StepLimitLevelConfigs.Instance.GetRewardDiamond(score);
             RewardCount.text = "X" + _rewardCount;
 
-            SoundManager.Instance.Play(R.Audio.music14, false, false, 1f);
+            SoundManager.SharedInstance.Play(R.Audio.music14, false, false, 1f);
 
             Invoke("ShowDiamondFlyEffect", 0.8f);
 
@@ -75,7 +75,7 @@ namespace Zenmera.PopStars
         /// </summary>
         private void CreateDiamond()
         {
-            GameObject diamond = RenderPoolManager.Instance.Create(R.Panel.diamond, BeginPos.localPosition, BeginPos.parent);
+            GameObject diamond = RenderPoolManager.Instance.Create(R.Panel.diamond.Path, BeginPos.localPosition, BeginPos.parent);
 
             TweenTransform scale = diamond.AddComponent<TweenTransform>();
             scale.from = BeginPos;
@@ -98,7 +98,7 @@ namespace Zenmera.PopStars
                 EventDelegate.Add(tween.onFinished, () =>
                 {
                     // The label shows the account total; the gem is not added here.
-                    _parentController.diamondLabel.text = AccountManager.Instance.DiamondCount.ToString();
+                    _parentController.diamondLabel.text = AccountManager.Instance.Diamond.ToString();
                     UnityEngine.Object.Destroy(tween);
                     UnityEngine.Object.Destroy(scale);
                     // Tweens are destroyed before the object goes back to the pool, so a reused

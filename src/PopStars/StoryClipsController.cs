@@ -45,31 +45,31 @@ namespace Zenmera.PopStars
             var clip1 = new List<ClipsInfo>();
             // Durations are written in milliseconds and divided to seconds, e.g. 3400 / 1000f
             // gives 3.4 s.
-            clip1.Add(new ClipsInfo(R.Panel.board_one.path, 3400 / 1000f));
-            clip1.Add(new ClipsInfo(R.Panel.board_two.path, 5500 / 1000f));
-            clip1.Add(new ClipsInfo(R.Panel.board_three.path, 9240 / 1000f));
+            clip1.Add(new ClipsInfo(R.Panel.board_one.Path, 3400 / 1000f));
+            clip1.Add(new ClipsInfo(R.Panel.board_two.Path, 5500 / 1000f));
+            clip1.Add(new ClipsInfo(R.Panel.board_three.Path, 9240 / 1000f));
 
             clips.Add(clip1);
 
             var clip2 = new List<ClipsInfo>();
-            clip2.Add(new ClipsInfo(R.Panel.board_four.path, 6500 / 1000f));
-            clip2.Add(new ClipsInfo(R.Panel.board_five.path, 7030 / 1000f));
+            clip2.Add(new ClipsInfo(R.Panel.board_four.Path, 6500 / 1000f));
+            clip2.Add(new ClipsInfo(R.Panel.board_five.Path, 7030 / 1000f));
 
             clips.Add(clip2);
 
             var clip3 = new List<ClipsInfo>();
-            clip3.Add(new ClipsInfo(R.Panel.board_six.path, 13000 / 1000f));
+            clip3.Add(new ClipsInfo(R.Panel.board_six.Path, 13000 / 1000f));
 
             clips.Add(clip3);
 
             var clip4 = new List<ClipsInfo>();
-            clip4.Add(new ClipsInfo(R.Panel.board_seven.path, 2530 / 1000f));
-            clip4.Add(new ClipsInfo(R.Panel.board_eight.path, 3400 / 1000f));
+            clip4.Add(new ClipsInfo(R.Panel.board_seven.Path, 2530 / 1000f));
+            clip4.Add(new ClipsInfo(R.Panel.board_eight.Path, 3400 / 1000f));
 
             clips.Add(clip4);
 
             var clip5 = new List<ClipsInfo>();
-            clip5.Add(new ClipsInfo(R.Panel.board_nine.path, 7500 / 1000f));
+            clip5.Add(new ClipsInfo(R.Panel.board_nine.Path, 7500 / 1000f));
 
             clips.Add(clip5);
         }

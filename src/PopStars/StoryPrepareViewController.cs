@@ -4,7 +4,6 @@ using ZenmeRa.GUI;
 using ZenmeRa.Resource;
 using UnityEngine;
 using ZenmeRa.Event;
-using ZenmeRa.Audio;
 
 namespace Zenmera.PopStars
 {
@@ -28,7 +27,7 @@ namespace Zenmera.PopStars
 		{
 			base.Start();
 			
-			levelId = AccountManager.Instance.StoryLevelId;
+			levelId = AccountManager.Instance.SelectedStoryLevelId;
 			
 			SetData();
 		}

@@ -55,7 +55,7 @@ namespace Zenmera.PopStars
 		{
 			base.Start();
 
-			_levelId = AccountManager.Instance.SelectedLevel;
+			_levelId = AccountManager.Instance.SelectedStoryLevelId;
             _isFirstPlay = (bool)ViewManager.Instance.GetPanelMeta("first_play");
 			_isWin = (bool)ViewManager.Instance.GetPanelMeta("result");
 
@@ -191,8 +191,8 @@ namespace Zenmera.PopStars
 				{
 					YellowStars[i].gameObject.SetActive(true);
 				}
-				SoundManager.Instance.Play(R.Audio.music13, false, false, 1f);
-				SoundManager.Instance.Play(R.Audio.music14, false, false, 1f);
+				SoundManager.SharedInstance.Play(R.Audio.music13, false, false, 1f);
+				SoundManager.SharedInstance.Play(R.Audio.music14, false, false, 1f);
 			    // A next-level id of 0 marks the last level, so the fail button set is shown even
 			    // on a win.
 			    if (StoryLevelConfigs.Instance.GetNextLevelId(_levelId) != 0)
@@ -208,7 +208,7 @@ namespace Zenmera.PopStars
 			}
             else
 			{
-				SoundManager.Instance.Play(R.Audio.music16, false, false, 1f);
+				SoundManager.SharedInstance.Play(R.Audio.music16, false, false, 1f);
 			    NGUITools.SetActive(VictoryButtons, false);
 			    NGUITools.SetActive(FailButtons, true);
 			}
@@ -217,7 +217,7 @@ namespace Zenmera.PopStars
 		private void ShowYanhuaParticle()
 		{
 			// The particle is parented to this screen.
-			GameObject particleobj = ParticleManager.Instance.CreateParticle(R.Particle.ui_yanhua, gameObject, 6000);
+			GameObject particleobj = ParticleManager.Instance.CreateParticle(R.Particle.ui_yanhua.Path, gameObject, 6000);
 
 			particleobj.SetActive(true);
 			ParticleAnimHelper.Play(particleobj);
@@ -285,7 +285,7 @@ namespace Zenmera.PopStars
 			base.OnClickCloseButton();
 
 			// The open-level event fires only on a full clear of the highest level played so far.
-			if(_colorTargetComplete && _isWin && _extraTargetComplete && AccountManager.Instance.MaxHasPlayLevelId == _levelId)
+			if(_colorTargetComplete && _isWin && _extraTargetComplete && AccountManager.Instance.CurrentStoryLevelId == _levelId)
 			{
 				EventManager.Instance.SendEvent(new CamelEvent(EventType.ShowOpenLevel, 1.3f));
 			}
@@ -294,9 +294,9 @@ namespace Zenmera.PopStars
 
 		public void OnClickNextLevelButton()
 		{
-			// SelectedLevel is set before the panels pop, so later screens read the next level.
+			// SelectedStoryLevelId is set before the panels pop, so later screens read the next level.
 			int nextLevel = StoryLevelConfigs.Instance.GetNextLevelId(_levelId);
-			AccountManager.Instance.SelectedLevel = nextLevel;
+			AccountManager.Instance.SelectedStoryLevelId = nextLevel;
 
 			ViewManager.Instance.PopPanel(true, ()=>{
 				ViewManager.Instance.PopPanel(false, ()=>{
@@ -305,12 +305,12 @@ namespace Zenmera.PopStars
 					// opens.
 					if(StoryLevelConfigs.Instance.IsBossLevel(nextLevel))
 					{
-						AccountManager.Instance.MaxHasPlayLevelId = _levelId;
+						AccountManager.Instance.CurrentStoryLevelId = _levelId;
 						EventManager.Instance.SendEvent(new CamelEvent(EventType.GoToBossLevel, 1f));
 					}
 					else
 					{
-						AccountManager.Instance.MaxHasPlayLevelId = nextLevel;
+						AccountManager.Instance.CurrentStoryLevelId = nextLevel;
 						GoToLevelPrepare(nextLevel);
 					}
 				});

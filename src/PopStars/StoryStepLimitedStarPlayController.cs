@@ -46,12 +46,12 @@ namespace Zenmera.PopStars {
 		
 		/// <summary>
 		/// Worked example: limit 20, three-star coefficient 0.25, two-star 0.5 gives 3 stars at
-		/// ResultStep &gt;= 15, 2 stars at 10 to 14, otherwise 1.
+		/// RemainingStepCountTotal &gt;= 15, 2 stars at 10 to 14, otherwise 1.
 		/// </summary>
 		protected override int GetStarCountResult() {
 			float thresholdThree = CurrentStepLimit() * StoryLevelConfigs.Instance.GetThreeStarCoefficient(currentLevel);
 			float thresholdTwo = CurrentStepLimit() * StoryLevelConfigs.Instance.GetTwoStarCoefficient(currentLevel);
-			int resultStep = (manager as StepLimitedStarManager).ResultStep;
+			int resultStep = (manager as StepLimitedStarManager).RemainingStepCountTotal;
 			if (resultStep >= (CurrentStepLimit() - thresholdThree)) {
 				return 3;
 			} else if (resultStep < (CurrentStepLimit() - thresholdThree) && resultStep >= (CurrentStepLimit() - thresholdTwo)) {

@@ -75,18 +75,18 @@ namespace Zenmera.PopStars {
 				var animator = timeWarningClone.GetComponent<Animator>();
 				animator.enabled = true;
 				animator.Play("monster_go2");
-				SoundManager.Instance.Play(ZenmeRa.Resource.R.Audio.music18, false);
+				SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music18, false);
 			}
 		}
 		
 		/// <summary>
-		/// Same thresholds as the step variant, but ResultTime is a float. Limit 60 with
-		/// coefficient 0.2 needs ResultTime &gt;= 48 for 3 stars.
+		/// Same thresholds as the step variant, but RemainingTimeTotal is a float. Limit 60 with
+		/// coefficient 0.2 needs RemainingTimeTotal &gt;= 48 for 3 stars.
 		/// </summary>
 		protected override int GetStarCountResult() {
 			float thresholdThree = CurrentTimeLimit() * StoryLevelConfigs.Instance.GetThreeStarCoefficient(currentLevel);
 			float thresholdTwo = CurrentTimeLimit() * StoryLevelConfigs.Instance.GetTwoStarCoefficient(currentLevel);
-			float resultTime = (manager as TimeLimitedStarManager).ResultTime;
+			float resultTime = (manager as TimeLimitedStarManager).RemainingTimeTotal;
 			if (resultTime >= (CurrentTimeLimit() - thresholdThree)) {
 				return 3;
 			} else if (resultTime < (CurrentTimeLimit() - thresholdThree) && resultTime >= (CurrentTimeLimit() - thresholdTwo)) {

@@ -42,7 +42,7 @@ namespace Zenmera.PopStars
         private void NotifyTips()
         {
             currentMaxGroup = null;
-            manager.starGroups.Foreach((group) =>
+            manager.StarGroups.Foreach((group) =>
             {
                 // Strict less-than keeps the first group found when sizes tie.
                 if (currentMaxGroup == null || currentMaxGroup.Count < group.Count)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmera.PopStars.GoalTypeMessageHandler;
 
 namespace Zenmera.PopStars
 {
@@ -43,7 +42,7 @@ namespace Zenmera.PopStars
 			// Adds the parent's local offset to get the toy's spot in the effect container; this
 			// holds only if that parent sits directly in the container's space.
 			Vector3 posInContainer=new Vector3(localPos.x+containerLocalPos.x,localPos.y+containerLocalPos.y,0);
-			GameObject liuxingEffect= ParticleManager.Instance.NewParticle(ZenmeRa.Resource.R.Particle.pop_liuxing.path,
+			GameObject liuxingEffect= ParticleManager.Instance.NewParticle(ZenmeRa.Resource.R.Particle.pop_liuxing.Path,
 			                                                               abstractStarPlayController.uiWidget.EffectContainer, posInContainer);
 			liuxingEffect.SetActive(true);		
 			ParticleAnimHelper.Play(this.gameObject);
@@ -66,7 +65,7 @@ namespace Zenmera.PopStars
 			EventDelegate.Add(liuxingTweenPosition.onFinished,delegate{
 				// The item is used up and the buttons turned back on only after the streak lands.
 				if (isBonus){
-					abstractStarPlayController.messageRecordDB.UsePropItem(abstractStarPlayController.usingPropType);
+					abstractStarPlayController.starManager.UsePropItem(abstractStarPlayController.usingPropType);
 					abstractStarPlayController.uiWidget.SetAllButtonState(true);
 					abstractStarPlayController.ShowAddStepAndTime(abstractStarPlayController.usingPropType);
 				}

@@ -1,0 +1,10 @@
+namespace Zenmera.PopStars
+{
+    /// <summary>
+    /// The project's Unity layers by number.
+    /// </summary>
+    public enum LayerEnum
+    {
+        UI = 5
+    }
+}

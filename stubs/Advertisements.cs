@@ -1,0 +1,39 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements, the legacy plugin API): an ad is always
+// ready, and showing one records it and reports it watched to the end. It grants nothing itself.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished,
+    }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        // The placement of every ad shown, in order (null for the default placement).
+        public static readonly List<string> Shown = new List<string>();
+
+        public static bool IsReady()
+        {
+            return true;
+        }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Shown.Add(placementId);
+            if (options != null && options.resultCallback != null)
+            {
+                options.resultCallback(ShowResult.Finished);
+            }
+        }
+    }
+}
