@@ -35,6 +35,21 @@ namespace Zenmera.PopStars
 			SoundManager.SharedInstance.BkMusicEnabled = AccountManager.Instance.MusicEnable;
 		}
 
+		// The preference setters do not save by themselves; the account is written when the
+		// application is sent to the background or quits.
+		void OnApplicationPause(bool paused)
+		{
+			if (paused)
+			{
+				AccountManager.Instance.Save();
+			}
+		}
+
+		void OnApplicationQuit()
+		{
+			AccountManager.Instance.Save();
+		}
+
 		private static XmlNodeList LoadConfig(string name)
 		{
 			XmlDocument doc = new XmlDocument();

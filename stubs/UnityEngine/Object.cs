@@ -122,6 +122,10 @@ namespace UnityEngine
 
         private static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
         {
+            if (IsNull(original))
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
             Component srcComponent = original as Component;
             GameObject src = srcComponent != null ? srcComponent.gameObject : original as GameObject;
             if (src == null)
@@ -196,7 +200,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !IsSerializable(f.FieldType))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !IsSerializable(f.FieldType))
                     {
                         continue;
                     }
@@ -274,7 +278,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            return t.IsValueType ? t.Namespace == "UnityEngine" || t.IsSerializable : t.IsSerializable;
+            bool marked = t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsValueType ? t.Namespace == "UnityEngine" || marked : marked;
         }
 
         private static bool IsElement(Type t)

@@ -106,7 +106,7 @@ namespace UnityEngine
         {
             if (m_Parent != null)
             {
-                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.RemoveAll(c => ReferenceEquals(c, this));
             }
             m_Parent = parent;
             if (parent != null)
@@ -160,18 +160,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public void Translate(Vector3 translation)
