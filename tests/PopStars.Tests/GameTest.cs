@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Zenmera.PopStars;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PopStars.Tests
+{
+    /// <summary>
+    /// Each test runs on a fresh engine and a fresh data folder. The game's plain singletons that
+    /// hold saved data are dropped, as a new process would start without them.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "popstars-test-" + Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("POPSTARS_DATA", DataFolder);
+            UnityEngine.Engine.Reset();
+            DropAccount();
+        }
+
+        public virtual void Dispose()
+        {
+            UnityEngine.Engine.Reset();
+            if (Directory.Exists(DataFolder))
+            {
+                Directory.Delete(DataFolder, true);
+            }
+        }
+
+        private static void DropAccount()
+        {
+            typeof(AccountManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>Starts a scene as the host does and runs its first frames.</summary>
+        protected static void Start(string scene = "Main")
+        {
+            Assert.True(Program.StartScene(scene));
+            UnityEngine.Engine.Run(0.5f);
+        }
+
+        /// <summary>Quits, then starts Main again in a new engine on the same data folder.</summary>
+        protected static void Restart()
+        {
+            UnityEngine.Engine.Quit();
+            UnityEngine.Engine.Reset();
+            DropAccount();
+            Start();
+        }
+
+        protected static GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            Assert.True(go != null, "no active object at " + path);
+            return go;
+        }
+
+        protected static void Click(string path)
+        {
+            UICamera.Click(Find(path));
+            UnityEngine.Engine.Run(0.5f);
+        }
+
+        protected static void Key(KeyCode key)
+        {
+            UnityEngine.Engine.PressKey(key);
+            UICamera.Key(key);
+            UnityEngine.Engine.Run(0.5f);
+        }
+
+        protected static string Text(string path)
+        {
+            return Find(path).GetComponent<UILabel>().text;
+        }
+
+        protected static bool Active(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        protected const string Menu = "UI Root(Clone)/MainView/";
+    }
+}
