@@ -100,6 +100,8 @@ public static class Program
                 return true;
             case "StarEaseTest":
                 GameObject root = new GameObject("UI Root");
+                // NGUI's UI Root is saved scaled so that the 960 unit design height spans 2 world units.
+                root.transform.localScale = Vector3.one * (2f / 960f);
                 new GameObject("Center").transform.parent = root.transform;
                 GameObject starPos = new GameObject("StarPos");
                 starPos.transform.parent = root.transform;

@@ -39,7 +39,7 @@ namespace Zenmera.PopStars
 				// null here.
 				if(Vector3.Distance(this.gameObject.transform.position, m_centerLayer.position) > 0.05f){
 					this.gameObject.transform.LookAt(m_centerLayer);
-					this.gameObject.transform.Translate(this.gameObject.transform.forward * Time.deltaTime * 1.0f);
+					this.gameObject.transform.Translate(Vector3.forward * Time.deltaTime * 1.0f);
 					this.gameObject.transform.RotateAround(m_centerLayer.position, Vector3.forward, _realignEaseSpeed * Time.deltaTime);
 					// Rotation is reset after LookAt so the star sprite is not drawn turned.
 					this.gameObject.transform.localRotation = Quaternion.identity;
@@ -51,7 +51,7 @@ namespace Zenmera.PopStars
 			if(m_movingBack) {
 				if(Vector3.Distance(this.gameObject.transform.position, m_startPosition) > 0.05f) {
 					this.gameObject.transform.LookAt(m_startPosition);
-					this.gameObject.transform.Translate(this.gameObject.transform.forward * Time.deltaTime * 1.0f);
+					this.gameObject.transform.Translate(Vector3.forward * Time.deltaTime * 1.0f);
 					this.gameObject.transform.RotateAround(m_startPosition, Vector3.back, _realignEaseSpeed * Time.deltaTime);
 				} else {
 					// Only this component is destroyed, not the star; the stopping distance is
