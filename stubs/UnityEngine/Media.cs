@@ -1,5 +1,7 @@
 // Stands in for the Unity engine API: Animator, ParticleSystem, Camera, Renderer, Material, Texture,
-// Collider and BoxCollider. Nothing is drawn; each records what it was told.
+// Collider and BoxCollider. Nothing is drawn; each records what it was told, and an Animator sends
+// the animation events its view lists.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,8 +25,19 @@ namespace UnityEngine
         }
     }
 
+    // The clips' animation events, which Unity keeps in the clip assets: a view lists them on its
+    // Animator, and playing a state sends each of its events' function to the object after its time.
+    [Serializable]
+    public class AnimationEvent
+    {
+        public string state;
+        public float time;
+        public string functionName;
+    }
+
     public sealed class Animator : Behaviour
     {
+        public List<AnimationEvent> events = new List<AnimationEvent>();
         private string m_State = "";
         private float m_StateTime;
         private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
@@ -38,6 +51,20 @@ namespace UnityEngine
         {
             m_State = stateName;
             m_StateTime = normalizedTime;
+            foreach (AnimationEvent e in events)
+            {
+                if (e.state != stateName)
+                {
+                    continue;
+                }
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                {
+                    if (Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
+                    {
+                        Engine.AddInvoke(mb, e.functionName, e.time, -1f);
+                    }
+                }
+            }
         }
 
         // Samples the current state deltaTime further (clips have no length here: 1 s).
