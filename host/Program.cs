@@ -34,7 +34,7 @@ public static class Program
             switch (command)
             {
                 case "click":
-                    GameObject target = GameObject.Find(argument);
+                    GameObject target = Find(argument);
                     if (target == null)
                     {
                         Console.WriteLine("no active object at " + argument);
@@ -108,6 +108,30 @@ public static class Program
                 return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// GameObject.Find, and a last part "#N" picks the N-th active child (from 1), for objects
+    /// named alike, such as the pooled star views.
+    /// </summary>
+    public static GameObject Find(string path)
+    {
+        int mark = path.LastIndexOf("/#", StringComparison.Ordinal);
+        if (mark < 0)
+        {
+            return GameObject.Find(path);
+        }
+        GameObject parent = GameObject.Find(path.Substring(0, mark));
+        int n = int.Parse(path.Substring(mark + 2));
+        for (int i = 0; parent != null && i < parent.transform.childCount; i++)
+        {
+            GameObject child = parent.transform.GetChild(i).gameObject;
+            if (child.activeSelf && --n == 0)
+            {
+                return child;
+            }
+        }
+        return null;
     }
 
     /// <summary>The active objects under path (all roots when empty), one a line, with label texts and sprite names.</summary>

@@ -200,6 +200,7 @@ namespace Zenmera.PopStars
 			set
 			{
 				classicStorage.CurrentMatrix = value;
+				Save();
 			}
 		}
 

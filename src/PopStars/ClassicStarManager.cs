@@ -13,15 +13,14 @@ namespace Zenmera.PopStars
 
         protected override bool CheckIfFinish()
         {
-            // Also ends the game when every colour group holds at most one star, so no pop is
-            // left.
+            // Also ends the game when every group holds at most one star, so no pop is left, once
+            // the points of the last pop have landed.
             bool noWayStay = base.CheckIfFinish();
             if (!noWayStay)
             {
                 //check if only self left
-                noWayStay = true;
-                // Reads groups 0 to Yellow by index, so StarGroups must be ordered by colour code.
-                for (int i = 0; i < 1 + (int)Star.StarColor.Yellow; i++)
+                noWayStay = ScoreNotifiers.Count == 0;
+                for (int i = 0; i < StarGroups.Count; i++)
                 {
                     if (StarGroups[i].AllStars.Length > 1)
                     {

@@ -502,9 +502,9 @@ namespace Zenmera.PopStars
         }
         /// <summary>
         /// Builds the groups by taking stars out of the flat list. Each group takes the last
-        /// remaining star and everything connected to it, and the loop stops when one star or none
-        /// is left. The list is then restored from a copy, because AddConnected takes stars out of
-        /// it.
+        /// remaining star and everything connected to it, until no star is left, so a lone star is
+        /// a group of one. The list is then restored from a copy, because AddConnected takes stars
+        /// out of it.
         /// </summary>
         protected virtual void SetupGroups()
         {
@@ -515,7 +515,7 @@ namespace Zenmera.PopStars
             tempStars.Copy(stars);
             #endregion
             #region // set up group
-            while (stars.Count > 1)
+            while (stars.Count > 0)
             {
                 Star starToSearch = stars.Last;
                 StarGroup currentGroup = new StarGroup();
