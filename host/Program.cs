@@ -50,7 +50,13 @@ public static class Program
                     Engine.Run(0.5f);
                     break;
                 case "wait":
-                    Engine.Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+                    // Frame by frame at Unity's pace, so that server replies arrive meanwhile.
+                    float end = Time.unscaledTime + float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
+                    while (Time.unscaledTime + 1e-4f < end)
+                    {
+                        Engine.Step();
+                        System.Threading.Thread.Sleep((int)(Time.unscaledDeltaTime * 1000));
+                    }
                     break;
                 case "show":
                     Console.Write(Show(argument));

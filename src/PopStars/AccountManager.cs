@@ -97,6 +97,27 @@ namespace Zenmera.PopStars
 			get { return localStore.UserAccount; }
 			set { localStore.UserAccount = value; }
 		}
+		public int ContinuouslyDay {
+			get { return localStore.ContinuouslyDay; }
+		}
+		
+		/// <summary>
+		/// Counts today's start into the login streak: the day after the last login continues it,
+		/// a longer gap starts it again. The streak day's reward goes to the items and the account
+		/// is saved. False when today was counted already.
+		/// </summary>
+		public bool LoginToday()
+		{
+			int today = (DateTime.Now - DateTime.MinValue).Days;
+			if (localStore.LastLoginDay == today)
+				return false;
+			localStore.ContinuouslyDay = localStore.LastLoginDay == today - 1 ? localStore.ContinuouslyDay + 1 : 1;
+			localStore.LastLoginDay = today;
+			int day = (localStore.ContinuouslyDay - 1) % 7 + 1;
+			IncItemCount(DailyRewardConfigs.Instance.GetDailyRewardId(day), DailyRewardConfigs.Instance.GetDailyRewardNum(day));
+			Save();
+			return true;
+		}
 		
 		// For Story Mode
 		public int GetStoryLevelStars(int levelId)

@@ -33,6 +33,13 @@ namespace Zenmera.PopStars
 			SoundManager.SharedInstance.BkMusicEnabled = true;
 			SoundManager.SharedInstance.PlayBkMusic(R.Audio.music01);
 			SoundManager.SharedInstance.BkMusicEnabled = AccountManager.Instance.MusicEnable;
+
+			// The first start of a day counts into the login streak and shows the reward calendar.
+			if (AccountManager.Instance.LoginToday())
+			{
+				int days = AccountManager.Instance.ContinuouslyDay;
+				ViewManager.Instance.PushPanel(R.Panel.daily_reward_panel, false, ViewManager.BuildParams(ParamConstants.ContinueDays, days, ParamConstants.ContinueLogin, days > 1), null);
+			}
 		}
 
 		// The preference setters do not save by themselves; the account is written when the
