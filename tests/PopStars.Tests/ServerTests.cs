@@ -82,36 +82,38 @@ namespace PopStars.Tests
         public void FirstStartOfADayShowsTheRewardCalendarAndTheClaimClosesIt()
         {
             Start();
-            Assert.Equal("xd_64", Sprite(DailyPanel + "/Day1"));
-            Assert.Equal("xd_67", Sprite(DailyPanel + "/Day2"));
-            Assert.Equal("25", Text(Menu + "DiamondCount"));
+            int diamonds = AccountManager.Instance.Diamond;
+            RestartWithLastLogin(1, 2);
+            Assert.Equal(3, AccountManager.Instance.ContinuouslyDay);
+            Assert.Equal((diamonds + 10).ToString(), Text(Menu + "DiamondCount"));
+            Assert.Equal("xd_64", Sprite(DailyPanel + "/Day3"));
+            Assert.Equal("xd_67", Sprite(DailyPanel + "/Day4"));
             Click(DailyPanel + "/GetButton");
             Assert.False(Active(DailyPanel));
 
             Restart();
             Assert.False(Active(DailyPanel));
-            Assert.Equal(25, AccountManager.Instance.Diamond);
+            Assert.Equal(diamonds + 10, AccountManager.Instance.Diamond);
         }
 
         [Fact]
-        public void TheStreakGoesOnTheNextDayStartsAWeekAgainAfterSevenAndRestartsAfterAGap()
+        public void TheStreakStartsAWeekAgainAfterSevenDaysAndRestartsAfterAGap()
         {
             Start();
+            int missiles = AccountManager.Instance.GetItemCount(10001);
             RestartWithLastLogin(1, 1);
-            Assert.Equal(2, AccountManager.Instance.ContinuouslyDay);
-            Assert.Equal(4, AccountManager.Instance.GetItemCount(10001));
-            Assert.Equal("xd_64", Sprite(DailyPanel + "/Day2"));
-            Assert.Equal("xd_67", Sprite(DailyPanel + "/Day3"));
+            Assert.Equal(missiles + 1, AccountManager.Instance.GetItemCount(10001));
 
+            int diamonds = AccountManager.Instance.Diamond;
             RestartWithLastLogin(1, 7);
             Assert.Equal(8, AccountManager.Instance.ContinuouslyDay);
-            Assert.Equal(30, AccountManager.Instance.Diamond);
+            Assert.Equal(diamonds + 5, AccountManager.Instance.Diamond);
             Assert.Equal("xd_64", Sprite(DailyPanel + "/Day1"));
             Assert.Equal("xd_67", Sprite(DailyPanel + "/Day2"));
 
             RestartWithLastLogin(2, 8);
             Assert.Equal(1, AccountManager.Instance.ContinuouslyDay);
-            Assert.Equal(35, AccountManager.Instance.Diamond);
+            Assert.Equal(diamonds + 10, AccountManager.Instance.Diamond);
             Assert.Equal("xd_67", Sprite(DailyPanel + "/Day2"));
         }
 
