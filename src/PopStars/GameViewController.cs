@@ -586,8 +586,9 @@ namespace Zenmera.PopStars
         /// <summary>
         /// Hides the banner that Start may have shown; it is hidden even if it was never shown.
         /// </summary>
-        void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             AdModsHelper.Instance.adMobShower.Hide();
         }
     }

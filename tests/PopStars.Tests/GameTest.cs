@@ -20,6 +20,9 @@ namespace PopStars.Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("POPSTARS_DATA", DataFolder);
+            // Each test's account has logged in today already, so no daily reward is paid or shown.
+            Directory.CreateDirectory(DataFolder);
+            File.WriteAllText(Path.Combine(DataFolder, "account.data"), "{\"daily_reward\":{\"continuously_day\":1,\"last_login_day\":" + (DateTime.Now - DateTime.MinValue).Days + "}}");
             UnityEngine.Engine.Reset();
             DropAccount();
         }

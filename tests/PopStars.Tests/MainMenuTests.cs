@@ -10,7 +10,7 @@ namespace PopStars.Tests
         public void StartShowsTheDiamondsOfTheSavedAccount()
         {
             Start();
-            Assert.Equal("25", Text(Menu + "DiamondCount"));
+            Assert.Equal("20", Text(Menu + "DiamondCount"));
             AccountManager.Instance.Diamond = 42;
 
             Restart();
