@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) Unity plugin behind the game's AdModsHelper: a banner
-// and a full-screen ad that draw nothing, report loaded once loaded, and count their Show/Hide calls.
+// and a full-screen ad that draw nothing, report loaded once loaded, and count their Show/Hide calls
+// (each also logged, so the host shows them).
 namespace GoogleMobileAds.Api
 {
     public class BannerView
@@ -10,11 +11,13 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             ShowCount++;
+            UnityEngine.Debug.Log("AdMob: banner shown");
         }
 
         public void Hide()
         {
             HideCount++;
+            UnityEngine.Debug.Log("AdMob: banner hidden");
         }
     }
 
@@ -36,6 +39,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             ShowCount++;
+            UnityEngine.Debug.Log("AdMob: full-screen ad shown");
         }
     }
 }

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+using Zenmera.PopStars;
+
+namespace PopStars.Tests
+{
+    public class AdTests : GameTest
+    {
+        private const string Game = "game_panel(Clone)/GameView/";
+
+        private static BannerView Banner { get { return AdModsHelper.Instance.adMobShower; } }
+        private static InterstitialAd FullScreen { get { return AdModsHelper.Instance.adMobRewarder; } }
+
+        [Fact]
+        public void TheGamePanelShowsTheBannerByItsOddsAndHidesItAndPauseShowsTheFullScreenAd()
+        {
+            Start();
+            int shown = Banner.ShowCount;
+            int hidden = Banner.HideCount;
+            int fullScreen = FullScreen.ShowCount;
+
+            // Seed 0 rolls 72, not under advBannerProbability (30).
+            UnityEngine.Random.seed = 0;
+            Click(Menu + "ClassicButton");
+            Assert.Equal(shown, Banner.ShowCount);
+            Click("normal_prepare_panel(Clone)/CloseButton");
+            Assert.Equal(hidden + 1, Banner.HideCount);
+
+            // Seed 1 rolls 25.
+            UnityEngine.Random.seed = 1;
+            Click(Menu + "ClassicButton");
+            Assert.Equal(shown + 1, Banner.ShowCount);
+            Click("normal_prepare_panel(Clone)/StartButton");
+            UnityEngine.Engine.Run(3f);
+            Click(Game + "Pause");
+            Assert.Equal(fullScreen + 1, FullScreen.ShowCount);
+            Assert.True(Active("classic_pause_panel(Clone)"));
+            Click("classic_pause_panel(Clone)/QuitButton");
+            Assert.Equal(hidden + 2, Banner.HideCount);
+        }
+
+        [Fact]
+        public void TheFullScreenAdShowsOnceInEveryThreeFinishedRounds()
+        {
+            Start();
+            // Two reds over a blue: each round is won with 2000 points, enough for levels 1 to 3.
+            AccountManager.Instance.SaveClassicMatrix(Board());
+            Click(Menu + "ClassicButton");
+            Click("classic_confirm_cancel_panel(Clone)/ConfirmButton");
+            List<int> shows = new List<int>();
+            for (int round = 1; round <= 3; round++)
+            {
+                if (round > 1)
+                {
+                    AccountManager.Instance.SaveClassicMatrix(Board());
+                    Click("normal_prepare_panel(Clone)/StartButton");
+                }
+                UnityEngine.Engine.Run(3f);
+                int before = FullScreen.ShowCount;
+                StarManagerBase manager = Find("game_panel(Clone)/GameView").GetComponent<GameViewController>().controller.starManager;
+                UICamera.Click(ViewOf(manager.Matrix[0][1]));
+                UnityEngine.Engine.Run(4f);
+                Assert.Equal("[A0FF00]Level[-] " + (round + 1), Text("normal_prepare_panel(Clone)/Title"));
+                shows.Add(FullScreen.ShowCount - before);
+            }
+            shows.Sort();
+            Assert.Equal(new List<int> { 0, 0, 1 }, shows);
+        }
+
+        private static List<List<int>> Board()
+        {
+            List<List<int>> matrix = new List<List<int>>();
+            for (int c = 0; c < 10; c++)
+            {
+                matrix.Add(new List<int>());
+                for (int r = 0; r < 10; r++)
+                {
+                    matrix[c].Add(c == 0 && r < 3 ? (r < 2 ? 1 : 3) : -1);
+                }
+            }
+            return matrix;
+        }
+
+        private static GameObject ViewOf(Star star)
+        {
+            foreach (RenderStar view in Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>())
+            {
+                if (view.star == star)
+                {
+                    return view.gameObject;
+                }
+            }
+            Assert.Fail("no view of the star");
+            return null;
+        }
+    }
+}
