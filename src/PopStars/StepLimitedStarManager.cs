@@ -47,14 +47,14 @@ namespace Zenmera.PopStars
         }
         /// <summary>
         /// Base goals are checked first. Running out of steps only ends the level if those goals
-        /// have not already ended it.
+        /// have not already ended it, once the points of the last pop have landed.
         /// </summary>
         protected override bool CheckIfFinish()
         {
             bool over = base.CheckIfFinish();
             if (!over)
             {
-                over = m_RemainingStepCount <= 0;
+                over = m_RemainingStepCount <= 0 && ScoreNotifiers.Count == 0;
             }
             return over;
         }
