@@ -584,6 +584,10 @@ namespace Zenmera.PopStars
                         Invoke("PlayStarDismissMusic", 0.3f);
                         break;
                     default:
+                        // The colour odds have no streak target: applied at once, and the buttons
+                        // the charge effect turned off come back.
+                        manager.UsePropItem(propItem);
+                        parentController.SetAllButtonState(true);
                         break;
                 }
             }
