@@ -47,20 +47,21 @@ namespace Zenmera.PopStars
         }
         /// <summary>
         /// Base goals are checked first. Running out of steps only ends the level if those goals
-        /// have not already ended it.
+        /// have not already ended it, once the points of the last step have landed.
         /// </summary>
         protected override bool CheckIfFinish()
         {
             bool over = base.CheckIfFinish();
             if (!over)
             {
-                over = m_RemainingStepCount <= 0;
+                over = m_RemainingStepCount <= 0 && ScoreNotifiers.Count == 0;
             }
             return over;
         }
         public override bool OnClickNormal(Star star)
         {
-            bool changed = base.OnClickNormal(star);
+            // No pop is left once the steps are spent, while the points of the last one land.
+            bool changed = m_RemainingStepCount > 0 && base.OnClickNormal(star);
             // A click costs a step only when the base reports that the board changed, so taps that
             // do nothing are free.
             if (changed)

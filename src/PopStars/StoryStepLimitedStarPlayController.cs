@@ -24,7 +24,7 @@ namespace Zenmera.PopStars {
 		protected override void PrepareGame() {
 			var starHelper = new StarHelper();
 			var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
-			matrixParser.Parse(StepLimitLevelConfigs.Instance.initialize);
+			matrixParser.Parse(StoryLevelConfigs.Instance.GetStoryLevelConfig(currentLevel).initialize);
 			(manager as StepLimitedStarManager).PrepareStars(matrixParser.Matrix, currentScore, initialMove, CurrentStepLimit());
 		}
 		

@@ -64,6 +64,11 @@ namespace UnityEngine
                         Engine.Disable(mb);
                     }
                 }
+                Animator animator = this as Animator;
+                if (animator != null && gameObject.activeInHierarchy)
+                {
+                    animator.Run(value);
+                }
             }
         }
 

@@ -226,6 +226,11 @@ namespace UnityEngine
                 {
                     Wake(mb);
                 }
+                Animator animator = c as Animator;
+                if (animator != null && animator.enabled && go.activeInHierarchy)
+                {
+                    animator.Run(true);
+                }
             }
             for (int i = 0; i < go.transform.childCount; i++)
             {
@@ -279,6 +284,11 @@ namespace UnityEngine
                 {
                     Disable(mb);
                     StopCoroutines(co => ReferenceEquals(co.owner, mb));
+                }
+                Animator animator = c as Animator;
+                if (animator != null)
+                {
+                    animator.Run(false);
                 }
             }
             for (int i = 0; i < go.transform.childCount; i++)
@@ -402,7 +412,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
+        internal static InvokeEntry AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
         {
             InvokeEntry e = new InvokeEntry();
             e.owner = owner;
@@ -410,6 +420,7 @@ namespace UnityEngine
             e.due = Time.scaledClock + delay;
             e.rate = rate;
             invokes.Add(e);
+            return e;
         }
 
         private static void RunInvokes()

@@ -38,6 +38,10 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         public List<AnimationEvent> events = new List<AnimationEvent>();
+        // The controller's default state, which Unity enters whenever the Animator starts running
+        // (enabled on an active object); a view whose code plays no state names it here.
+        public string entryState;
+        private readonly List<Engine.InvokeEntry> m_Pending = new List<Engine.InvokeEntry>();
         private string m_State = "";
         private float m_StateTime;
         private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
@@ -61,9 +65,24 @@ namespace UnityEngine
                 {
                     if (Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
                     {
-                        Engine.AddInvoke(mb, e.functionName, e.time, -1f);
+                        m_Pending.Add(Engine.AddInvoke(mb, e.functionName, e.time, -1f));
                     }
                 }
+            }
+        }
+
+        // The engine's call when the Animator starts running (enters the default state) or stops
+        // (the events still to come are dropped).
+        internal void Run(bool running)
+        {
+            foreach (Engine.InvokeEntry e in m_Pending)
+            {
+                Engine.invokes.Remove(e);
+            }
+            m_Pending.Clear();
+            if (running && !string.IsNullOrEmpty(entryState))
+            {
+                Play(entryState);
             }
         }
 
