@@ -47,7 +47,7 @@ namespace Zenmera.PopStars
         }
         /// <summary>
         /// Base goals are checked first. Running out of steps only ends the level if those goals
-        /// have not already ended it, once the points of the last step have landed.
+        /// have not already ended it, once the points of the last pop have landed.
         /// </summary>
         protected override bool CheckIfFinish()
         {
