@@ -60,7 +60,8 @@ namespace Zenmera.PopStars
         }
         public override bool OnClickNormal(Star star)
         {
-            bool changed = base.OnClickNormal(star);
+            // No pop is left once the steps are spent, while the points of the last one land.
+            bool changed = m_RemainingStepCount > 0 && base.OnClickNormal(star);
             // A click costs a step only when the base reports that the board changed, so taps that
             // do nothing are free.
             if (changed)
