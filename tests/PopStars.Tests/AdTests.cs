@@ -8,7 +8,6 @@ namespace PopStars.Tests
 {
     public class AdTests : GameTest
     {
-        private const string Game = "game_panel(Clone)/GameView/";
 
         private static BannerView Banner { get { return AdModsHelper.Instance.adMobShower; } }
         private static InterstitialAd FullScreen { get { return AdModsHelper.Instance.adMobRewarder; } }
@@ -81,19 +80,6 @@ namespace PopStars.Tests
                 }
             }
             return matrix;
-        }
-
-        private static GameObject ViewOf(Star star)
-        {
-            foreach (RenderStar view in Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>())
-            {
-                if (view.star == star)
-                {
-                    return view.gameObject;
-                }
-            }
-            Assert.Fail("no view of the star");
-            return null;
         }
     }
 }

@@ -7,7 +7,6 @@ namespace PopStars.Tests
 {
     public class ClassicTests : GameTest
     {
-        private const string Game = "game_panel(Clone)/GameView/";
         private const string Score = Game + "Score/ScoreLabel";
         private const string Fail = "normal_result_fail_panel(Clone)/";
 
@@ -209,11 +208,6 @@ namespace PopStars.Tests
             Assert.Equal("[A0FF00]Level[-] 1", Text("normal_prepare_panel(Clone)/Title"));
         }
 
-        private static StarManagerBase Board()
-        {
-            return Find("game_panel(Clone)/GameView").GetComponent<GameViewController>().controller.starManager;
-        }
-
         /// <summary>A saved board: the first column bottom up, the rest empty.</summary>
         private static List<List<int>> Board(int[] firstColumn)
         {
@@ -262,38 +256,6 @@ namespace PopStars.Tests
                 }
             }
             return hinted;
-        }
-
-        private static List<Star> AllStars()
-        {
-            List<Star> stars = new List<Star>();
-            foreach (List<Star> column in Board().Matrix)
-            {
-                stars.AddRange(column.FindAll(s => s != null));
-            }
-            return stars;
-        }
-
-        private static Star FindStar(int minGroup, int maxGroup)
-        {
-            Star found = AllStars().Find(s => s.Group.Count >= minGroup && s.Group.Count <= maxGroup);
-            Assert.NotNull(found);
-            return found;
-        }
-
-        /// <summary>A tap on the star's view, as the host's click on its path.</summary>
-        private static void ClickStar(Star star)
-        {
-            foreach (RenderStar view in Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>())
-            {
-                if (view.star == star)
-                {
-                    UICamera.Click(view.gameObject);
-                    UnityEngine.Engine.Run(0.5f);
-                    return;
-                }
-            }
-            Assert.Fail("no view of the star");
         }
     }
 }

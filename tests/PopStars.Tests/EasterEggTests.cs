@@ -56,11 +56,6 @@ namespace PopStars.Tests
             Assert.False(Active(Effects + "chaoren(Clone)"));
         }
 
-        private static StarManagerBase Board()
-        {
-            return Find("game_panel(Clone)/GameView").GetComponent<GameViewController>().controller.starManager;
-        }
-
         /// <summary>16 reds (column 0 and the foot of 1), then 16 greens, then two pairs of blues left.</summary>
         private static List<List<int>> TwoGroupsOfSixteen()
         {
@@ -81,14 +76,8 @@ namespace PopStars.Tests
         private static void PopGroupOf(Star star)
         {
             Assert.Equal(16, star.Group.Count);
-            foreach (RenderStar view in Find("game_panel(Clone)/GameView/Board/Stars").GetComponentsInChildren<RenderStar>())
-            {
-                if (view.star == star)
-                {
-                    UICamera.Click(view.gameObject);
-                }
-            }
-            UnityEngine.Engine.Run(2f);
+            ClickStar(star);
+            UnityEngine.Engine.Run(1.5f);
         }
     }
 }

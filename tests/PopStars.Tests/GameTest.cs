@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -88,5 +89,50 @@ namespace PopStars.Tests
         }
 
         protected const string Menu = "UI Root(Clone)/MainView/";
+
+        protected const string Game = "game_panel(Clone)/GameView/";
+
+        /// <summary>The board of the game panel's round.</summary>
+        protected static StarManagerBase Board()
+        {
+            return Find(Game.TrimEnd('/')).GetComponent<GameViewController>().controller.starManager;
+        }
+
+        protected static List<Star> AllStars()
+        {
+            List<Star> stars = new List<Star>();
+            foreach (List<Star> column in Board().Matrix)
+            {
+                stars.AddRange(column.FindAll(s => s != null));
+            }
+            return stars;
+        }
+
+        protected static Star FindStar(int minGroup, int maxGroup)
+        {
+            Star found = AllStars().Find(s => s.Group.Count >= minGroup && s.Group.Count <= maxGroup);
+            Assert.NotNull(found);
+            return found;
+        }
+
+        protected static GameObject ViewOf(Star star)
+        {
+            foreach (RenderStar view in Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>())
+            {
+                if (view.star == star)
+                {
+                    return view.gameObject;
+                }
+            }
+            Assert.Fail("no view of the star");
+            return null;
+        }
+
+        /// <summary>A tap on the star's view, as the host's click on its path.</summary>
+        protected static void ClickStar(Star star)
+        {
+            UICamera.Click(ViewOf(star));
+            UnityEngine.Engine.Run(0.5f);
+        }
     }
 }

@@ -7,7 +7,6 @@ namespace PopStars.Tests
 {
     public class StepTests : GameTest
     {
-        private const string Game = "game_panel(Clone)/GameView/";
         private const string Steps = Game + "Notice/NoticeLabel";
         private const string Score = Game + "Score/ScoreLabel";
         private const string Prepare = "step_mode_prepare_panel(Clone)/";
@@ -171,39 +170,6 @@ namespace PopStars.Tests
                 notices.Add(monster.Notice.text);
             }
             return notices;
-        }
-
-        private static List<Star> AllStars()
-        {
-            List<Star> stars = new List<Star>();
-            StarManagerBase board = Find(Game.TrimEnd('/')).GetComponent<GameViewController>().controller.starManager;
-            foreach (List<Star> column in board.Matrix)
-            {
-                stars.AddRange(column.FindAll(s => s != null));
-            }
-            return stars;
-        }
-
-        private static Star FindStar(int minGroup, int maxGroup)
-        {
-            Star found = AllStars().Find(s => s.Group.Count >= minGroup && s.Group.Count <= maxGroup);
-            Assert.NotNull(found);
-            return found;
-        }
-
-        /// <summary>A tap on the star's view, as the host's click on its path.</summary>
-        private static void ClickStar(Star star)
-        {
-            foreach (RenderStar view in Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>())
-            {
-                if (view.star == star)
-                {
-                    UICamera.Click(view.gameObject);
-                    UnityEngine.Engine.Run(0.5f);
-                    return;
-                }
-            }
-            Assert.Fail("no view of the star");
         }
     }
 }

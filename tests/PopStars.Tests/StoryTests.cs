@@ -10,7 +10,6 @@ namespace PopStars.Tests
     {
         private const string Map = "story_tasks_panel(Clone)/Scroll/Grid";
         private const string Prepare = "story_prepare_panel(Clone)/";
-        private const string Game = "game_panel(Clone)/GameView/";
         private const string Result = "story_result_panel(Clone)/";
 
         [Fact]
@@ -277,11 +276,6 @@ namespace PopStars.Tests
             ClickLevel(serial);
             Click(Prepare + "StartButton");
             Engine.Run(3f);
-        }
-
-        private static StarManagerBase Board()
-        {
-            return Find(Game).GetComponent<GameViewController>().controller.starManager;
         }
 
         /// <summary>

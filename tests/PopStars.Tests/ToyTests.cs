@@ -9,7 +9,6 @@ namespace PopStars.Tests
 {
     public class ToyTests : GameTest
     {
-        private const string Game = "game_panel(Clone)/GameView/";
         private const string Prepare = "normal_prepare_panel(Clone)/";
 
         [Fact]
@@ -205,23 +204,6 @@ namespace PopStars.Tests
         private static AbstractStarPlayController Controller()
         {
             return Find(Game.TrimEnd('/')).GetComponent<GameViewController>().controller;
-        }
-
-        private static StarManagerBase Board()
-        {
-            return Controller().starManager;
-        }
-
-        private static List<Star> AllStars()
-        {
-            return Board().Matrix.SelectMany(c => c).Where(s => s != null).ToList();
-        }
-
-        private static void ClickStar(Star star)
-        {
-            RenderStar view = Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>().First(v => v.star == star);
-            UICamera.Click(view.gameObject);
-            UnityEngine.Engine.Run(0.5f);
         }
     }
 }
