@@ -186,16 +186,7 @@ namespace PopStars.Tests
             Assert.Equal("0", Text(Score));
 
             string pause = "classic_pause_panel(Clone)/";
-            Click(pause + "SoundButton");
-            Click(pause + "MusicButton");
-            Assert.True(Active(pause + "SoundButton/Off"));
-            Assert.True(Active(pause + "MusicButton/Off"));
-            Assert.False(SoundManager.SharedInstance.SoundEnable);
-            Assert.False(SoundManager.SharedInstance.BkMusicEnabled);
-            Assert.False(AccountManager.Instance.MusicEnable);
-            Click(pause + "MusicButton");
-            Assert.False(Active(pause + "MusicButton/Off"));
-            Assert.True(SoundManager.SharedInstance.BkMusicEnabled);
+            SwitchSoundAndMusic(pause);
 
             Click(pause + "ContinueButton");
             UnityEngine.Engine.Run(2f);

@@ -128,6 +128,25 @@ namespace PopStars.Tests
             return null;
         }
 
+        /// <summary>
+        /// The pause panel's switches: sound and music off show their crossed-out marks and reach
+        /// the sound manager and the account; music on again clears its mark.
+        /// </summary>
+        protected static void SwitchSoundAndMusic(string pause)
+        {
+            Click(pause + "SoundButton");
+            Click(pause + "MusicButton");
+            Assert.True(Active(pause + "SoundButton/Off"));
+            Assert.True(Active(pause + "MusicButton/Off"));
+            Assert.False(SoundManager.SharedInstance.SoundEnable);
+            Assert.False(SoundManager.SharedInstance.BkMusicEnabled);
+            Assert.False(AccountManager.Instance.MusicEnable);
+            Click(pause + "MusicButton");
+            Assert.False(Active(pause + "MusicButton/Off"));
+            Assert.True(SoundManager.SharedInstance.BkMusicEnabled);
+            Assert.True(AccountManager.Instance.MusicEnable);
+        }
+
         /// <summary>A tap on the star's view, as the host's click on its path.</summary>
         protected static void ClickStar(Star star)
         {

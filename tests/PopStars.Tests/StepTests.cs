@@ -128,15 +128,7 @@ namespace PopStars.Tests
             UnityEngine.Engine.Run(3f);
             Assert.Equal("0", Text(Score));
 
-            Click(Pause + "SoundButton");
-            Click(Pause + "MusicButton");
-            Assert.True(Active(Pause + "SoundButton/Off"));
-            Assert.True(Active(Pause + "MusicButton/Off"));
-            Assert.False(SoundManager.SharedInstance.SoundEnable);
-            Assert.False(AccountManager.Instance.MusicEnable);
-            Click(Pause + "MusicButton");
-            Assert.False(Active(Pause + "MusicButton/Off"));
-            Assert.True(AccountManager.Instance.MusicEnable);
+            SwitchSoundAndMusic(Pause);
 
             Click(Pause + "ContinueButton");
             UnityEngine.Engine.Run(2f);
