@@ -45,7 +45,7 @@ namespace PopStars.Tests
         {
             Start();
             // Two reds over a blue: each round is won with 2000 points, enough for levels 1 to 3.
-            AccountManager.Instance.SaveClassicMatrix(Board());
+            AccountManager.Instance.SaveClassicMatrix(LastPairBoard());
             Click(Menu + "ClassicButton");
             Click("classic_confirm_cancel_panel(Clone)/ConfirmButton");
             List<int> shows = new List<int>();
@@ -53,7 +53,7 @@ namespace PopStars.Tests
             {
                 if (round > 1)
                 {
-                    AccountManager.Instance.SaveClassicMatrix(Board());
+                    AccountManager.Instance.SaveClassicMatrix(LastPairBoard());
                     Click("normal_prepare_panel(Clone)/StartButton");
                 }
                 UnityEngine.Engine.Run(3f);
@@ -68,7 +68,7 @@ namespace PopStars.Tests
             Assert.Equal(new List<int> { 0, 0, 1 }, shows);
         }
 
-        private static List<List<int>> Board()
+        private static List<List<int>> LastPairBoard()
         {
             List<List<int>> matrix = new List<List<int>>();
             for (int c = 0; c < 10; c++)

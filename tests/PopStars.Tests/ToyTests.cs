@@ -52,13 +52,16 @@ namespace PopStars.Tests
         public void EachToyDoesWhatItsPropTypeSaysInClassic(int toy, int starsLeft)
         {
             StartWithToy(toy);
+            int n = 100 - starsLeft;
             if (toy == 20002)
             {
-                starsLeft = 100 - 10 * ((ColErasePropItem)Controller().usingPropType).GetEraseCols(Board()).Distinct().Count();
+                // A column may be drawn twice: its stars go once and score once per draw.
+                List<int> cols = ((ColErasePropItem)Controller().usingPropType).GetEraseCols(Board());
+                starsLeft = 100 - 10 * cols.Distinct().Count();
+                n = 10 * cols.Count;
             }
             Assert.Equal(starsLeft, AllStars().Count);
             // The popped stars score as one group of n; steps and time have no place in classic.
-            int n = 100 - starsLeft;
             Assert.Equal(toy == 20004 ? "500" : (5 * n * n).ToString(), Text(Game + "Score/ScoreLabel"));
             Assert.All(Controller().uiWidget.AllButtons, b => Assert.True(b.enabled));
         }
