@@ -45,7 +45,7 @@ namespace PopStars.Tests
         {
             Start();
             // Two reds over a blue: each round is won with 2000 points, enough for levels 1 to 3.
-            AccountManager.Instance.SaveClassicMatrix(LastPairBoard());
+            AccountManager.Instance.SaveClassicMatrix(SavedBoard(new[] { 1, 1, 3 }));
             Click(Menu + "ClassicButton");
             Click("classic_confirm_cancel_panel(Clone)/ConfirmButton");
             List<int> shows = new List<int>();
@@ -53,33 +53,18 @@ namespace PopStars.Tests
             {
                 if (round > 1)
                 {
-                    AccountManager.Instance.SaveClassicMatrix(LastPairBoard());
+                    AccountManager.Instance.SaveClassicMatrix(SavedBoard(new[] { 1, 1, 3 }));
                     Click("normal_prepare_panel(Clone)/StartButton");
                 }
                 UnityEngine.Engine.Run(3f);
                 int before = FullScreen.ShowCount;
-                StarManagerBase manager = Find("game_panel(Clone)/GameView").GetComponent<GameViewController>().controller.starManager;
-                UICamera.Click(ViewOf(manager.Matrix[0][1]));
+                UICamera.Click(ViewOf(Board().Matrix[0][1]));
                 UnityEngine.Engine.Run(4f);
                 Assert.Equal("[A0FF00]Level[-] " + (round + 1), Text("normal_prepare_panel(Clone)/Title"));
                 shows.Add(FullScreen.ShowCount - before);
             }
             shows.Sort();
             Assert.Equal(new List<int> { 0, 0, 1 }, shows);
-        }
-
-        private static List<List<int>> LastPairBoard()
-        {
-            List<List<int>> matrix = new List<List<int>>();
-            for (int c = 0; c < 10; c++)
-            {
-                matrix.Add(new List<int>());
-                for (int r = 0; r < 10; r++)
-                {
-                    matrix[c].Add(c == 0 && r < 3 ? (r < 2 ? 1 : 3) : -1);
-                }
-            }
-            return matrix;
         }
     }
 }

@@ -69,7 +69,7 @@ namespace PopStars.Tests
         public void AWonLevelAddsTheBonusForTheStarsLeftAndOpensTheNextWithTheScoreCarried()
         {
             // Two reds over a blue in the first column: the reds give 20, the blue is left, 1980.
-            ResumeBoard(Board(new[] { 1, 1, 3 }));
+            ResumeBoard(SavedBoard(new[] { 1, 1, 3 }));
             ClickStar(Board().Matrix[0][1]);
             UnityEngine.Engine.Run(1.6f);
             Assert.Equal("2000", Text(Score));
@@ -199,25 +199,10 @@ namespace PopStars.Tests
             Assert.Equal("[A0FF00]Level[-] 1", Text("normal_prepare_panel(Clone)/Title"));
         }
 
-        /// <summary>A saved board: the first column bottom up, the rest empty.</summary>
-        private static List<List<int>> Board(int[] firstColumn)
-        {
-            List<List<int>> matrix = new List<List<int>>();
-            for (int c = 0; c < 10; c++)
-            {
-                matrix.Add(new List<int>());
-                for (int r = 0; r < 10; r++)
-                {
-                    matrix[c].Add(c == 0 && r < firstColumn.Length ? firstColumn[r] : -1);
-                }
-            }
-            return matrix;
-        }
-
         /// <summary>Two reds, then a checkerboard of lone stars: 20 points and no bonus.</summary>
         private static List<List<int>> LosingBoard()
         {
-            List<List<int>> matrix = Board(new[] { 1, 1 });
+            List<List<int>> matrix = SavedBoard(new[] { 1, 1 });
             for (int c = 1; c < 10; c++)
             {
                 matrix[c][0] = 2 + c % 2;

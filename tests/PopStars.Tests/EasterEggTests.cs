@@ -59,18 +59,8 @@ namespace PopStars.Tests
         /// <summary>16 reds (column 0 and the foot of 1), then 16 greens, then two pairs of blues left.</summary>
         private static List<List<int>> TwoGroupsOfSixteen()
         {
-            int[][] columns = { new[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, new[] { 1, 1, 1, 1, 1, 1, 2, 2, 2, 2 },
-                new[] { 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 }, new[] { 2, 2, 3, 3 }, new[] { 3, 3 } };
-            List<List<int>> matrix = new List<List<int>>();
-            for (int c = 0; c < 10; c++)
-            {
-                matrix.Add(new List<int>());
-                for (int r = 0; r < 10; r++)
-                {
-                    matrix[c].Add(c < columns.Length && r < columns[c].Length ? columns[c][r] : -1);
-                }
-            }
-            return matrix;
+            return SavedBoard(new[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, new[] { 1, 1, 1, 1, 1, 1, 2, 2, 2, 2 },
+                new[] { 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 }, new[] { 2, 2, 3, 3 }, new[] { 3, 3 });
         }
 
         private static void PopGroupOf(Star star)

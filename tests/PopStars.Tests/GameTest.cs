@@ -92,10 +92,31 @@ namespace PopStars.Tests
 
         protected const string Game = "game_panel(Clone)/GameView/";
 
+        /// <summary>The play controller of the game panel's round.</summary>
+        protected static AbstractStarPlayController Controller()
+        {
+            return Find(Game).GetComponent<GameViewController>().controller;
+        }
+
         /// <summary>The board of the game panel's round.</summary>
         protected static StarManagerBase Board()
         {
-            return Find(Game.TrimEnd('/')).GetComponent<GameViewController>().controller.starManager;
+            return Controller().starManager;
+        }
+
+        /// <summary>A board to save as the classic one: the given columns bottom up, the rest empty.</summary>
+        protected static List<List<int>> SavedBoard(params int[][] columns)
+        {
+            List<List<int>> matrix = new List<List<int>>();
+            for (int c = 0; c < 10; c++)
+            {
+                matrix.Add(new List<int>());
+                for (int r = 0; r < 10; r++)
+                {
+                    matrix[c].Add(c < columns.Length && r < columns[c].Length ? columns[c][r] : -1);
+                }
+            }
+            return matrix;
         }
 
         protected static List<Star> AllStars()

@@ -229,7 +229,7 @@ namespace PopStars.Tests
             Engine.Run(3f);
             Assert.Equal("guide_step", Find("guide_panel(Clone)/Icon").GetComponent<UISprite>().spriteName);
             Assert.StartsWith("Pop groups of two or more stars", Text("guide_panel(Clone)/Instruction"));
-            AbstractStarPlayController controller = Find(Game).GetComponent<GameViewController>().controller;
+            AbstractStarPlayController controller = Controller();
             Assert.False(controller.enabled);
             Click("guide_panel(Clone)/ConfirmButton");
             Assert.False(Active("guide_panel(Clone)"));

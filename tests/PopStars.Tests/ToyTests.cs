@@ -203,10 +203,5 @@ namespace PopStars.Tests
             UICamera.Click(Find(panel + "/Toys").transform.GetChild(n).gameObject);
             UnityEngine.Engine.Run(0.5f);
         }
-
-        private static AbstractStarPlayController Controller()
-        {
-            return Find(Game.TrimEnd('/')).GetComponent<GameViewController>().controller;
-        }
     }
 }
