@@ -20,7 +20,7 @@ namespace Zenmera.PopStars.Network
         private static HttpManager instance;
         private static readonly HttpClient client = new HttpClient();
 
-        public string baseUrl = ServerUrl();
+        public string baseUrl;
 
         private List<HttpMsg> sentMessages = new List<HttpMsg>();
         private List<Task<string>> replies = new List<Task<string>>();
