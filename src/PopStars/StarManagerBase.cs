@@ -276,6 +276,7 @@ namespace Zenmera.PopStars
             state = State.Unknown;
             scoreRecorder.Clear();
             tipsNotifier.Clear();
+            scoreNotifier.Clear();
             freezingTimer = null;
             stars.Foreach((Star a) => { a.Reset(); });
             stars.Clear();
@@ -1009,7 +1010,7 @@ namespace Zenmera.PopStars
         }
         private bool NotifyStarDismiss(Star star, int score, bool combo, float delay)
         {
-            if (star == null)
+            if (star == null || star.State == Star.StarState.Dismiss)
             {
                 return false;
             }

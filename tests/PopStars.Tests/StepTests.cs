@@ -125,7 +125,7 @@ namespace PopStars.Tests
             // The points of a pop are still flying when the game is paused.
             ClickStar(FindStar(2, 100));
             Click(Game + "Pause");
-            UnityEngine.Engine.Run(3f);
+            UnityEngine.Engine.Run(5f);
             Assert.Equal("0", Text(Score));
 
             SwitchSoundAndMusic(Pause);
@@ -136,7 +136,8 @@ namespace PopStars.Tests
             Assert.NotEqual("0", Text(Score));
             Assert.Equal("19", Text(Steps));
 
-            // The switches open as they were left.
+            // The switches open as they were left; a restart while a pop's points fly starts at 0.
+            ClickStar(FindStar(2, 100));
             Click(Game + "Pause");
             Assert.True(Active(Pause + "SoundButton/Off"));
             Assert.False(Active(Pause + "MusicButton/Off"));
@@ -146,7 +147,8 @@ namespace PopStars.Tests
             Click(Prepare + "StartButton");
             Assert.Equal(10, AccountManager.Instance.Diamond);
 
-            UnityEngine.Engine.Run(3f);
+            UnityEngine.Engine.Run(5f);
+            Assert.Equal("0", Text(Score));
             Click(Game + "Pause");
             Click(Pause + "QuitButton");
             UnityEngine.Engine.Run(0.5f);

@@ -52,18 +52,32 @@ namespace PopStars.Tests
         public void EachToyDoesWhatItsPropTypeSaysInClassic(int toy, int starsLeft)
         {
             StartWithToy(toy);
-            int n = 100 - starsLeft;
             if (toy == 20002)
             {
-                // A column may be drawn twice: its stars go once and score once per draw.
-                List<int> cols = ((ColErasePropItem)Controller().usingPropType).GetEraseCols(Board());
-                starsLeft = 100 - 10 * cols.Distinct().Count();
-                n = 10 * cols.Count;
+                // A column may be drawn twice: its stars go, and score, once.
+                starsLeft = 100 - 10 * ((ColErasePropItem)Controller().usingPropType).GetEraseCols(Board()).Distinct().Count();
             }
+            int n = 100 - starsLeft;
             Assert.Equal(starsLeft, AllStars().Count);
             // The popped stars score as one group of n; steps and time have no place in classic.
             Assert.Equal(toy == 20004 ? "500" : (5 * n * n).ToString(), Text(Game + "Score/ScoreLabel"));
             Assert.All(Controller().uiWidget.AllButtons, b => Assert.True(b.enabled));
+        }
+
+        [Fact]
+        public void ARowDrawnTwiceGoesOnceAndEachStarKeepsItsOwnView()
+        {
+            Start();
+            Click(Menu + "StepButton");
+            Click("step_mode_prepare_panel(Clone)/StartButton");
+            UnityEngine.Engine.Run(3f);
+            Board().EraseRow(new[] { 0, 0 });
+            UnityEngine.Engine.Run(4f);
+            Assert.Equal("500", Text(Game + "Score/ScoreLabel"));
+            // The board is refilled, each star on a view of its own.
+            RenderStar[] views = Find(Game + "Board/Stars").GetComponentsInChildren<RenderStar>();
+            Assert.Equal(100, views.Length);
+            Assert.Equal(100, views.Select(v => v.star).Distinct().Count());
         }
 
         [Fact]
