@@ -79,7 +79,9 @@ public static class Program
         switch (scene)
         {
             case "Main":
-                new GameObject("_Controller").AddComponent<MainSceneController>();
+                GameObject controller = new GameObject("_Controller");
+                controller.AddComponent<MainSceneController>();
+                controller.AddComponent<ResourcePreloader>();
                 return true;
             case "HttpTest":
                 new GameObject("HttpTest").AddComponent<HttpTest>();

@@ -97,6 +97,12 @@ namespace Zenmera.PopStars
 			get { return localStore.UserAccount; }
 			set { localStore.UserAccount = value; }
 		}
+		public bool PositionLoaded {
+			get { return AccountId != -1; }
+		}
+		public string CustomDataString {
+			get { return AccountId.ToString(); }
+		}
 		public int ContinuouslyDay {
 			get { return localStore.ContinuouslyDay; }
 		}

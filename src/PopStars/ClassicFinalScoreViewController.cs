@@ -52,7 +52,7 @@ namespace Zenmera.PopStars
         {
             ViewManager.Instance.PopPanel(false, () =>
             {
-                // Restarts with the account's toy once the result panel is closed.
+                // Reopens the prepare panel once the result panel is closed.
                 EventManager.Instance.SendEvent(new StartGameEvent(AccountManager.Instance.UsingToyId, true, 0.1f));
             });
         }

@@ -23,9 +23,9 @@ namespace Zenmera.PopStars
 
         public void OnClickBuyButton()
         {
-            // The payload is the account id with a new GUID appended, which makes each
+            // The payload is the account's custom data with a new GUID appended, which makes each
             // purchase request distinct.
-            GooglePlatform.Pay(AccountManager.Instance.AccountId + System.Guid.NewGuid().ToString(), _data.productId);
+            GooglePlatform.Pay(AccountManager.Instance.CustomDataString + System.Guid.NewGuid().ToString(), _data.productId);
             // The panel closes right after the purchase request, without waiting for the payment
             // result.
             ViewManager.Instance.PopPanel(false, null);

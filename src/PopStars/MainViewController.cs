@@ -244,7 +244,7 @@ namespace Zenmera.PopStars
 			// nothing.
 			if(Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				if(AccountManager.Instance.AccountId == -1)
+				if(!AccountManager.Instance.PositionLoaded)
 				{
 					ViewManager.Instance.PushPanel(R.Panel.user_panel_2, false, null, null);
 				}

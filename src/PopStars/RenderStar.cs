@@ -74,6 +74,11 @@ namespace Zenmera.PopStars
                 render.SetStar(this.gameViewController, (PoisionStar)star,this.gameViewController.ScoreTransform);
             }
         }
+
+        public Star star1
+        {
+            get { return _star; }
+        }
         void AddEventListener(Star star)
         {
             star.OnDismiss += OnDismiss;

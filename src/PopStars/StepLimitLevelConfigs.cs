@@ -3,8 +3,8 @@ namespace Zenmera.PopStars
     using System.Xml;
 
     /// <summary>
-    /// The one step-mode setup, also the board of story step levels. Load takes the setting
-    /// elements themselves (the children of the XML root), not rows.
+    /// The one step-mode setup. Load takes the setting elements themselves (the children of the
+    /// XML root), not rows.
     /// </summary>
     public class StepLimitLevelConfigs
     {

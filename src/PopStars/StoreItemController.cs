@@ -24,8 +24,8 @@ namespace Zenmera.PopStars
 
         public void OnClickBuyButton()
         {
-            // A new GUID is appended to the account id for every purchase request.
-            GooglePlatform.Pay(AccountManager.Instance.AccountId + System.Guid.NewGuid().ToString(), _data.productId);
+            // A new GUID is appended to the account's custom data for every purchase request.
+            GooglePlatform.Pay(AccountManager.Instance.CustomDataString + System.Guid.NewGuid().ToString(), _data.productId);
         }
     }
 }
