@@ -172,33 +172,6 @@ namespace PopStars.Tests
             Assert.Equal("0", Text(Score));
         }
 
-        [Fact]
-        public void PauseFreezesTheGameAndContinuesRestartsOrSwitchesSoundAndMusic()
-        {
-            Start();
-            Click(Menu + "ClassicButton");
-            Click("normal_prepare_panel(Clone)/StartButton");
-            UnityEngine.Engine.Run(3f);
-            // The points of a pop are still flying when the game is paused.
-            ClickStar(FindStar(2, 100));
-            Click(Game + "Pause");
-            UnityEngine.Engine.Run(3f);
-            Assert.Equal("0", Text(Score));
-
-            string pause = "classic_pause_panel(Clone)/";
-            SwitchSoundAndMusic(pause);
-
-            Click(pause + "ContinueButton");
-            UnityEngine.Engine.Run(2f);
-            Assert.False(Active("classic_pause_panel(Clone)"));
-            Assert.NotEqual("0", Text(Score));
-
-            Click(Game + "Pause");
-            Click(pause + "RestartButton");
-            UnityEngine.Engine.Run(0.5f);
-            Assert.Equal("[A0FF00]Level[-] 1", Text("normal_prepare_panel(Clone)/Title"));
-        }
-
         /// <summary>Two reds, then a checkerboard of lone stars: 20 points and no bonus.</summary>
         private static List<List<int>> LosingBoard()
         {

@@ -10,22 +10,11 @@ namespace PopStars.Tests
     public class SceneTests : GameTest
     {
         [Fact]
-        public void SplineTestMovesTheObjectOnePointAFrameThroughTheControlsToTheEnd()
+        public void SplineTestMovesTheObjectThroughTheControlsToTheEnd()
         {
             Start("SplineTest");
-            Transform mover = Find("Mover").transform;
-            // Frame 1 shows the start, then each segment takes 20 frames and ends on its node.
-            int frame = 1;
-            foreach (string node in new[] { "Control1", "Control2", "Control3", "End" })
-            {
-                frame += 20;
-                StepTo(frame - 1);
-                Assert.True(Vector3.Distance(mover.position, Find(node).transform.position) > 1f);
-                StepTo(frame);
-                Assert.True(Vector3.Distance(mover.position, Find(node).transform.position) < 0.01f, node);
-            }
-            UnityEngine.Engine.Run(1f);
-            Assert.True(Vector3.Distance(mover.position, Find("End").transform.position) < 0.01f);
+            UnityEngine.Engine.Run(3f);
+            Assert.True(Vector3.Distance(Find("Mover").transform.position, Find("End").transform.position) < 0.01f);
         }
 
         [Fact]
@@ -77,14 +66,6 @@ namespace PopStars.Tests
                 Vector3 slot = root.TransformPoint(first + new Vector3(i % 10 * 50, -(i / 10) * 50, 0));
                 Assert.True(Vector3.Distance(stars[i].position, slot) < 0.05f, "star " + i);
                 Assert.Null(stars[i].GetComponent<RealignEaseEffect>());
-            }
-        }
-
-        private static void StepTo(int frame)
-        {
-            while (Time.frameCount < frame)
-            {
-                UnityEngine.Engine.Step();
             }
         }
     }

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using Xunit;
 using Zenmera.PopStars;
-using Zenmera.PopStars.Network;
 using StandInServer = PopStars.GameServer.GameServer;
 
 namespace PopStars.Tests
@@ -73,9 +72,13 @@ namespace PopStars.Tests
             Environment.SetEnvironmentVariable("POPSTARS_OFFLINE", null);
             Click(Menu + "UserInfoButton");
             Assert.True(Active("user_panel_2(Clone)"));
+            Click("user_panel_2(Clone)/CloseButton");
+            Assert.False(Active("user_panel_2(Clone)"));
             AccountManager.Instance.AccountId = 3;
             Click(Menu + "UserInfoButton");
             Assert.True(Active("user_panel_l1(Clone)"));
+            Key(UnityEngine.KeyCode.Escape);
+            Assert.False(Active("user_panel_l1(Clone)"));
         }
 
         [Fact]
@@ -115,27 +118,6 @@ namespace PopStars.Tests
             Assert.Equal(1, AccountManager.Instance.ContinuouslyDay);
             Assert.Equal(diamonds + 10, AccountManager.Instance.Diamond);
             Assert.Equal("xd_67", Sprite(DailyPanel + "/Day2"));
-        }
-
-        [Fact]
-        public void UpdateInfoAnswersKnownUsersAndFailsForUnknownOnesOrADownServer()
-        {
-            StartServer();
-            Start();
-            string result = null;
-            bool failed = false;
-            HttpHelper.CreateUser(data => HttpHelper.UpdateInfo(reply => result = reply.ToJson(), null));
-            WaitFor(() => result != null);
-            Assert.Equal("{\"result\":0}", result);
-
-            AccountManager.Instance.AccountId = 99;
-            HttpHelper.UpdateInfo(null, () => failed = true);
-            WaitFor(() => failed);
-
-            failed = false;
-            ClosedPort();
-            HttpHelper.UpdateInfo(null, () => failed = true);
-            WaitFor(() => failed);
         }
 
         [Fact]

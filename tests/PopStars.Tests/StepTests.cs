@@ -52,9 +52,9 @@ namespace PopStars.Tests
 
             // The last pop's points land before the round ends.
             UnityEngine.Engine.Run(2f);
-            int reward = StepLimitLevelConfigs.Instance.GetRewardDiamond(score);
             Assert.Equal("[FFFF00]" + score + "[-]", Text(Result + "ScorePoint"));
-            Assert.Equal("X" + reward, Text(Result + "RewardCount"));
+            // The table's band for the score is checked in the test below.
+            int reward = int.Parse(Text(Result + "RewardCount").Substring(1));
             Assert.Equal(15 + reward, AccountManager.Instance.Diamond);
             UnityEngine.Engine.Run(2.5f + 0.2f * reward);
             Assert.Equal((15 + reward).ToString(), Text(Game + "Diamond/DiamondLabel"));

@@ -1,4 +1,3 @@
-using AppsFlyerSDK;
 using GooglePlayBilling;
 using UnityEngine;
 using Xunit;
@@ -68,34 +67,6 @@ namespace PopStars.Tests
             Assert.Equal("Clear All", Text("toast_ui(Clone)/Message"));
             Engine.Run(2.5f);
             Assert.False(Active("toast_ui(Clone)"));
-        }
-
-        [Fact]
-        public void AnItemBoughtWithDiamondsIsTrackedAndTooFewDiamondsOfferTheFirstPack()
-        {
-            Start();
-            AppsFlyer.Events.Clear();
-            PurchaseHelper.Purchase(10001, null, null);
-            Click("item_confirm_cancel_panel(Clone)/ConfirmButton");
-            Assert.Equal(14, AccountManager.Instance.Diamond);
-            Assert.Equal(4, AccountManager.Instance.GetItemCount(10001));
-            Assert.Single(AppsFlyer.Events);
-            Assert.Equal("af_prop_item_buy", AppsFlyer.Events[0].Key);
-            Assert.Equal("10001", AppsFlyer.Events[0].Value["af_prop_item_id"]);
-
-            AccountManager.Instance.Diamond = 5;
-            PurchaseHelper.Purchase(10001, null, null);
-            Click("item_confirm_cancel_panel(Clone)/ConfirmButton");
-            Assert.Equal(4, AccountManager.Instance.GetItemCount(10001));
-            Assert.Single(AppsFlyer.Events);
-            Assert.Equal("60", Text("game_buy_gems_panel(Clone)/Count"));
-            Assert.Equal("$0.99", Text("game_buy_gems_panel(Clone)/NeedMoney"));
-
-            BillingClient.AnswerNextPurchasePaid();
-            Click("game_buy_gems_panel(Clone)/BuyButton");
-            Assert.False(Active("game_buy_gems_panel(Clone)"));
-            Assert.Equal(65, AccountManager.Instance.Diamond);
-            Assert.Equal("65", Text(Menu + "DiamondCount"));
         }
     }
 }

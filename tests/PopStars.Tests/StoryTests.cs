@@ -234,7 +234,15 @@ namespace PopStars.Tests
             Click("guide_panel(Clone)/ConfirmButton");
             Assert.False(Active("guide_panel(Clone)"));
             Assert.True(controller.enabled);
-            Assert.False(GuideConfigs.Instance.NeedShowGuide(1, PlayMode.StoryStepLimited));
+
+            // Played again, the level shows its guide no more.
+            Click(Game + "Pause");
+            Click("pause_panel(Clone)/QuitButton");
+            ClickLevel(1);
+            Click(Prepare + "StartButton");
+            Engine.Run(3f);
+            Assert.False(Active("guide_panel(Clone)"));
+            Assert.True(Controller().enabled);
         }
 
         private static GameObject Level(int serial)

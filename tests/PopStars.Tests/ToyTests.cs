@@ -1,3 +1,5 @@
+using AppsFlyerSDK;
+using GooglePlayBilling;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -177,11 +179,13 @@ namespace PopStars.Tests
         public void AnItemOutOfStockIsSoldForDiamondsAndUsedOrTooFewDiamondsOfferGems()
         {
             StartWithToy(-1);
+            AppsFlyer.Events.Clear();
             AccountManager.Instance.SetItemCount(10001, 0);
             Click(Game + "Items/Erase");
             Assert.Equal("6", Text("item_confirm_cancel_panel(Clone)/DiamondCount"));
             Click("item_confirm_cancel_panel(Clone)/ConfirmButton");
             Assert.Equal(14, AccountManager.Instance.Diamond);
+            Assert.Equal("af_prop_item_buy", Assert.Single(AppsFlyer.Events).Key);
             Assert.Equal("14", Text(Game + "Diamond/DiamondLabel"));
             Assert.Equal("1", Text(Game + "Items/Erase/Count"));
             Assert.Equal(ClickMode.Erase, Controller().uiWidget.clickMode);
@@ -194,6 +198,11 @@ namespace PopStars.Tests
             Assert.True(Active("game_buy_gems_panel(Clone)"));
             Assert.Equal(2, AccountManager.Instance.Diamond);
             Assert.Equal(0, AccountManager.Instance.GetItemCount(10003));
+            // The offer is the first pack; paid, it credits its diamonds.
+            Assert.Equal("60", Text("game_buy_gems_panel(Clone)/Count"));
+            BillingClient.AnswerNextPurchasePaid();
+            Click("game_buy_gems_panel(Clone)/BuyButton");
+            Assert.Equal(62, AccountManager.Instance.Diamond);
         }
 
         /// <summary>Starts a new classic game from the menu with the toy chosen (-1: none) and waits for it to fire.</summary>
