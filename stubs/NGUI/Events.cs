@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    // Where the last click landed: the clicked object's position.
+    // Where the last click landed, in screen pixels.
     public static Vector2 lastTouchPosition;
     // The object last clicked; key presses go to it.
     public static GameObject selectedObject;
@@ -13,8 +13,11 @@ public class UICamera : MonoBehaviour
     public static GameObject fallThrough;
 
     /// <summary>
-    /// Driver hook (not Unity API): a tap on the object. An inactive object, one whose collider
-    /// is disabled and one whose UIButton is disabled take no click.
+    /// Driver hook (not Unity API): a tap where the object is drawn. As NGUI's raycast, the tap
+    /// lands on the first object with a collider from it upward (a star view on its board); an
+    /// object with none up its chain takes it itself. lastTouchPosition is the object's point
+    /// through the camera of its panel. An inactive object, a disabled collider and a disabled
+    /// UIButton take no click.
     /// </summary>
     public static void Click(GameObject go)
     {
@@ -22,15 +25,28 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
-        Collider collider = go.GetComponent<Collider>();
-        UIButton button = go.GetComponent<UIButton>();
+        GameObject target = go;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponent<Collider>() != null)
+            {
+                target = t.gameObject;
+                break;
+            }
+        }
+        Collider collider = target.GetComponent<Collider>();
+        UIButton button = target.GetComponent<UIButton>();
         if ((collider != null && !collider.enabled) || (button != null && !button.enabled))
         {
             return;
         }
-        lastTouchPosition = new Vector2(go.transform.position.x, go.transform.position.y);
-        selectedObject = go;
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Camera camera = go.transform.root.GetComponentInChildren<Camera>();
+        if (camera != null)
+        {
+            lastTouchPosition = camera.WorldToScreenPoint(go.transform.position);
+        }
+        selectedObject = target;
+        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>

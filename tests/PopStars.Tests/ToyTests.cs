@@ -104,9 +104,11 @@ namespace PopStars.Tests
             Assert.False(Active(Game + "Mask"));
             Assert.Equal(ClickMode.Normal, Controller().uiWidget.clickMode);
 
+            // A tap on the board itself reaches, through its HitTestController, the star drawn at its
+            // centre: column 5, row 4.
             Click(Game + "Items/Erase");
-            Star target = Board().Matrix[4][4];
-            ClickStar(target);
+            Star target = Board().Matrix[5][4];
+            Click(Game + "Board");
             UnityEngine.Engine.Run(2f);
             Assert.Equal(91, AllStars().Count);
             Assert.DoesNotContain(target, AllStars());
