@@ -1,7 +1,7 @@
 // The example host: does Unity's part and no more. It starts a scene, runs frames on the engine
 // stand-in, takes typed input and prints what the screen shows as text.
 //   dotnet run --project host [-- SCENE]      SCENE is one of R.Scene (default Main)
-// Input, one command a line: click PATH | key NAME | wait SECONDS | show [PATH] | quit
+// Input, one command a line: click PATH | key NAME | drag DX DY [FRAMES] | wait SECONDS | show [PATH] | quit
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -47,6 +47,12 @@ public static class Program
                     KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), argument, true);
                     Engine.PressKey(key);
                     UICamera.Key(key);
+                    Engine.Run(0.5f);
+                    break;
+                case "drag":
+                    // From the screen's centre, DX DY pixels (y up) over FRAMES frames (default 10).
+                    string[] by = argument.Split(' ');
+                    Engine.Drag(new Vector3(Screen.width / 2, Screen.height / 2, 0), new Vector3(int.Parse(by[0]), int.Parse(by[1]), 0), by.Length > 2 ? int.Parse(by[2]) : 10);
                     Engine.Run(0.5f);
                     break;
                 case "wait":
@@ -142,7 +148,7 @@ public static class Program
         return null;
     }
 
-    /// <summary>The active objects under path (all roots when empty), one a line, with label texts and sprite names.</summary>
+    /// <summary>The active objects under path (all roots when empty), one a line, with label texts and sprite names, and a clipping panel's view offset.</summary>
     public static string Show(string path)
     {
         StringBuilder text = new StringBuilder();
@@ -180,6 +186,12 @@ public static class Program
         if (sprite != null)
         {
             text.Append(" [").Append(sprite.spriteName).Append(']');
+        }
+        UIPanel panel = node.GetComponent<UIPanel>();
+        if (panel != null && panel.baseClipRegion.w > 0f)
+        {
+            // A clipping panel, such as a scrolled map: how far its view is moved.
+            text.Append(" view ").Append(panel.clipOffset);
         }
         text.AppendLine();
         for (int i = 0; i < node.childCount; i++)

@@ -1,68 +1,90 @@
-using System.Collections.Generic;
+using System.Collections;
 using UnityEngine;
 using ZenmeRa.Event;
 
 namespace Zenmera.PopStars
 {
     /// <summary>
-    /// The story world map: one button per story level, following the preLevel chain from level
-    /// 1. Open levels show their open icon and can be picked; cleared ones also show their stars.
+    /// The story world map: under ScrollObj one object per story level, which clones its button at
+    /// Start. Open levels show their open icon and can be picked; cleared ones also show their
+    /// stars. The airship waits at the furthest open level and flies on to a newly opened one.
     /// </summary>
     public class StoryTasksViewController : MonoBehaviour
     {
         public Camera BaseCamera;
         public GameObject ScrollObj;
-        /// <summary>
-        /// Hidden template: UIButton and UISprite (the icon), child 0 a UILabel (the serial), child
-        /// 1 a UILabel (the stars). Its parent carries the UIGrid that lays the copies out.
-        /// </summary>
-        public GameObject TaskButton;
+        public AirshipController Airship;
 
-        private Dictionary<int, GameObject> taskButtons = new Dictionary<int, GameObject>();
+        private TaskButtonPrefabCloneController[] levels;
 
-        void Start()
+        IEnumerator Start()
         {
-            for (int levelId = 1; StoryLevelConfigs.Instance.GetStoryLevelConfig(levelId) != null; levelId = StoryLevelConfigs.Instance.GetNextLevelId(levelId))
+            levels = ScrollObj.GetComponentsInChildren<TaskButtonPrefabCloneController>();
+            Airship.transform.position = FurthestOpenLevel().transform.position;
+
+            // The level objects clone their buttons in their own Start.
+            yield return null;
+            foreach (TaskButtonPrefabCloneController level in levels)
             {
-                GameObject button = Instantiate(TaskButton) as GameObject;
-                button.transform.parent = TaskButton.transform.parent;
-                button.transform.localPosition = Vector3.zero;
-                button.transform.localScale = Vector3.one;
-                button.SetActive(true);
-                button.transform.GetChild(0).GetComponent<UILabel>().text = StoryLevelConfigs.Instance.GetSerial(levelId).ToString();
                 // The loop variable is shared by every iteration, so each button keeps its own copy.
-                int id = levelId;
-                EventDelegate.Add(button.GetComponent<UIButton>().onClick, delegate
+                int id = level.Level;
+                UIButton button = level.GetComponentInChildren<UIButton>();
+                button.transform.GetChild(0).GetComponent<UILabel>().text = StoryLevelConfigs.Instance.GetSerial(id).ToString();
+                EventDelegate.Add(button.onClick, delegate
                 {
                     OnClickLevel(id);
                 });
-                taskButtons.Add(levelId, button);
             }
-            TaskButton.transform.parent.gameObject.GetComponent<UIGrid>().enabled = true;
             RefreshMap();
 
             EventManager.Instance.RegisterHandler(EventType.RefreshMap, OnRefreshMap);
-            EventManager.Instance.RegisterHandler(EventType.ShowOpenLevel, OnRefreshMap);
+            EventManager.Instance.RegisterHandler(EventType.ShowOpenLevel, OnShowOpenLevel);
             EventManager.Instance.RegisterHandler(EventType.GoToBossLevel, OnGoToBossLevel);
         }
 
         void OnDestroy()
         {
             EventManager.StaticUnRegisterHandler(EventType.RefreshMap, OnRefreshMap);
-            EventManager.StaticUnRegisterHandler(EventType.ShowOpenLevel, OnRefreshMap);
+            EventManager.StaticUnRegisterHandler(EventType.ShowOpenLevel, OnShowOpenLevel);
             EventManager.StaticUnRegisterHandler(EventType.GoToBossLevel, OnGoToBossLevel);
         }
 
         private void RefreshMap()
         {
-            foreach (KeyValuePair<int, GameObject> pair in taskButtons)
+            foreach (TaskButtonPrefabCloneController level in levels)
             {
-                int levelId = pair.Key;
-                int stars = AccountManager.Instance.GetStoryLevelStars(levelId);
-                pair.Value.GetComponent<UISprite>().spriteName = StoryLevelConfigs.Instance.IsOpen(levelId) ? StoryLevelConfigs.Instance.GetOpenIcon(levelId) : StoryLevelConfigs.Instance.GetCloseIcon(levelId);
-                pair.Value.transform.GetChild(1).GetComponent<UILabel>().text = stars.ToString();
-                pair.Value.transform.GetChild(1).gameObject.SetActive(stars > 0);
+                int stars = AccountManager.Instance.GetStoryLevelStars(level.Level);
+                Transform button = level.GetComponentInChildren<UIButton>().transform;
+                button.GetComponent<UISprite>().spriteName = StoryLevelConfigs.Instance.IsOpen(level.Level) ? StoryLevelConfigs.Instance.GetOpenIcon(level.Level) : StoryLevelConfigs.Instance.GetCloseIcon(level.Level);
+                button.GetChild(1).GetComponent<UILabel>().text = stars.ToString();
+                button.GetChild(1).gameObject.SetActive(stars > 0);
             }
+        }
+
+        /// <summary>
+        /// The last open level on the map; the levels lie in the order they open.
+        /// </summary>
+        private TaskButtonPrefabCloneController FurthestOpenLevel()
+        {
+            TaskButtonPrefabCloneController furthest = null;
+            foreach (TaskButtonPrefabCloneController level in levels)
+            {
+                if (StoryLevelConfigs.Instance.IsOpen(level.Level))
+                {
+                    furthest = level;
+                }
+            }
+            return furthest;
+        }
+
+        /// <summary>
+        /// The story result cleared the furthest level in full: the airship flies over the new
+        /// level's land markers to its button, then the map shows it open.
+        /// </summary>
+        private void OnShowOpenLevel(CamelEvent e)
+        {
+            TaskButtonPrefabCloneController level = FurthestOpenLevel();
+            Airship.CreateBezierLine(level.gameObject, level.WayPoints, RefreshMap);
         }
 
         private void OnRefreshMap(CamelEvent e)

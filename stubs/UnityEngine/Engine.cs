@@ -65,6 +65,21 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        // Mouse button 0 pressed at a screen point, moved by the given pixels over that many frames,
+        // and released: the up comes in the next frame.
+        public static void Drag(Vector3 from, Vector3 by, int frames)
+        {
+            Input.mousePositionValue = from;
+            Input.Hold(KeyCode.Mouse0, true);
+            Step();
+            for (int i = 1; i <= frames; i++)
+            {
+                Input.mousePositionValue = from + by * ((float)i / frames);
+                Step();
+            }
+            Input.Hold(KeyCode.Mouse0, false);
+        }
+
         public static void Pause(bool paused)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine API: Input and KeyCode. Presses come from Engine.PressKey (a mouse
 // button is KeyCode.Mouse0 + n): down and held during the next frame, up during the frame after.
+// Engine.Drag holds mouse button 0 over several frames: down, held, then up the frame after release.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         // Set by the stand-ins that deliver clicks (NGUI's UICamera); Unity reads it from the device.
         internal static Vector3 mousePositionValue;
 
@@ -16,7 +18,7 @@ namespace UnityEngine
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return down.Contains(key) || held.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
@@ -25,6 +27,20 @@ namespace UnityEngine
         internal static void Press(KeyCode key)
         {
             pending.Add(key);
+        }
+
+        internal static void Hold(KeyCode key, bool hold)
+        {
+            if (hold)
+            {
+                pending.Add(key);
+                held.Add(key);
+            }
+            else
+            {
+                held.Remove(key);
+                up.Add(key);
+            }
         }
 
         internal static void BeginFrame()
@@ -38,6 +54,7 @@ namespace UnityEngine
         {
             up.Clear();
             up.UnionWith(down);
+            up.ExceptWith(held);
             down.Clear();
         }
 
@@ -46,6 +63,7 @@ namespace UnityEngine
             pending.Clear();
             down.Clear();
             up.Clear();
+            held.Clear();
             mousePositionValue = Vector3.zero;
         }
     }

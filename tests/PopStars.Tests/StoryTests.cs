@@ -8,7 +8,7 @@ namespace PopStars.Tests
 {
     public class StoryTests : GameTest
     {
-        private const string Map = "story_tasks_panel(Clone)/Scroll/Grid";
+        private const string Map = "story_tasks_panel(Clone)/Scroll/Map";
         private const string Prepare = "story_prepare_panel(Clone)/";
         private const string Result = "story_result_panel(Clone)/";
 
@@ -37,6 +37,36 @@ namespace PopStars.Tests
             Click(Menu + "StoryButton");
             Assert.False(Active("story_panel(Clone)"));
             Assert.True(Active(Map));
+        }
+
+        [Fact]
+        public void AFullClearOfTheFurthestLevelFliesTheAirshipOverTheNextLevelsMarkersToItsButton()
+        {
+            Levels(TestLevel(1, 0, "<stepLimit>1</stepLimit>"), TestLevel(2, 1, "<openIcon>level_open</openIcon>"));
+            Play(1);
+            Transform airship = Find(Map + "/Airship").transform;
+            Assert.Equal(Find(Map + "/Level1").transform.position, airship.position);
+            Pop();
+            Click(Result + "VictoryButtons/CloseButton");
+            Engine.Run(2.5f);
+            TaskButtonPrefabCloneController level2 = Find(Map + "/Level2").GetComponent<TaskButtonPrefabCloneController>();
+            Assert.Equal(level2.transform.position, airship.position);
+            Assert.All(level2.WayPoints, land => Assert.Equal("ditu_11_2", land.GetComponent<UISprite>().spriteName));
+            Assert.Equal("level_open", Level(2).GetComponent<UISprite>().spriteName);
+        }
+
+        [Fact]
+        public void ADragMovesTheMapWhichGlidesOnWithTheMapCameraFollowing()
+        {
+            Start();
+            AccountManager.Instance.ShowStoryClip = false;
+            Click(Menu + "StoryButton");
+            Transform scroll = Find("story_tasks_panel(Clone)/Scroll").transform;
+            Engine.Drag(new Vector3(360, 640, 0), new Vector3(0, -200, 0), 10);
+            Assert.Equal(-200f, scroll.localPosition.y, 3);
+            Engine.Run(0.5f);
+            Assert.True(scroll.localPosition.y < -250f);
+            Assert.Equal(-scroll.localPosition.y, Find("story_tasks_panel(Clone)/MapCamera").transform.localPosition.y, 3);
         }
 
         [Fact]
@@ -212,7 +242,7 @@ namespace PopStars.Tests
             Pop();
             Assert.True(Active(Result + "Stars/Yellow3"));
             Click(Result + "FailButtons/CloseButton");
-            Engine.Run(1f);
+            Engine.Run(2.5f);
             Assert.False(Active("game_panel(Clone)"));
             Assert.Equal("2", Level(1).transform.Find("Stars").GetComponent<UILabel>().text);
             Assert.Equal("3", Level(2).transform.Find("Stars").GetComponent<UILabel>().text);
@@ -239,8 +269,7 @@ namespace PopStars.Tests
 
         private static GameObject Level(int serial)
         {
-            // Child 0 is the hidden template.
-            return Find(Map).transform.GetChild(serial).gameObject;
+            return Find(Map + "/Level" + serial + "/task_button(Clone)");
         }
 
         private static void ClickLevel(int serial)
