@@ -11,7 +11,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        // Set by the stand-ins that deliver clicks (NGUI's UICamera); Unity reads it from the device.
+        // Set by Engine.Drag; Unity reads it from the device.
         internal static Vector3 mousePositionValue;
 
         public static Vector3 mousePosition { get { return mousePositionValue; } }
