@@ -196,7 +196,9 @@ namespace ZenmeRa.Event
             yield return new WaitForSeconds(camelEvent.Delay);
            
             // 通知外務人員事件已經發生要去處理囉, 這個動作就是callback
-            ((EventHandler)this.m_dicEvents[camelEvent.Type])(camelEvent);
+            // The last handler of the type may have been unregistered during the wait.
+            if (this.m_dicEvents.ContainsKey(camelEvent.Type))
+                ((EventHandler)this.m_dicEvents[camelEvent.Type])(camelEvent);
 
             // Reset only after the call, which lets a repeating delayed event schedule its next
             // run.
@@ -229,7 +231,9 @@ namespace ZenmeRa.Event
                 m_queCamels.Enqueue(m_queStack.Dequeue());                                   //將stack裡的event移轉到queue裡
             }
 
-            for (int count = 0; count < m_queCamels.Count; ++count)
+            // Each event queued now is looked at once: one that stays goes to the back, so the
+            // next one comes to the head.
+            for (int count = 0, total = m_queCamels.Count; count < total; ++count)
             {
                 var eventItem = m_queCamels.Peek();                                       //擷取為queue第一個event物件
 
@@ -240,18 +244,25 @@ namespace ZenmeRa.Event
                     m_queCamels.Dequeue();
                     m_cancelList.Remove(eventItem.Type);
                 }
-                else if ((CamelEvent.TriggerType)eventItem.Trigger == TriggerType)
+                // A delayed event waiting for its coroutine is not handled, so its Stay is kept.
+                else if ((CamelEvent.TriggerType)eventItem.Trigger == TriggerType && eventItem.DelayFlag)
                 {
                     // A one-shot event leaves the queue before its handlers run.
                     if (eventItem.Stay == 1 || eventItem.Stay == 0)
                     {
                         m_queCamels.Dequeue();                                              //將event從queue中取出刪除
                     }
-                    else if (eventItem.Stay > 1)
+                    else
                     {
-                        eventItem.Stay--;                                                   //原本的stay數值扣掉此方法使用的次數來表示剩餘能被查詢次數值
+                        if (eventItem.Stay > 1)
+                            eventItem.Stay--;                                               //原本的stay數值扣掉此方法使用的次數來表示剩餘能被查詢次數值
+                        m_queCamels.Enqueue(m_queCamels.Dequeue());
                     }
                     HandleEvent(eventItem);                                                 //處理出隊後的event
+                }
+                else
+                {
+                    m_queCamels.Enqueue(m_queCamels.Dequeue());
                 }
             }
         }

@@ -354,8 +354,8 @@ namespace ZenmeRa.GUI
         }
 
         /// <summary>
-        /// Returns the entry at once; with a tween, the actual pop and the callback happen only
-        /// when the slide-out completes.
+        /// Returns the entry at once; with a tween, on a panel pushed with one, the actual pop and
+        /// the callback happen only when the slide-out completes.
         /// </summary>
         public PanelEntry PopPanel(bool closeWithTween = false, Action pushPanelCallback = null)
         {
@@ -366,6 +366,12 @@ namespace ZenmeRa.GUI
                 {
                     Transform cameraTransform = panel.ViewObj.GetComponentInChildren<Camera>().transform;
                     PanelAnimController animController = cameraTransform.gameObject.GetComponent<PanelAnimController>();
+                    // A panel pushed without the tween has no controller to slide it out: it goes at once.
+                    if (animController == null)
+                    {
+                        this.PopPanel(pushPanelCallback);
+                        return panel;
+                    }
                     // Colliders are disabled so the panel cannot be clicked while it slides out.
                     this.DisableBoxCollider(panel.ViewObj);
                     animController.PostCloseAction(() =>

@@ -47,6 +47,18 @@ namespace PopStars.Tests
         }
 
         [Fact]
+        public void APanelPushedWithoutTheTweenGoesAtOnceWhenClosedWithIt()
+        {
+            Start();
+            ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.confirm_cancel_panel, false, null, null);
+            bool closed = false;
+            ViewManager.Instance.PopPanel(true, () => closed = true);
+            UnityEngine.Engine.Step();
+            Assert.True(closed);
+            Assert.False(Active("confirm_cancel_panel(Clone)"));
+        }
+
+        [Fact]
         public void TheLanguageSwitchFlipsBetweenEnglishAndVietnamese()
         {
             Start();
