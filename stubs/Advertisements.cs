@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements, the legacy plugin API): an ad is always
-// ready, and showing one records it and reports it watched to the end. It grants nothing itself.
+// ready, and showing one records it and reports it watched to the end, or what a test's own call
+// set in NextResult for that one show. It grants nothing itself.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +23,9 @@ namespace UnityEngine.Advertisements
         // The placement of every ad shown, in order (null for the default placement).
         public static readonly List<string> Shown = new List<string>();
 
+        // What the next show reports; it goes back to Finished after that show.
+        public static ShowResult NextResult = ShowResult.Finished;
+
         public static bool IsReady()
         {
             return true;
@@ -32,7 +36,9 @@ namespace UnityEngine.Advertisements
             Shown.Add(placementId);
             if (options != null && options.resultCallback != null)
             {
-                options.resultCallback(ShowResult.Finished);
+                ShowResult result = NextResult;
+                NextResult = ShowResult.Finished;
+                options.resultCallback(result);
             }
         }
     }

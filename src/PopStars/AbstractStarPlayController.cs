@@ -133,7 +133,6 @@ namespace Zenmera.PopStars
             }
             else if (!hasWatchedVideo && Advertisement.IsReady())
             {
-                GameObject videoPanel = ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.looktv_panel, false, null, null);
                 ParamsConfigs.ParamsConfig config = null;
                 PropType displayType = PropType.IncStep;
                 if (mode == PlayMode.StoryStepLimited)
@@ -150,6 +149,7 @@ namespace Zenmera.PopStars
                 // Infinite, fall through to the result panel.
                 if (config != null)
                 {
+                    GameObject videoPanel = ViewManager.Instance.PushPanel(ZenmeRa.Resource.R.Panel.looktv_panel, false, null, null);
                     VideoAdsViewController videoController = videoPanel.GetComponent<VideoAdsViewController>();
                     videoController.SetInfo(Localization.Get(config.descId), () =>
                     {
@@ -161,6 +161,12 @@ namespace Zenmera.PopStars
                             Dictionary<string, string> dic = new Dictionary<string, string>();
                             dic.Add("af_level", currentLevel.ToString());
                             AppsFlyerHelper.TrackRichEvent("af_show_video", dic);
+                            // An ad failed or skipped grants nothing, and the level ends with its result.
+                            if (result != ShowResult.Finished)
+                            {
+                                OpenStoryResultPanel();
+                                return;
+                            }
                             // The bonus amount comes from the config value, so the step or time
                             // granted can be tuned per parameter and is not fixed here.
                             PropItem item = new PropItem(displayType, config.value);

@@ -24,7 +24,7 @@ namespace Zenmera.PopStars
 
         /// <summary>
         /// The rest position is recaptured on every refresh, because the panel may have moved since
-        /// Start.
+        /// Start. It leaves out the offset scrolled so far, which the next move puts back.
         /// </summary>
         protected override void OnRefreshUI(CamelEvent evt)
         {
@@ -33,7 +33,7 @@ namespace Zenmera.PopStars
 
         private void RefreshInitialLocation()
         {
-           _initialPos = ScrollPanel.transform.localPosition.y;
+           _initialPos = ScrollPanel.transform.localPosition.y + _currentPos;
         }
 
         // Use this for initialization

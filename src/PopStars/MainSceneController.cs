@@ -27,12 +27,9 @@ namespace Zenmera.PopStars
 			gameObject.AddComponent<ViewManager>().Initiate(R.Scene.Main);
 			Instantiate(Resources.Load("main_menu"));
 
-			// The track is started before the saved switch applies, so that music switched off
-			// keeps its track and starts again when switched back on.
 			SoundManager.SharedInstance.SoundEnable = AccountManager.Instance.SoundEnable;
-			SoundManager.SharedInstance.BkMusicEnabled = true;
-			SoundManager.SharedInstance.PlayBkMusic(R.Audio.music01);
 			SoundManager.SharedInstance.BkMusicEnabled = AccountManager.Instance.MusicEnable;
+			SoundManager.SharedInstance.PlayBkMusic(R.Audio.music01);
 
 			// The first start of a day counts into the login streak and shows the reward calendar.
 			if (AccountManager.Instance.LoginToday())

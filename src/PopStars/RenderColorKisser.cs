@@ -13,8 +13,7 @@ namespace Zenmera.PopStars {
 		
 		public void Init(ColorKisser target) {
 			m_target = target;
-			// Handlers are added on every Init and never removed, so a pooled object reused with
-			// Init gets them twice on the same target.
+			// Handlers are added on every Init and removed when the object goes back to the pool.
 			AddEventListener(target);
 		}
 		
@@ -23,6 +22,13 @@ namespace Zenmera.PopStars {
 			target.OnChangeColor += OnChangeColor;
 			target.OnChangePosition += OnChangePosition;
 			target.OnReset += OnReset;
+		}
+
+		private void RemoveEventListener(ColorKisser target) {
+			target.OnStateChange -= OnStateChange;
+			target.OnChangeColor -= OnChangeColor;
+			target.OnChangePosition -= OnChangePosition;
+			target.OnReset -= OnReset;
 		}
 
 		private void OnStateChange(ColorKisser.State from, ColorKisser.State to) {
@@ -52,6 +58,7 @@ namespace Zenmera.PopStars {
 		}
 		
 		private void OnReset() {
+			RemoveEventListener(m_target);
 			RenderPoolManager.Instance.Remove(this.gameObject);
 		}
 		

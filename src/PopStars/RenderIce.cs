@@ -8,6 +8,9 @@ namespace Zenmera.PopStars
 		GameViewController gameViewController;
 		
 		public void SetStar(GameViewController gameViewController,IcedStar star){
+			// A pooled overlay given a new star stops listening to its last one.
+			if(this.star!=null)
+				this.star.OnUnfreeze -= OnUnfreeze;
 			this.star=star;
 			this.gameViewController=gameViewController;
 			AddEventListener(star);

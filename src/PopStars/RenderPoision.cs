@@ -9,10 +9,13 @@ namespace Zenmera.PopStars
 		GameViewController gameViewController;
 		
 		/// <summary>
-		/// The handlers added here are never removed, so a pooled object given a new star keeps
-		/// listening to the old one too.
+		/// A pooled object given a new star stops listening to its last one.
 		/// </summary>
 		public void SetStar(GameViewController gameViewController,PoisionStar star,Transform poisionOwner){
+			if(this.star!=null){
+				this.star.OnPoision -= OnPoision;
+				this.star.OnDismiss -= OnDismiss;
+			}
 			this.star=star;
 			this.poisionOwner=poisionOwner;
 			this.gameViewController=gameViewController;

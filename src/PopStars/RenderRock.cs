@@ -9,6 +9,11 @@ namespace Zenmera.PopStars
 		GameViewController gameViewController;
 		
 		public void SetStar(GameViewController gameViewController,RockStar star,UISprite sprite){
+			// A pooled overlay given a new star stops listening to its last one.
+			if(this.star!=null){
+				this.star.OnDismiss -= OnDismiss;
+				this.star.OnUnrock -= OnUnrock;
+			}
 			this.star=star;
 			this.gameViewController=gameViewController;
 			this.sprite=sprite;

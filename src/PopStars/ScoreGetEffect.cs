@@ -35,6 +35,9 @@ namespace Zenmera.PopStars
 				tween2.ResetToBeginning();
 				tween2.PlayForward();
 				EventDelegate.Add(tween2.onFinished,delegate{
+					// The tweens go with the run, so a pooled object never gathers them.
+					Destroy(tween);
+					Destroy(tween2);
 					RenderPoolManager.Instance.Remove(this.gameObject);
 				});
 			});

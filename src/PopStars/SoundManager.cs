@@ -100,7 +100,7 @@ namespace Zenmera.PopStars
 
             set
             {
-                // Turning sound off destroys loops and idle one-shot sources, except the current
+                // Turning sound off destroys loops and one-shot sources, except the current
                 // background music, and then forgets every per-id queue.
                 if (value == enable)
                     return;
@@ -108,6 +108,9 @@ namespace Zenmera.PopStars
                 if (!enable)
                 {                    
                     ClearLoopsAndStoped();
+                    foreach (Queue<AudioSource> audios in sources.Values)
+                        foreach (AudioSource obj in audios)
+                            Destroy(obj);
                     sources.Clear();
                 }
 
@@ -209,8 +212,6 @@ namespace Zenmera.PopStars
 
         public void PlayBkMusic(AudioResMeta resMeta)
         {
-            if (!bkMusicEnabled)
-                return;
             PlayBkMusic(resMeta.Path);
         }
 

@@ -93,11 +93,12 @@ namespace Zenmera.PopStars
         }
 
         /// <summary>
-        /// Returns false at once if the colours differ, without scanning the list.
+        /// Returns false at once if the group is empty or the colours differ, without scanning the
+        /// list.
         /// </summary>
         public bool Contains(Star star)
         {
-            if (color == star.Color)
+            if (stars.Count > 0 && color == star.Color)
             {
                 int cnt = stars.Count;
                 for (int i = 0; i < cnt; i++)

@@ -747,8 +747,10 @@ namespace Zenmera.PopStars
             if (CanOperate())
             {
                 // Makes stars.Count / 2 random swaps. Each swap needs two different stars that can
-                // be realigned.
-                int times = stars.Count/ 2;
+                // be realigned, so with fewer than two there is none.
+                int realignable = 0;
+                stars.Foreach(a => { if (a.CanRealign()) realignable++; });
+                int times = realignable < 2 ? 0 : stars.Count/ 2;
                 for (int i = 0; i < times; i++)
                 {
                     int index1 = 0, index2 = 0;
@@ -820,9 +822,12 @@ namespace Zenmera.PopStars
             for (int i = 0; i < starMatrix.Count; i++)
 			{
                 // Swaps cell (i, n) with (cols-1-i, rows-1-n), which turns the board half a turn.
-                // n only covers the lower half of the rows, so each pair is swapped once.
-                for (int j = starMatrix[i].Count, n = 0; n < j / 2; n++)
+                // n covers the lower half of the rows, and the middle row of an odd count from its
+                // left half only, so each pair is swapped once.
+                for (int j = starMatrix[i].Count, n = 0; n < (j + 1) / 2; n++)
 				{
+					if (2 * n == j - 1 && 2 * i > cols - 1)
+						continue;
 					Star temp = starMatrix[i][n];
 					Star star = starMatrix[cols - 1 - i][j - 1 - n];
 					starMatrix[i][n] = star;
@@ -835,7 +840,8 @@ namespace Zenmera.PopStars
 						temp.PosY = gridRows- 1 - row;
 						temp.Overturn();
 					}
-					if(star != null)
+					// The centre cell of an odd board is its own pair, and turns once.
+					if(star != null && star != temp)
 					{
 						int col = i;
 						int row = n;

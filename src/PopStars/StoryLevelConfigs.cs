@@ -478,7 +478,7 @@ namespace Zenmera.PopStars
 
         /// <summary>
         /// firstWinReward is read as "id,count", split on commas; returns null for an unknown level
-        /// or an empty string.
+        /// or a missing or empty string.
         /// </summary>
         public string[] GetRewardString(int levelId)
         {
@@ -486,9 +486,8 @@ namespace Zenmera.PopStars
             if (config != null)
             {
                 var reward = config.firstWinReward;
-                // A level whose XML has no firstWinReward element leaves the field null, which
-                // passes this check and makes Split throw.
-                if (reward != string.Empty)
+                // A level whose XML has no firstWinReward element leaves the field null.
+                if (!string.IsNullOrEmpty(reward))
                 {
                     var rewardStrs = reward.Split(",".ToCharArray());
                     return rewardStrs;

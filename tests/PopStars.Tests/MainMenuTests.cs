@@ -44,6 +44,8 @@ namespace PopStars.Tests
             Click(Menu + "SettingObj/MusicSetting");
             Assert.True(SoundManager.SharedInstance.BkMusicEnabled);
             Assert.False(Active(Menu + "SettingObj/MusicSetting/Off"));
+            // The track the start asked for while the music was off plays now.
+            Assert.Contains(Find("_SoundObj").GetComponents<AudioSource>(), source => source.loop && source.isPlaying && source.clip.name == "music01");
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -67,6 +69,13 @@ namespace PopStars.Tests
             Engine.Run(0.5f);
             Assert.True(scroll.localPosition.y < -250f);
             Assert.Equal(-scroll.localPosition.y, Find("story_tasks_panel(Clone)/MapCamera").transform.localPosition.y, 3);
+
+            // A refresh keeps the map where it is: the next drag moves it on from there.
+            float y = scroll.localPosition.y;
+            ZenmeRa.Event.EventManager.Instance.SendEvent(new ZenmeRa.Event.CamelEvent(EventType.RefreshUI));
+            Engine.Step();
+            Engine.Drag(new Vector3(360, 640, 0), new Vector3(0, 50, 0), 10);
+            Assert.Equal(y + 50f, scroll.localPosition.y, 3);
         }
 
         [Fact]
@@ -170,6 +179,19 @@ namespace PopStars.Tests
         }
 
         [Fact]
+        public void TheRefresherLeavesABoardWithOneLooseStarAmongRocks()
+        {
+            string rocks = string.Join(";", Enumerable.Range(1, 99).Select(cell => "2," + cell / 10 + "," + cell % 10 + ",2"));
+            Levels(TestLevel(1, 0, "<stepLimit>5</stepLimit><starBehavior>" + rocks + "</starBehavior>"));
+            Play(1);
+            List<List<int>> before = Board().CurrentMatrix();
+            Click(Game + "Items/Realign");
+            Engine.Run(2f);
+            Assert.Equal(before, Board().CurrentMatrix());
+            Assert.Equal("2", Text(Game + "Items/Realign/Count"));
+        }
+
+        [Fact]
         public void AFailedStepLevelSellsStepsForAVideoAndADeclinedTimeLevelShowsTheResult()
         {
             Levels(TestLevel(1, 0, "<stepLimit>1</stepLimit><targetNum>100000</targetNum>"),
@@ -198,7 +220,16 @@ namespace PopStars.Tests
             Assert.Equal("Watch a video to get extra time?", Text("looktv_panel(Clone)/Description"));
             Click("looktv_panel(Clone)/CloseButton");
             Assert.Equal("You Lose", Text(Result + "StateLabel"));
-            Assert.True(Active(Result + "FailButtons/RestartButton"));
+
+            // A video skipped adds no time, and the level ends with its result.
+            Click(Result + "FailButtons/RestartButton");
+            Engine.Run(0.5f);
+            Click(Prepare + "StartButton");
+            Engine.Run(6f);
+            Advertisement.NextResult = ShowResult.Skipped;
+            Click("looktv_panel(Clone)/WatchButton");
+            Assert.False(Active(Game + "Effects/add_steptime_panel(Clone)"));
+            Assert.Equal("You Lose", Text(Result + "StateLabel"));
         }
 
         [Fact]
@@ -290,7 +321,7 @@ namespace PopStars.Tests
         private static string TestLevel(int id, int preLevel, string more)
         {
             return "<level><levelId>" + id + "</levelId><serial>" + id + "</serial><preLevel>" + preLevel + "</preLevel>"
-                + "<initialize>1,100</initialize><difficultParam>1,1</difficultParam><threeStarParam>0.5</threeStarParam><twoStarParam>0.8</twoStarParam><firstWinReward></firstWinReward>"
+                + "<initialize>1,100</initialize><difficultParam>1,1</difficultParam><threeStarParam>0.5</threeStarParam><twoStarParam>0.8</twoStarParam>"
                 + more + "</level>";
         }
 
