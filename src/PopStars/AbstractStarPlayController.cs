@@ -22,10 +22,10 @@ namespace Zenmera.PopStars
         protected PropItem propItem;
         private bool hasWatchedVideo = false;
         public StarManagerBase starManager { get { return manager; } }
-        public GameViewController uiWidget { get { return parentController; } }
-        public PropItem usingPropType { get { return propItem; } }
+        public GameViewController gameViewController { get { return parentController; } }
+        public PropItem usingPropItem { get { return propItem; } }
         private List<List<RenderStar>> renderStars = new List<List<RenderStar>>();
-        public List<List<RenderStar>> realignConfigs { get { return renderStars; } }
+        public List<List<RenderStar>> renderStarMatrix { get { return renderStars; } }
         
         /// <summary>
         /// Classic and StepLimited each keep their own current level. The story modes share one
@@ -80,7 +80,7 @@ namespace Zenmera.PopStars
         /// <summary>
         /// Non-story modes yield an empty string.
         /// </summary>
-        public string currentScore
+        public string starBehavior
         {
             get
             {
@@ -99,7 +99,7 @@ namespace Zenmera.PopStars
         /// <summary>
         /// Non-story modes yield an empty string.
         /// </summary>
-        public string initialMove
+        public string troubleMaker
         {
             get
             {
@@ -452,11 +452,11 @@ namespace Zenmera.PopStars
             // Buttons stay disabled while the charge effect plays.
             parentController.SetAllButtonState(false);
             Vector3 originalPos = parentController.ToyTransform.localPosition;
-            Vector3 posY = parentController.ToyTransform.parent.localPosition;
+            Vector3 parentPos = parentController.ToyTransform.parent.localPosition;
 
             // The toy position is local to its parent, so the parent offset is added to place the
             // effect in the effect container's space.
-            GameObject go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.fx_juqi.Path, new Vector3(originalPos.x + posY.x, originalPos.y + posY.y, 0), parentController.EffectContainer.transform);
+            GameObject go = RenderPoolManager.Instance.Create(ZenmeRa.Resource.R.Panel.fx_juqi.Path, new Vector3(originalPos.x + parentPos.x, originalPos.y + parentPos.y, 0), parentController.EffectContainer.transform);
             go.transform.localScale = Vector3.one;
             JuqiEffect juqiEffect = go.GetComponent<JuqiEffect>();
             juqiEffect.Initialize(this);
@@ -673,7 +673,7 @@ namespace Zenmera.PopStars
             // A null star yields a null entry, which callers keep as a placeholder.
             return null;
         }
-        private void OnFinishInternal(int finalScore, float spendTime)
+        private void OnFinishInternal(int starCount, float totalDelay)
         {
             // A full-screen ad is considered only when one is already loaded, and only in Classic
             // and StepLimited.
@@ -690,7 +690,7 @@ namespace Zenmera.PopStars
                 }
             }
             // OnFinish runs whether or not an ad was shown.
-            OnFinish(finalScore, spendTime);
+            OnFinish(starCount, totalDelay);
         }
 
         private void OnNotifyCombo(int num)
@@ -744,8 +744,8 @@ namespace Zenmera.PopStars
         }
         private void OnOverturn()
         {
-            GameObject goodEffect = RenderPoolManager.Instance.Create(R.Panel.overturn_effect.Path, Vector3.zero, parentController.EffectContainer.transform);
-            DelayDeleter.AddDelayDeleter(goodEffect).Launch(1.0f);
+            GameObject overturnEffect = RenderPoolManager.Instance.Create(R.Panel.overturn_effect.Path, Vector3.zero, parentController.EffectContainer.transform);
+            DelayDeleter.AddDelayDeleter(overturnEffect).Launch(1.0f);
 
             // Input is blocked during the flip and restored in the finish handler.
             parentController.EventCamera.enabled = false;
@@ -791,6 +791,6 @@ namespace Zenmera.PopStars
         protected abstract void StartGame();
         protected abstract StarManagerBase CreateStarManager();
         protected abstract void OpenPreparePanel();
-        protected abstract void OnFinish(int finalScore, float spendTime);
+        protected abstract void OnFinish(int starCount, float totalDelay);
     }
 }

@@ -19,7 +19,7 @@ namespace Zenmera.PopStars
 			// The controller and all buttons stay disabled until OnAnimFinished runs; if that
 			// animation event never fires, play stays locked.
 			controller.enabled = false;
-			controller.uiWidget.SetAllButtonState(false);
+			controller.gameViewController.SetAllButtonState(false);
 			
 			switch(propItem.type){
 				case PropType.IncStep:
@@ -37,7 +37,7 @@ namespace Zenmera.PopStars
 		
 		public void OnAnimFinished() {
 			m_controller.enabled = true;
-			m_controller.uiWidget.SetAllButtonState(true);
+			m_controller.gameViewController.SetAllButtonState(true);
 			// The parent is destroyed, so this effect is expected to sit one level under its root
 			// object.
 			DestroyObject(this.gameObject.transform.parent.gameObject);

@@ -25,12 +25,12 @@ namespace Zenmera.PopStars
 			//Use recovered game matrix
 			var recoveredMatrix = AccountManager.Instance.CurrentClassicMatrix();
 			if (recoveredMatrix.Count > 0) {
-				manager.PrepareStars(recoveredMatrix, currentScore, initialMove);
+				manager.PrepareStars(recoveredMatrix, starBehavior, troubleMaker);
 			} else {
 				var starHelper = new StarHelper();
 				var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
 				matrixParser.Parse(ClassicLevelConfigs.Instance.Get(currentLevel).initialize);
-				manager.PrepareStars(matrixParser.Matrix, currentScore, initialMove);
+				manager.PrepareStars(matrixParser.Matrix, starBehavior, troubleMaker);
 			}
 		}
 		

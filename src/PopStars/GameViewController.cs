@@ -546,7 +546,7 @@ namespace Zenmera.PopStars
                 // reshuffled.
                 _controller.starManager.CancelWildKids();
                 RealignEffect effect = base.gameObject.AddComponent<RealignEffect>();
-                effect.Play(_controller.realignConfigs, () =>
+                effect.Play(_controller.renderStarMatrix, () =>
                 {
                     _controller.starManager.Realign();
                     AccountManager.Instance.DecItemCount(itemId, 1);

@@ -20,7 +20,7 @@ namespace Zenmera.PopStars
 			var starHelper = new StarHelper();
 			var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
 			matrixParser.Parse(StoryLevelConfigs.Instance.GetStoryLevelConfig(currentLevel).initialize);
-			manager.PrepareStars(matrixParser.Matrix, currentScore, initialMove);
+			manager.PrepareStars(matrixParser.Matrix, starBehavior, troubleMaker);
 		}
 		
 		protected override void StartGame() {

@@ -28,7 +28,7 @@ namespace Zenmera.PopStars
 			var starHelper = new StarHelper();
 			var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
 			matrixParser.Parse(StepLimitLevelConfigs.Instance.initialize);
-			(manager as StepLimitedStarManager).PrepareStars(matrixParser.Matrix, currentScore, initialMove, CurrentStepLimit());
+			(manager as StepLimitedStarManager).PrepareStars(matrixParser.Matrix, starBehavior, troubleMaker, CurrentStepLimit());
 		}
 		
 		protected override void StartGame() {

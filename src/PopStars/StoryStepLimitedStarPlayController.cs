@@ -25,7 +25,7 @@ namespace Zenmera.PopStars {
 			var starHelper = new StarHelper();
 			var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
 			matrixParser.Parse(StoryLevelConfigs.Instance.GetStoryLevelConfig(currentLevel).initialize);
-			(manager as StepLimitedStarManager).PrepareStars(matrixParser.Matrix, currentScore, initialMove, CurrentStepLimit());
+			(manager as StepLimitedStarManager).PrepareStars(matrixParser.Matrix, starBehavior, troubleMaker, CurrentStepLimit());
 		}
 		
 		protected override void StartGame() {

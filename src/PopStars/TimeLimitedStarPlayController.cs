@@ -33,7 +33,7 @@ namespace Zenmera.PopStars {
 			var starHelper = new StarHelper();
 			var matrixParser = new StarMatrixParser(starHelper.ColumnCount, starHelper.RowCount);
 			matrixParser.Parse(StoryLevelConfigs.Instance.GetStoryLevelConfig(currentLevel).initialize);
-			(manager as TimeLimitedStarManager).PrepareStars(matrixParser.Matrix, currentScore, initialMove, StoryLevelConfigs.Instance.GetTimeLimit(currentLevel));
+			(manager as TimeLimitedStarManager).PrepareStars(matrixParser.Matrix, starBehavior, troubleMaker, StoryLevelConfigs.Instance.GetTimeLimit(currentLevel));
 		}
 		
 		protected override void StartGame() {

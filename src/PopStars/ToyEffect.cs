@@ -37,13 +37,13 @@ namespace Zenmera.PopStars
 		}
 		
 		private void ShowToyEffect(){
-			Vector3 containerLocalPos=abstractStarPlayController.uiWidget.ToyTransform.parent.localPosition;
-			Vector3 localPos=abstractStarPlayController.uiWidget.ToyTransform.localPosition;
+			Vector3 containerLocalPos=abstractStarPlayController.gameViewController.ToyTransform.parent.localPosition;
+			Vector3 localPos=abstractStarPlayController.gameViewController.ToyTransform.localPosition;
 			// Adds the parent's local offset to get the toy's spot in the effect container; this
 			// holds only if that parent sits directly in the container's space.
 			Vector3 posInContainer=new Vector3(localPos.x+containerLocalPos.x,localPos.y+containerLocalPos.y,0);
 			GameObject liuxingEffect= ParticleManager.Instance.NewParticle(ZenmeRa.Resource.R.Particle.pop_liuxing.Path,
-			                                                               abstractStarPlayController.uiWidget.EffectContainer, posInContainer);
+			                                                               abstractStarPlayController.gameViewController.EffectContainer, posInContainer);
 			liuxingEffect.SetActive(true);		
 			ParticleAnimHelper.Play(this.gameObject);
 			
@@ -65,9 +65,9 @@ namespace Zenmera.PopStars
 			EventDelegate.Add(liuxingTweenPosition.onFinished,delegate{
 				// The item is used up and the buttons turned back on only after the streak lands.
 				if (isBonus){
-					abstractStarPlayController.starManager.UsePropItem(abstractStarPlayController.usingPropType);
-					abstractStarPlayController.uiWidget.SetAllButtonState(true);
-					abstractStarPlayController.ShowAddStepAndTime(abstractStarPlayController.usingPropType);
+					abstractStarPlayController.starManager.UsePropItem(abstractStarPlayController.usingPropItem);
+					abstractStarPlayController.gameViewController.SetAllButtonState(true);
+					abstractStarPlayController.ShowAddStepAndTime(abstractStarPlayController.usingPropItem);
 				}
 				DestroyObject(liuxingEffect);
 				// Removes only this component; the object it sits on stays.

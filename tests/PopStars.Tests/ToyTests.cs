@@ -40,9 +40,9 @@ namespace PopStars.Tests
         {
             StartWithToy(20001);
             Assert.Equal("toy_row_erase", Find(Game + "Toy/ToySprite").GetComponent<UISprite>().spriteName);
-            int rows = ((RowErasePropItem)Controller().usingPropType).GetEraseRows(Board()).Distinct().Count();
+            int rows = ((RowErasePropItem)Controller().usingPropItem).GetEraseRows(Board()).Distinct().Count();
             Assert.Equal(100 - 10 * rows, AllStars().Count);
-            Assert.All(Controller().uiWidget.AllButtons, b => Assert.True(b.enabled));
+            Assert.All(Controller().gameViewController.AllButtons, b => Assert.True(b.enabled));
         }
 
         [Theory]
@@ -57,13 +57,13 @@ namespace PopStars.Tests
             if (toy == 20002)
             {
                 // A column may be drawn twice: its stars go, and score, once.
-                starsLeft = 100 - 10 * ((ColErasePropItem)Controller().usingPropType).GetEraseCols(Board()).Distinct().Count();
+                starsLeft = 100 - 10 * ((ColErasePropItem)Controller().usingPropItem).GetEraseCols(Board()).Distinct().Count();
             }
             int n = 100 - starsLeft;
             Assert.Equal(starsLeft, AllStars().Count);
             // The popped stars score as one group of n; steps and time have no place in classic.
             Assert.Equal(toy == 20004 ? "500" : (5 * n * n).ToString(), Text(Game + "Score/ScoreLabel"));
-            Assert.All(Controller().uiWidget.AllButtons, b => Assert.True(b.enabled));
+            Assert.All(Controller().gameViewController.AllButtons, b => Assert.True(b.enabled));
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace PopStars.Tests
             Assert.Equal("Blasts a 3x3 block of stars", Text(Game + "UsingItem/Message"));
             Click(Game + "Mask");
             Assert.False(Active(Game + "Mask"));
-            Assert.Equal(ClickMode.Normal, Controller().uiWidget.clickMode);
+            Assert.Equal(ClickMode.Normal, Controller().gameViewController.clickMode);
 
             // A tap on the board itself reaches, through its HitTestController, the star drawn at its
             // centre: column 5, row 4.
@@ -190,7 +190,7 @@ namespace PopStars.Tests
             Assert.Equal("af_prop_item_buy", Assert.Single(AppsFlyer.Events).Key);
             Assert.Equal("14", Text(Game + "Diamond/DiamondLabel"));
             Assert.Equal("1", Text(Game + "Items/Erase/Count"));
-            Assert.Equal(ClickMode.Erase, Controller().uiWidget.clickMode);
+            Assert.Equal(ClickMode.Erase, Controller().gameViewController.clickMode);
             Click(Game + "Mask");
 
             AccountManager.Instance.SetItemCount(10003, 0);
