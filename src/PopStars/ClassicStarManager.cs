@@ -5,8 +5,8 @@ namespace Zenmera.PopStars
 {
     public class ClassicStarManager : StarManagerBase
     {
-        public ClassicStarManager(float time, int gridRows, int gridCols, float clearPenaltyRate, float difficultRate)
-            : base(time, gridRows, gridCols, clearPenaltyRate, difficultRate)
+        public ClassicStarManager(float size, int gridRows, int gridCols, float baseScreenX, float baseScreenY)
+            : base(size, gridRows, gridCols, baseScreenX, baseScreenY)
         {
 
         }

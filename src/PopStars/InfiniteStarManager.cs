@@ -51,8 +51,8 @@ namespace Zenmera.PopStars
 
         private List<ColorProbability> caculatingProbability = new List<ColorProbability>();
 
-        public InfiniteStarManager(float time, int gridRows, int gridCols, float clearPenaltyRate, float difficultRate)
-            : base(time, gridRows, gridCols, clearPenaltyRate, difficultRate)
+        public InfiniteStarManager(float size, int gridRows, int gridCols, float baseScreenX, float baseScreenY)
+            : base(size, gridRows, gridCols, baseScreenX, baseScreenY)
         {
 
         }

@@ -23,8 +23,8 @@ namespace Zenmera.PopStars
             remove { m_NotifyStepChangeHandler -= value; }
         }
 
-        public StepLimitedStarManager(float width, int rows, int columns, float gravity, float picksize)
-            : base(width, rows, columns, gravity, picksize)
+        public StepLimitedStarManager(float width, int rows, int columns, float baseScreenX, float baseScreenY)
+            : base(width, rows, columns, baseScreenX, baseScreenY)
         {
         }
         /// <summary>
@@ -32,14 +32,14 @@ namespace Zenmera.PopStars
         /// raises the remaining count. So RemainingStepCountTotal is stepCount minus clicks, with
         /// bonus steps left out.
         /// </summary>
-        public void PrepareStars(List<List<int>> starPoses, 
-            string targetScores,
-            string extraTargets,
+        public void PrepareStars(List<List<int>> starColorMatrix, 
+            string propStarsCfg,
+            string propWildKidsCfg,
             int stepCount)
         {
             m_RemainingStepCountTotal = stepCount;
             m_RemainingStepCount = stepCount;
-            PrepareStars(starPoses, targetScores, extraTargets);
+            PrepareStars(starColorMatrix, propStarsCfg, propWildKidsCfg);
         }
         public int RemainingStepCountTotal
         {

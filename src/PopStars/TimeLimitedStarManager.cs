@@ -25,18 +25,18 @@ namespace Zenmera.PopStars
             remove { m_NotifyTimeChangeHandler -= value;  }
         }
 
-        public TimeLimitedStarManager(float width, int rows, int columns, float gravity, float picksize)
-            : base(width, rows, columns, gravity, picksize)
+        public TimeLimitedStarManager(float width, int rows, int columns, float baseScreenX, float baseScreenY)
+            : base(width, rows, columns, baseScreenX, baseScreenY)
         {
         }
-        public void PrepareStars(List<List<int>> starPoses,
-            string targetScores,
-            string extraTargets,
+        public void PrepareStars(List<List<int>> starColorMatrix,
+            string propStarsCfg,
+            string propWildKidsCfg,
             int time)
         {
             m_RemainingTimeTotal = time;
             m_RemainingTime = time;
-            PrepareStars(starPoses, targetScores, extraTargets);
+            PrepareStars(starColorMatrix, propStarsCfg, propWildKidsCfg);
         }
         public float RemainingTimeTotal
         {
