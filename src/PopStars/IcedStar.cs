@@ -35,7 +35,7 @@ namespace Zenmera.PopStars
         /// second hit takes it to -1 and dismisses the star. The Ice goal counts when the ice
         /// breaks, not when the star goes.
         /// </summary>
-        public override bool TryDismiss(int groupSize, float time)
+        public override bool TryDismiss(int score, float time)
         {
             if (remainingIceLayer >=0)
             {
@@ -50,7 +50,7 @@ namespace Zenmera.PopStars
                 }
                 return false;
             }
-            base.TryDismiss(groupSize, time);
+            base.TryDismiss(score, time);
             return true;
         }
         /// <summary>

@@ -40,7 +40,7 @@ namespace Zenmera.PopStars
 		/// Combo and delay are ignored; the object goes back to the pool at once and counts toward
 		/// the poison goal.
 		/// </summary>
-		void OnDismiss(int combo,float delay){
+		void OnDismiss(int score,float delay){
 			RenderPoolManager.Instance.Remove(this.gameObject);
 			gameViewController.IncExtraTargets(StoryLevelConfigs.ExtraTargetType.Poision);
 		}

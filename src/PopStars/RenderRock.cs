@@ -31,7 +31,7 @@ namespace Zenmera.PopStars
 		/// Pooled first; the chip effect uses the star's position, not this object, so the order is
 		/// harmless.
 		/// </summary>
-		void OnDismiss(int combo,float delay){
+		void OnDismiss(int score,float delay){
 			RenderPoolManager.Instance.Remove(this.gameObject);
 
 			ShowRockChipAnimation();

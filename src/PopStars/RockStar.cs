@@ -40,7 +40,7 @@ namespace Zenmera.PopStars
         /// it. For example, N=2 breaks on the third hit. A negative N dismisses on the first hit.
         /// The Rock goal counts only on dismissal.
         /// </summary>
-        public override bool TryDismiss(int groupSize, float time)
+        public override bool TryDismiss(int score, float time)
         {
             if (m_PopTimes >=0)
             {
@@ -55,7 +55,7 @@ namespace Zenmera.PopStars
                 return false;
             }
             manager.FinishVerifier.ChectExtraDismiss(StoryLevelConfigs.ExtraTargetType.Rock);
-            base.TryDismiss(groupSize, time);
+            base.TryDismiss(score, time);
             return true;
         }
         public override bool CanMoveDown()

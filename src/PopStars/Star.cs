@@ -60,7 +60,7 @@ namespace Zenmera.PopStars
             add { lock (this) { m_OnGroup += value; } }
             remove { m_OnGroup -= value; }
         }
-        public delegate void DismissEventHandler(int groupSize, float time);
+        public delegate void DismissEventHandler(int score, float time);
         private DismissEventHandler m_OnDismiss;
         public event DismissEventHandler OnDismiss
         {
@@ -236,17 +236,17 @@ namespace Zenmera.PopStars
         /// OnDismiss fires before the state changes, so handlers still see the old state.
         /// Subclasses return false to keep the star.
         /// </summary>
-        public virtual bool TryDismiss(int groupSize, float time)
+        public virtual bool TryDismiss(int score, float time)
         {
             if (m_OnDismiss != null)
             {
-                m_OnDismiss(groupSize, time);
+                m_OnDismiss(score, time);
             }
             SetState(StarState.Dismiss);
             return true;
         }
         /// <summary>
-        /// Raises OnRemove instead of OnDismiss, with no group size or timing.
+        /// Raises OnRemove instead of OnDismiss, with no score or timing.
         /// </summary>
         public void RemoveImmediately()
         {
