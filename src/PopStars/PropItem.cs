@@ -37,25 +37,25 @@ namespace Zenmera.PopStars
             // The cluster is built once; later calls return a copy of the same stars.
             if (eraseStars.Count == 0)
             {
-                int iRow = manager.Random.RandomInt(manager.Matrix.Count);
-                int iCol = manager.Random.RandomInt(manager.Matrix[iRow].Count);
+                int iCol = manager.Random.RandomInt(manager.Matrix.Count);
+                int iRow = manager.Random.RandomInt(manager.Matrix[iCol].Count);
 
                 Queue<Vector2> queue = new Queue<Vector2>();
-                queue.Enqueue(new Vector2(iCol, iRow));
+                queue.Enqueue(new Vector2(iRow, iCol));
                 // value is used up as stars are taken, so the prop's value ends at zero (or below
                 // 1) after the first build.
                 while (queue.Count > 0 && this.value > 0)
                 {
                     Vector2 ij = queue.Dequeue();
-                    int r = (int)ij.y;
-                    int c = (int)ij.x;
+                    int c = (int)ij.y;
+                    int r = (int)ij.x;
                     // A cell can be queued more than once; the set check keeps each star counted
                     // only once.
-                    if (!eraseStars.Contains(manager.Matrix[r][c]))
+                    if (!eraseStars.Contains(manager.Matrix[c][r]))
                     {
-                        eraseStars.Add(manager.Matrix[r][c]);
+                        eraseStars.Add(manager.Matrix[c][r]);
                         value--;
-                        Vector2[] points = manager.FindNearestTarget(manager.Matrix, r, c);
+                        Vector2[] points = manager.FindNearestTarget(manager.Matrix, c, r);
                         foreach (Vector2 p in points)
                         {
                             queue.Enqueue(p);

@@ -585,8 +585,8 @@ namespace Zenmera.PopStars
             Vector2[] nearestTargets = FindNearestTarget(starMatrix, p_star.Column, p_star.Row);
             foreach (Vector2 pos in nearestTargets)
             {
-                int row = (int)pos.y, col = (int)pos.x;
-                Star currentStar = starMatrix[row][col];
+                int col = (int)pos.y, row = (int)pos.x;
+                Star currentStar = starMatrix[col][row];
                 // A Rock star never pulls in any neighbours.
                 if (p_star.Color != Star.StarColor.Rock && p_star.Color == currentStar.Color)
                 {
@@ -609,9 +609,9 @@ namespace Zenmera.PopStars
             findTargets.Clear();
             foreach (Vector2 pos in findTargetsTemp)
             {
-                int row = (int)pos.y, col = (int)pos.x;
-                if (row >= 0 && row < p_starMatrix.Count && col >= 0 && col < p_starMatrix[row].Count
-                    && p_starMatrix[row][col] != null)
+                int col = (int)pos.y, row = (int)pos.x;
+                if (col >= 0 && col < p_starMatrix.Count && row >= 0 && row < p_starMatrix[col].Count
+                    && p_starMatrix[col][row] != null)
                 {
                     findTargets.Add(pos);
                 }
@@ -635,9 +635,9 @@ namespace Zenmera.PopStars
             findTargets.Clear();
             foreach (Vector2 pos in findTargetsTemp)
             {
-                int row = (int)pos.y, col = (int)pos.x;
-                if (row >= 0 && row < p_starMatrix.Count && col >= 0 && col < p_starMatrix[row].Count
-                    && p_starMatrix[row][col] != null)
+                int col = (int)pos.y, row = (int)pos.x;
+                if (col >= 0 && col < p_starMatrix.Count && row >= 0 && row < p_starMatrix[col].Count
+                    && p_starMatrix[col][row] != null)
                 {
                     findTargets.Add(pos);
                 }
@@ -682,8 +682,8 @@ namespace Zenmera.PopStars
                 float maxDelay = p_delay;
                 foreach (Vector2 pos in nearestPos)
                 {
-                    int currentRow = (int)pos.y, currentCol = (int)pos.x;
-                    Star nearStar = starMatrix[currentRow][currentCol];
+                    int currentCol = (int)pos.y, currentRow = (int)pos.x;
+                    Star nearStar = starMatrix[currentCol][currentRow];
                     if (currentStar.Color != Star.StarColor.Rock)
                     {
                         // Rock neighbours are taken along with a same-colour removal. A Rock star
@@ -692,7 +692,7 @@ namespace Zenmera.PopStars
                         {
                             // Each step away from the tap adds 0.1 s, so the removal ripples
                             // outward.
-                            float currentDelay = RecursivelyRemove(p_checkMap, currentRow, currentCol, combo, ref removedCount, p_delay + 0.1f);
+                            float currentDelay = RecursivelyRemove(p_checkMap, currentCol, currentRow, combo, ref removedCount, p_delay + 0.1f);
                             if (currentDelay > maxDelay)
                             {
                                 maxDelay = currentDelay;
@@ -711,8 +711,8 @@ namespace Zenmera.PopStars
             Vector2[] nearestPos = FindNearestTarget2(starMatrix, p_star.Column, p_star.Row);
             foreach (Vector2 pos in nearestPos)
             {
-                int row = (int)pos.y, col = (int)pos.x;
-                waitingClear.Add(starMatrix[row][col]);
+                int col = (int)pos.y, row = (int)pos.x;
+                waitingClear.Add(starMatrix[col][row]);
             }
             if (waitingClear.Count > 0)
             {
@@ -866,13 +866,13 @@ namespace Zenmera.PopStars
 			Vector2[] neibors = FindNearestTarget (starMatrix, col, row);
 			foreach(Vector2 pos in neibors)
 			{
-				int currentCol = (int)pos.x;
-				int currentRow = (int)pos.y;
-				colors.Add(starMatrix[currentRow][currentCol].Color);
+				int currentRow = (int)pos.x;
+				int currentCol = (int)pos.y;
+				colors.Add(starMatrix[currentCol][currentRow].Color);
 			}
 			return colors;
 		}
-		public List<ColorUpdateTimer> ColorKisserOperate(ColorKisser kisser, int startRow, int startCol, int cells, float interval)
+		public List<ColorUpdateTimer> ColorKisserOperate(ColorKisser kisser, int startCol, int startRow, int cells, float interval)
 		{
 			List<ColorUpdateTimer> timers = new List<ColorUpdateTimer>();
 			float delay = 0f;
@@ -881,20 +881,20 @@ namespace Zenmera.PopStars
 			for(int i = 1; i <= cells; i++)
 			{
 				List<Vector2> nearByPos = new List< Vector2>();
-				nearByPos.Add (new Vector2(startCol - i, startRow));
-				nearByPos.Add (new Vector2(startCol + i, startRow));
-				nearByPos.Add (new Vector2(startCol, startRow - i));
-				nearByPos.Add (new Vector2(startCol, startRow + i));
+				nearByPos.Add (new Vector2(startRow - i, startCol));
+				nearByPos.Add (new Vector2(startRow + i, startCol));
+				nearByPos.Add (new Vector2(startRow, startCol - i));
+				nearByPos.Add (new Vector2(startRow, startCol + i));
 				foreach(Vector2 pos in nearByPos)
 				{
-					int col = (int)pos.x;
-					int row = (int)pos.y;
-					if(row >= 0 && row < starMatrix.Count && col >= 0 && col < starMatrix[row].Count)
+					int row = (int)pos.x;
+					int col = (int)pos.y;
+					if(col >= 0 && col < starMatrix.Count && row >= 0 && row < starMatrix[col].Count)
 					{
-						Star star = starMatrix[row][col];
+						Star star = starMatrix[col][row];
 						if(star != null && star.Color != Star.StarColor.Rock)
 						{
-							timers.Add(new ColorUpdateTimer(kisser, star, row, col, delay));
+							timers.Add(new ColorUpdateTimer(kisser, star, col, row, delay));
 						}
 					}
 				}
