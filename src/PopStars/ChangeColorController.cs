@@ -76,12 +76,12 @@ namespace Zenmera.PopStars
         public void ChangeColor(Star.StarColor color)
         {
             ready.star.OnClickChangeColor(color);
-            AccountManager.Instance.DecItemCount(10002, 1);
+            AccountManager.Instance.DecItemCount(PropItemCounter.PropMagicStickId, 1);
             ready.gameViewController.RefreshUI();
             ready.gameViewController.HideUsingItemState();
 
             Dictionary<string, string> values = new Dictionary<string, string>();
-            values.Add("af_prop_item_id", 10002.ToString());
+            values.Add("af_prop_item_id", PropItemCounter.PropMagicStickId.ToString());
             values.Add("af_level", ready.gameViewController.controller.currentLevel.ToString());
             AppsFlyerHelper.TrackRichEvent("af_prop_item_use", values);
 

@@ -167,7 +167,7 @@ namespace Zenmera.PopStars
                 _star.OnClickErase();
                 // The item is charged only after the missile lands, so an interrupted effect never
                 // consumes it.
-                AccountManager.Instance.DecItemCount(10001, 1);
+                AccountManager.Instance.DecItemCount(PropItemCounter.PropMissileId, 1);
 
                 gameViewController.RefreshUI();
                 gameViewController.HideUsingItemState();
@@ -176,7 +176,7 @@ namespace Zenmera.PopStars
 
 
                 Dictionary<string, string> eventArgs = new Dictionary<string, string>();
-                eventArgs.Add("af_prop_item_id", 10001.ToString());
+                eventArgs.Add("af_prop_item_id", PropItemCounter.PropMissileId.ToString());
                 eventArgs.Add("af_level", gameViewController.controller.currentLevel.ToString());
                 AppsFlyerHelper.TrackRichEvent("af_prop_item_use", eventArgs);
 
