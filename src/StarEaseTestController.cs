@@ -18,7 +18,7 @@ public class StarEaseTestController : MonoBehaviour
     void Start()
     {
         GameObject center = GameObject.Find("Center");
-        for (int row = 0; row < COL; ++row)
+        for (int row = 0; row < ROW; ++row)
         {
             for (int col = 0; col < COL; ++col)
             {

@@ -69,8 +69,7 @@ namespace Zenmera.PopStars
 		public int UsingToyId {
 			get { return localStore.GetUsingToyId(); }
 			set { 
-				int id = value;
-				localStore.SetUsingToyId(id);
+				localStore.SetUsingToyId(value);
 			}
 		}
 		public int Diamond {

@@ -25,12 +25,12 @@ namespace Zenmera.PopStars
 				case PropType.IncStep:
 					AddTime.gameObject.SetActive(false);
 					AddStep.gameObject.SetActive(true);
-					AddStep.text = StringUtils.ReplaceToken((string)ZenmeRa.Resource.R.StringRes.text_stepLimit, "[FFFF00]" + ((int)propItem.value).ToString() + "[-]");
+					AddStep.text = StringUtils.ReplaceToken(ZenmeRa.Resource.R.StringRes.text_stepLimit, "[FFFF00]" + ((int)propItem.value).ToString() + "[-]");
 					break;
 				case PropType.IncTime:
 					AddTime.gameObject.SetActive(true);
 					AddStep.gameObject.SetActive(false);
-					AddTime.text = StringUtils.ReplaceToken((string)ZenmeRa.Resource.R.StringRes.text_timeLimit, "[FFFF00]" + ((int)propItem.value).ToString() + "[-]");
+					AddTime.text = StringUtils.ReplaceToken(ZenmeRa.Resource.R.StringRes.text_timeLimit, "[FFFF00]" + ((int)propItem.value).ToString() + "[-]");
 					break;
 			}
 	    }

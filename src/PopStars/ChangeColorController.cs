@@ -32,7 +32,6 @@ namespace Zenmera.PopStars
         private void SetWidgetPosition(RenderStar target)
         {
             var targetX = target.star.PosX;
-            var targetY = target.star.PosY;
 
             var oldPos = target.transform.localPosition;
             var pointW = target.starSprite.width;

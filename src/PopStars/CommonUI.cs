@@ -45,7 +45,7 @@ namespace Zenmera.PopStars
             // callback vary.
             GameObject go = ViewManager.Instance.PushPanel(R.Panel.notice_panel, false, null, null);
             BasicMessageController controller = go.GetComponent<BasicMessageController>();
-            controller.TitleLabel.text = (string)R.StringRes.text_starConditionTitle;
+            controller.TitleLabel.text = R.StringRes.text_starConditionTitle;
             controller.MessageLabel.text = msg;
             controller.OnConfirmHander = callback;
         }

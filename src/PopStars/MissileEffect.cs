@@ -22,7 +22,7 @@ namespace Zenmera.PopStars
 			// The control point is the midpoint, nudged up to 0.2 sideways and 0 to 0.2 upward so
 			// each flight curves differently.
 			var start = (from + to) / 2;
-			var offset = (float)0.2;
+			var offset = 0.2f;
 			start.x += Random.Range(-offset, offset);
 			start.y += Random.Range(0, offset);
 			var distance = Vector3.Distance(from, to);

@@ -90,8 +90,7 @@ namespace Zenmera.PopStars
         /// </summary>
         private int GetRemainStarsScore(int remainsStarCount)
         {
-            var reachScore = Mathf.Max(0, -20 * (int)Mathf.Pow(remainsStarCount, 2) + 2000);
-            return reachScore;
+            return Mathf.Max(0, -20 * (int)Mathf.Pow(remainsStarCount, 2) + 2000);
         }
 
         private void ShowNextTask()

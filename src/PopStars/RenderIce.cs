@@ -26,14 +26,14 @@ namespace Zenmera.PopStars
 		}
 		
 		void OnDelayUnfreeze() {
-			var anim = this.gameObject.GetComponent<Animator>() as Animator;
+			var anim = this.gameObject.GetComponent<Animator>();
 			anim.enabled=true;
 			SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.music04);
 			gameViewController.IncExtraTargets(StoryLevelConfigs.ExtraTargetType.Ice);
 		}
 
 		public void OnUnfreezeFinished(){
-			var anim = this.gameObject.GetComponent<Animator>() as Animator;
+			var anim = this.gameObject.GetComponent<Animator>();
 			anim.enabled=false;
 			// Rewinds the disabled animator to the first frame so a pooled copy starts fresh next
 			// time.

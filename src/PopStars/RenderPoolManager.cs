@@ -32,8 +32,7 @@ namespace Zenmera.PopStars
 			{
 				if(Items.Count > 0)
 				{
-					GameObject item = Items.Dequeue();
-					return item;
+					return Items.Dequeue();
 				}
 				
 				GameObject go=null;

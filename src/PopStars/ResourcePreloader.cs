@@ -31,7 +31,7 @@ namespace Zenmera.PopStars
         /// </summary>
         private void PreLoad(string path)
         {
-            var go = Resources.Load(path);
+            Resources.Load(path);
         }
     }
 }

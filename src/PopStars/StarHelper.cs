@@ -44,7 +44,6 @@ namespace Zenmera.PopStars
         {
             float border = 5f;
             float clientWidth = DesignResolutionWidth - border * 2;
-            float clientHeight = DesignResolutionHeight;
             GridSize = clientWidth / ColumnCount;
             float gridHeight = GridSize * RowCount;
 

@@ -438,7 +438,7 @@ namespace Zenmera.PopStars
                 }
             }
             // Falling gets 0.2 s before the empty columns are closed.
-            SetState(State.MovingLeft, 0.2f);
+            SetState(State.MovingLeft, Star.MoveTotalTime);
         }
         private void MovingLeft()
         {
@@ -468,7 +468,7 @@ namespace Zenmera.PopStars
             }
             // After closing the columns, the board waits 0.2 s, then regroups when the freeze ends
             // in Waiting.
-            SetState(State.Waiting, 0.2f);
+            SetState(State.Waiting, Star.MoveTotalTime);
         }
         private bool IsColEmpty(List<Star> col)
         {
@@ -528,14 +528,11 @@ namespace Zenmera.PopStars
             #region // restore the original stars
             stars = tempStars;
             // Every star is told it is not grouped again after the rebuild.
-            stars.Foreach(a => { (a as Star).NotifyGroup(false); });
+            stars.Foreach(a => { a.NotifyGroup(false); });
             #endregion
         }
         public void FindMaxGroupCenter(int p_col, int p_row, ref int centerCol, ref int centerRow, int p_distance)
         {
-            int currentCol = p_col;
-            int currentRow = p_row;
-            int distance = p_distance;
             StarGroup maxGrp = null;
             Star starCenter = null;
             currentStarGroups.Foreach(
@@ -545,7 +542,7 @@ namespace Zenmera.PopStars
                     {
                         foreach (Star star in grp.AllStars)
                         {
-                            if (Math.Abs(currentCol - star.Column) + Math.Abs(currentRow - star.Row) == distance)
+                            if (Math.Abs(p_col - star.Column) + Math.Abs(p_row - star.Row) == p_distance)
                             {
                                 maxGrp = grp;
                                 starCenter = star;
@@ -648,7 +645,6 @@ namespace Zenmera.PopStars
         {
             if (CanOperate())
             {
-                Star targetStar = clickedStar;
                 StarGroup targetGroup = clickedStar.Group;
                 // A single star, or a star with no group, cannot be popped.
                 if (targetGroup != null && targetGroup.AllStars.Length > 1)
@@ -657,7 +653,7 @@ namespace Zenmera.PopStars
                     bool[,] checkMap = new bool[gridColumns * 2, gridRows * 2];
                     // Removal spreads out from the tapped star. The returned delay is the longest
                     // chain and becomes the freeze before falling starts.
-                    float totalDelay = RecursivelyRemove(checkMap, targetStar.Column, targetStar.Row, targetGroup.AllStars.Length >= NotifyComboMinimum, ref removedCount);
+                    float totalDelay = RecursivelyRemove(checkMap, clickedStar.Column, clickedStar.Row, targetGroup.AllStars.Length >= NotifyComboMinimum, ref removedCount);
                     NotifyCombo(removedCount);
                     Compact();
                     SetState(State.MovingDown, totalDelay);

@@ -489,8 +489,7 @@ namespace Zenmera.PopStars
                 // A level whose XML has no firstWinReward element leaves the field null.
                 if (!string.IsNullOrEmpty(reward))
                 {
-                    var rewardStrs = reward.Split(",".ToCharArray());
-                    return rewardStrs;
+                    return reward.Split(",".ToCharArray());
                 }
             }
 
@@ -527,8 +526,7 @@ namespace Zenmera.PopStars
             var config = GetStoryLevelConfig(levelId);
             if (config != null)
             {
-                var param = float.Parse(config.threeStarParam);
-                return param;
+                return float.Parse(config.threeStarParam);
             }
 
             return 1f;
@@ -539,8 +537,7 @@ namespace Zenmera.PopStars
             var config = GetStoryLevelConfig(levelId);
             if (config != null)
             {
-                var param = float.Parse(config.twoStarParam);
-                return param;
+                return float.Parse(config.twoStarParam);
             }
 
             return 1f;

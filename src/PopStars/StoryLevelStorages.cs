@@ -154,7 +154,7 @@ namespace Zenmera.PopStars
 				
 				int id = bytes[i];
 				int stars = bytes[i+1];
-				bool hasPlay = (bytes[i+2] == 1) && true;
+				bool hasPlay = bytes[i+2] == 1;
 				
 				s.levelId = id;
 				s.starCount = stars;
