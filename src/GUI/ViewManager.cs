@@ -31,7 +31,7 @@ namespace ZenmeRa.GUI
         /// <summary>
         /// Reads and writes panelActive, which starts true.
         /// </summary>
-        public bool asd
+        public bool PanelActive
         {
             get
             {
@@ -150,7 +150,7 @@ namespace ZenmeRa.GUI
 
         public delegate void SceneChangedHandler(SceneEntry sceneEntry);
 
-        public delegate void PanelChangedHandler(PanelEntry newPanel, PanelEntry oldPanel);
+        public delegate void PanelChangedHandler(PanelEntry oldPanel, PanelEntry newPanel);
 
         private List<SceneEntry> sceneStack = new List<SceneEntry>();
 
@@ -226,7 +226,7 @@ namespace ZenmeRa.GUI
             }
             else
             {
-                Logger.LogWarning("[ViewManager] PusisInitiateh panel received an non-panel prefab.");
+                Logger.LogWarning("[ViewManager] Push panel received an non-panel prefab.");
             }
 
             // This runs before the push, so TopPanel here is the panel that was on top before, or
@@ -357,7 +357,7 @@ namespace ZenmeRa.GUI
         /// Returns the entry at once; with a tween, on a panel pushed with one, the actual pop and
         /// the callback happen only when the slide-out completes.
         /// </summary>
-        public PanelEntry PopPanel(bool closeWithTween = false, Action pushPanelCallback = null)
+        public PanelEntry PopPanel(bool closeWithTween = false, Action popPanelCallback = null)
         {
             PanelEntry panel = this.TopScene().TopPanel();
             if (panel != null)
@@ -369,19 +369,19 @@ namespace ZenmeRa.GUI
                     // A panel pushed without the tween has no controller to slide it out: it goes at once.
                     if (animController == null)
                     {
-                        this.PopPanel(pushPanelCallback);
+                        this.PopPanel(popPanelCallback);
                         return panel;
                     }
                     // Colliders are disabled so the panel cannot be clicked while it slides out.
                     this.DisableBoxCollider(panel.ViewObj);
                     animController.PostCloseAction(() =>
                         {
-                            this.PopPanel(pushPanelCallback);
+                            this.PopPanel(popPanelCallback);
                         });
                 }
                 else
                 {
-                    this.PopPanel(pushPanelCallback);
+                    this.PopPanel(popPanelCallback);
                 }
 
                 return panel;
