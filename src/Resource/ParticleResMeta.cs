@@ -5,18 +5,18 @@ namespace ZenmeRa.Resource
 	public class ParticleResMeta : ResMeta
 	{
         private string m_Path;
-        private string m_Data;
+        private string m_Key;
 
-        public ParticleResMeta(string path, string data)
+        public ParticleResMeta(string key, string path)
         {
-            // ParticlePath returns the first argument, which is also the table key. Path returns
+            // Key returns the first argument, which is also the table key. Path returns
             // the second argument.
-            this.m_Data = path;
-            this.m_Path = data;
-            R.Particle.DataMap.Add(path, this);
+            this.m_Key = key;
+            this.m_Path = path;
+            R.Particle.DataMap.Add(key, this);
         }
 
-        public string ParticlePath { get { return m_Data; } }
+        public string Key { get { return m_Key; } }
         public override string Path { get { return m_Path; } }
     }
 }
