@@ -321,12 +321,12 @@ namespace Zenmera.PopStars
             if (colorTargetLabels.ContainsKey(color))
             {
                 colorTargetLabels[color].IncCount();
-                // IsCurrent marks a finished target, so the completion tween plays once
+                // IsCompletedAnimed marks a finished target, so the completion tween plays once
                 // and the completion checks below read this flag.
-                if (!colorTargetLabels[color].IsCurrent && colorTargetLabels[color].isCompleted())
+                if (!colorTargetLabels[color].IsCompletedAnimed && colorTargetLabels[color].isCompleted())
                 {
                     colorTargetLabels[color].GetComponent<TweenScale>().enabled = true;
-                    colorTargetLabels[color].IsCurrent = true;
+                    colorTargetLabels[color].IsCompletedAnimed = true;
                 }
             }
         }
@@ -346,7 +346,7 @@ namespace Zenmera.PopStars
         {
             foreach (var item in colorTargetLabels.Values)
             {
-                if (!item.IsCurrent)
+                if (!item.IsCompletedAnimed)
                 {
                     return false;
                 }
@@ -358,10 +358,10 @@ namespace Zenmera.PopStars
             if (extraTargetLabels.ContainsKey(targetType))
             {
                 extraTargetLabels[targetType].IncCount();
-                if (!extraTargetLabels[targetType].IsCurrent && extraTargetLabels[targetType].isCompleted())
+                if (!extraTargetLabels[targetType].IsCompletedAnimed && extraTargetLabels[targetType].isCompleted())
                 {
                     extraTargetLabels[targetType].GetComponent<TweenScale>().enabled = true;
-                    extraTargetLabels[targetType].IsCurrent = true;
+                    extraTargetLabels[targetType].IsCompletedAnimed = true;
                 }
             }
         }
@@ -376,11 +376,11 @@ namespace Zenmera.PopStars
             return dic;
         }
 
-        int GetExtraTargetCount(StoryLevelConfigs.ExtraTargetType color)
+        int GetExtraTargetCount(StoryLevelConfigs.ExtraTargetType targetType)
         {
-            if (extraTargetLabels.ContainsKey(color))
+            if (extraTargetLabels.ContainsKey(targetType))
             {
-                return extraTargetLabels[color].GetCurrentCount();
+                return extraTargetLabels[targetType].GetCurrentCount();
             }
             return 0;
         }
@@ -389,7 +389,7 @@ namespace Zenmera.PopStars
         {
             foreach (TargetStarItem item in extraTargetLabels.Values)
             {
-                if (!item.IsCurrent)
+                if (!item.IsCompletedAnimed)
                 {
                     return false;
                 }
@@ -445,12 +445,12 @@ namespace Zenmera.PopStars
         }
 
         /// <summary>
-        /// The count is passed to the message controller as is; callers use 123, -123 and 0.
+        /// The arrow x is passed to the message controller as is; callers use 123, -123 and 0.
         /// </summary>
-        public void ShowUsingItemState(int itemId, int count)
+        public void ShowUsingItemState(int itemId, int arrowX)
         {
 
-            UsingItemMessageController.ShowMessage(itemId, count);
+            UsingItemMessageController.ShowMessage(itemId, arrowX);
             Mask.SetActive(true);
         }
         public void HideUsingItemState()

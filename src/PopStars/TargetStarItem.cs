@@ -8,7 +8,7 @@ namespace Zenmera.PopStars
 
 		int count;
 		int target;
-		bool isCurrent;
+		bool isCompletedAnimed;
 
 		public void Initiate(int target){
 			this.target=target;
@@ -18,7 +18,7 @@ namespace Zenmera.PopStars
 
 		public void Reset(){
 			count=0;
-			isCurrent=false;
+			isCompletedAnimed=false;
 			RefreshUI();
 		}
 
@@ -31,9 +31,9 @@ namespace Zenmera.PopStars
 			return count;
 		}
 
-		public bool IsCurrent{
-			set{isCurrent=value;}
-			get{return isCurrent;}
+		public bool IsCompletedAnimed{
+			set{isCompletedAnimed=value;}
+			get{return isCompletedAnimed;}
 		}
 
 		/// <summary>
