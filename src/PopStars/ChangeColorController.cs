@@ -15,14 +15,14 @@ namespace Zenmera.PopStars
 
         public GameObject ColorButtonContainer;
 
-        private RenderStar ready;
+        private RenderStar targetStar;
 
         void Start()
         {
             // The tapped star is passed in as panel metadata, so this panel must be opened with
             // target_star set.
-            ready = (RenderStar)ViewManager.Instance.GetPanelMeta(ParamConstants.TargetStar);
-            SetWidgetPosition(ready);
+            targetStar = (RenderStar)ViewManager.Instance.GetPanelMeta(ParamConstants.TargetStar);
+            SetWidgetPosition(targetStar);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Zenmera.PopStars
 
         public void OnClickCloseButton()
         {
-            ready.gameViewController.HideUsingItemState();
+            targetStar.gameViewController.HideUsingItemState();
             ViewManager.Instance.PopPanel();
         }
 
@@ -74,14 +74,14 @@ namespace Zenmera.PopStars
         /// </summary>
         public void ChangeColor(Star.StarColor color)
         {
-            ready.star.OnClickChangeColor(color);
+            targetStar.star.OnClickChangeColor(color);
             AccountManager.Instance.DecItemCount(PropItemCounter.PropMagicStickId, 1);
-            ready.gameViewController.RefreshUI();
-            ready.gameViewController.HideUsingItemState();
+            targetStar.gameViewController.RefreshUI();
+            targetStar.gameViewController.HideUsingItemState();
 
             Dictionary<string, string> values = new Dictionary<string, string>();
             values.Add("af_prop_item_id", PropItemCounter.PropMagicStickId.ToString());
-            values.Add("af_level", ready.gameViewController.controller.currentLevel.ToString());
+            values.Add("af_level", targetStar.gameViewController.controller.currentLevel.ToString());
             AppsFlyerHelper.TrackRichEvent("af_prop_item_use", values);
 
             ViewManager.Instance.PopPanel();

@@ -17,16 +17,16 @@ namespace Zenmera.PopStars
 		public GameObject GirlModelObj;
 
 		private int score;
-		private int targetPoint;
+		private int bestScore;
 		
 		public override void Start()
 		{
 			base.Start();
 			
 			score = AccountManager.Instance.GetCurrentScore(PlayMode.Classic);
-			// Expects an int target score in the panel meta under Score; the unboxing throws
+			// Expects an int best score in the panel meta under Score; the unboxing throws
 			// otherwise.
-			targetPoint = (int)ViewManager.Instance.GetPanelMeta(ParamConstants.Score);
+			bestScore = (int)ViewManager.Instance.GetPanelMeta(ParamConstants.Score);
 			
 			FinalPoint.text = score.ToString();
 			
@@ -43,7 +43,7 @@ namespace Zenmera.PopStars
 			// Giving up wipes the saved classic game before the final score panel opens.
 			AccountManager.Instance.ResetClassicGame();
 			ViewManager.Instance.PopPanel(true, delegate{
-				ViewManager.Instance.PushPanel(R.Panel.final_score_panel, false, ViewManager.BuildParams(ParamConstants.Result, score, ParamConstants.Score, targetPoint), null);
+				ViewManager.Instance.PushPanel(R.Panel.final_score_panel, false, ViewManager.BuildParams(ParamConstants.Result, score, ParamConstants.Score, bestScore), null);
 			});
 		}
 		

@@ -33,9 +33,9 @@ namespace Zenmera.PopStars
 				return json;
 			}
 			
-			public override void FromJsonObject(object k)
+			public override void FromJsonObject(object obj)
 			{
-				Dictionary<string, object> json = (Dictionary<string, object>)k;
+				Dictionary<string, object> json = (Dictionary<string, object>)obj;
 				itemId = JsonUtils.TryGet<int>(json, ITEM_ID_KEY);
 				itemCount = JsonUtils.TryGet<int>(json, ITEM_COUNT_KEY);
 			}

@@ -21,14 +21,14 @@ namespace Zenmera.PopStars
 			m_callback = callback;
 			// The control point is the midpoint, nudged up to 0.2 sideways and 0 to 0.2 upward so
 			// each flight curves differently.
-			var start = (from + to) / 2;
+			var control = (from + to) / 2;
 			var offset = 0.2f;
-			start.x += Random.Range(-offset, offset);
-			start.y += Random.Range(0, offset);
+			control.x += Random.Range(-offset, offset);
+			control.y += Random.Range(0, offset);
 			var distance = Vector3.Distance(from, to);
 			// About 20 samples per unit of distance, one per frame, so a distance of 2 takes about
 			// 40 frames whatever the frame rate.
-			m_interpolator = Interpolate.NewCatmullRom(new Vector3[] {from, start, to}, (int)(20 * distance), false).GetEnumerator();
+			m_interpolator = Interpolate.NewCatmullRom(new Vector3[] {from, control, to}, (int)(20 * distance), false).GetEnumerator();
 			var q = Quaternion.identity;
 			q.eulerAngles = new Vector3 (0, 0, Mathf.Atan2(to.y - from.y, to.x - from.x) * Mathf.Rad2Deg);
 			this.gameObject.transform.localRotation = q;

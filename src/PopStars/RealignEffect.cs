@@ -40,8 +40,8 @@ namespace Zenmera.PopStars
 					if(m_renderMatrix[i][j] != null) {
 						// isMoving marks stars held by this effect until InvokeCallback clears it.
 						m_renderMatrix[i][j].isMoving = true;
-						RealignEaseEffect starsTime = ((m_renderMatrix[i][j]).gameObject.AddComponent<RealignEaseEffect>());
-						starsTime.SetCenter(target.transform);
+						RealignEaseEffect ease = m_renderMatrix[i][j].gameObject.AddComponent<RealignEaseEffect>();
+						ease.SetCenter(target.transform);
 					}
 				}
 			}

@@ -265,8 +265,7 @@ namespace Zenmera.PopStars
             SoundManager.SharedInstance.Play(ZenmeRa.Resource.R.Audio.star_click);
             RenderPoolManager.Instance.Remove(gameObject);
 
-            // Uses _star after the view is back in the pool; the field is not cleared by Remove in
-            // the shown code.
+            // Uses _star after the view is back in the pool; the field is not cleared by Remove.
             gameViewController.IncColorTargetStars(this._star.Color);
         }
 

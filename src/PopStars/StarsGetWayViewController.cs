@@ -20,23 +20,23 @@ namespace Zenmera.PopStars
 			// the unboxing throw.
 			levelId = (int)ViewManager.Instance.GetPanelMeta(ParamConstants.LevelId);
 			
-			float c1 = StoryLevelConfigs.Instance.GetTwoStarCoefficient(levelId);
-			float c2 = StoryLevelConfigs.Instance.GetThreeStarCoefficient(levelId);
+			float twoStarCoefficient = StoryLevelConfigs.Instance.GetTwoStarCoefficient(levelId);
+			float threeStarCoefficient = StoryLevelConfigs.Instance.GetThreeStarCoefficient(levelId);
 
 			if(StoryLevelConfigs.Instance.HasStepLimit(levelId))
 			{
 				int limitStep = StoryLevelConfigs.Instance.GetStepLimit(levelId);
 				// Thresholds are the limit times a coefficient, e.g. 30 steps × 0.5 shows 15; a
 				// fractional product shows with decimals.
-				TwoStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_stepModeStarCondition, new string[]{"[FFFF00]" + (limitStep * c1) + "[-]"});
-				ThreeStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_stepModeStarCondition, new string[]{"[FFFF00]" + (limitStep * c2) + "[-]"});
+				TwoStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_stepModeStarCondition, new string[]{"[FFFF00]" + (limitStep * twoStarCoefficient) + "[-]"});
+				ThreeStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_stepModeStarCondition, new string[]{"[FFFF00]" + (limitStep * threeStarCoefficient) + "[-]"});
 			}
 			// When a level has both limits, the time texts overwrite the step texts.
 			if(StoryLevelConfigs.Instance.HasTimeLimit(levelId))
 			{
 				int limitTime = StoryLevelConfigs.Instance.GetTimeLimit(levelId);
-				TwoStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_timeModeStarCondition, new string[]{"[FFFF00]" + (limitTime * c1) + "[-]"});
-				ThreeStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_timeModeStarCondition, new string[]{"[FFFF00]" + (limitTime * c2) + "[-]"});
+				TwoStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_timeModeStarCondition, new string[]{"[FFFF00]" + (limitTime * twoStarCoefficient) + "[-]"});
+				ThreeStarLabel.text = StringUtils.ReplaceToken(R.StringRes.text_timeModeStarCondition, new string[]{"[FFFF00]" + (limitTime * threeStarCoefficient) + "[-]"});
 			}
 		}
 		

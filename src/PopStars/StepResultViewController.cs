@@ -77,15 +77,15 @@ namespace Zenmera.PopStars
         {
             GameObject diamond = RenderPoolManager.Instance.Create(R.Panel.diamond.Path, BeginPos.localPosition, BeginPos.parent);
 
-            TweenTransform scale = diamond.AddComponent<TweenTransform>();
-            scale.from = BeginPos;
-            scale.to = BeginTransform;
-            scale.delay = 0.0f;
-            scale.duration = 0.5f;
-            scale.ResetToBeginning();
-            scale.PlayForward();
+            TweenTransform moveTween = diamond.AddComponent<TweenTransform>();
+            moveTween.from = BeginPos;
+            moveTween.to = BeginTransform;
+            moveTween.delay = 0.0f;
+            moveTween.duration = 0.5f;
+            moveTween.ResetToBeginning();
+            moveTween.PlayForward();
 
-            EventDelegate.Add(scale.onFinished, () =>
+            EventDelegate.Add(moveTween.onFinished, () =>
             {
                 TweenPosition tween = diamond.AddComponent<TweenPosition>();
                 tween.from = BeginTransform.localPosition;
@@ -100,7 +100,7 @@ namespace Zenmera.PopStars
                     // The label shows the account total; the gem is not added here.
                     _parentController.diamondLabel.text = AccountManager.Instance.Diamond.ToString();
                     UnityEngine.Object.Destroy(tween);
-                    UnityEngine.Object.Destroy(scale);
+                    UnityEngine.Object.Destroy(moveTween);
                     // Tweens are destroyed before the object goes back to the pool, so a reused
                     // gem starts with no leftover tweens.
                     RenderPoolManager.Instance.Remove(diamond);

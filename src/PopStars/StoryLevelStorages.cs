@@ -30,9 +30,9 @@ namespace Zenmera.PopStars
 				return json;
 			}
 			
-			public override void FromJsonObject(object k)
+			public override void FromJsonObject(object obj)
 			{
-				Dictionary<string, object> json = (Dictionary<string, object>)k;
+				Dictionary<string, object> json = (Dictionary<string, object>)obj;
 				levelId = JsonUtils.TryGet<int>(json, ID_KEY);
 				starCount = JsonUtils.TryGet<int>(json, STAR_KEY);
 				hasPlay = JsonUtils.TryGet<bool>(json, HAS_PLAY_KEY);
