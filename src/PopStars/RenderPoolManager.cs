@@ -21,10 +21,9 @@ namespace Zenmera.PopStars
 				this.path=path;
 				// An empty path leaves no prefab, so Spawn returns null once the queue is empty.
 				obj=null;
-				string name=path;
-				if(!string.IsNullOrEmpty(name))
+				if(!string.IsNullOrEmpty(path))
 				{
-				  obj = Resources.Load<GameObject>(name);
+				  obj = Resources.Load<GameObject>(path);
 				}
 			}
 			

@@ -82,8 +82,7 @@ namespace Zenmera.PopStars
                     {
                         color = (Star.StarColor)condition.color;
                     }
-                    int count = condition.count;
-                    AddConnected(ref starMatrix, color, count, new Vector2(c, r));
+                    AddConnected(ref starMatrix, color, condition.count, new Vector2(c, r));
                 }
             }
 
